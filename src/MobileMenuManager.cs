@@ -683,6 +683,15 @@ public class MobileMenuManager : MonoBehaviour {
 
 
 
+	/// <summary>
+	/// A level card's touch sets the level that a tap, ending without a swipe, starts.
+	/// </summary>
+	public void TouchLevel (int level) {
+		touchedLevel = level;
+	}
+
+
+
 	public void OpenMoreGames () {
 		Application.OpenURL("http://studio.example/apps/");
 	}

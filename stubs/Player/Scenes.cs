@@ -1,0 +1,91 @@
+// The scene set-ups the host knows, by scene name, and the helpers they build objects with.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+	public static class Scenes
+	{
+		static readonly Dictionary<string, Action> setUps = new Dictionary<string, Action>
+		{
+			{ "EG_Menu_Mobile", MenuScene.Build },
+			{ "EG_Test", KnowledgeTestScene.Build },
+		};
+
+		public static bool SetUp(string scene)
+		{
+			if (!setUps.TryGetValue(scene, out Action build))
+				return false;
+			build();
+			return true;
+		}
+
+		/// <summary>The object at the path from a root, active or not; null when there is none.</summary>
+		public static GameObject Find(string path)
+		{
+			Transform t = null;
+			foreach (string part in path.Split('/'))
+			{
+				t = Child(t, part);
+				if (t == null)
+					return null;
+			}
+			return t.gameObject;
+		}
+
+		static Transform Child(Transform parent, string name)
+		{
+			return parent == null
+				? EngineHost.AllObjects().FirstOrDefault(go => go.transform.parent == null && go.name == name)?.transform
+				: parent.Find(name);
+		}
+
+		/// <summary>The object at "A/B/C", made with any missing parents; a UI object when ui is set.</summary>
+		public static GameObject Make(string path, bool ui = false)
+		{
+			Transform parent = null;
+			foreach (string part in path.Split('/'))
+			{
+				Transform next = Child(parent, part);
+				if (next == null)
+				{
+					next = (ui ? new GameObject(part, typeof(RectTransform)) : new GameObject(part)).transform;
+					next.SetParent(parent, false);
+				}
+				parent = next;
+			}
+			return parent.gameObject;
+		}
+
+		public static T Add<T>(string path, bool ui = false) where T : Component
+		{
+			return Make(path, ui).AddComponent<T>();
+		}
+
+		public static Text Label(string path, string text)
+		{
+			Text label = Add<Text>(path, true);
+			label.text = text;
+			return label;
+		}
+
+		/// <summary>An image whose art is a blank placeholder named after it.</summary>
+		public static Image Picture(string path, string sprite = null)
+		{
+			Image image = Add<Image>(path, true);
+			if (sprite != null)
+				image.sprite = Resources.Load<Sprite>(sprite);
+			return image;
+		}
+
+		public static GameObject Hidden(string path, bool ui = true)
+		{
+			GameObject go = Make(path, ui);
+			go.SetActive(false);
+			return go;
+		}
+	}
+}
