@@ -7,17 +7,22 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
 
 namespace Player
 {
 	public static class Host
 	{
 		public const float FrameStep = 1f / 30f;
+		/// <summary>The virtual axes the commands set, put back to 0 by a fresh start.</summary>
+		static readonly HashSet<string> axesSet = new HashSet<string>();
 
 		/// <summary>A fresh start of the program on the named scene, with its first frame run.</summary>
 		public static void Start(string scene)
 		{
 			EngineHost.Reset();
+			foreach (string axis in axesSet)
+				CrossPlatformInputManager.SetAxis(axis, 0f);
 			EngineHost.SceneSetup = Scenes.SetUp;
 			EngineHost.LoadNow(scene);
 			EngineHost.RunFrame(FrameStep);
@@ -41,6 +46,11 @@ namespace Player
 				{
 					case "key":
 						Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
+						EngineHost.RunFrame(FrameStep);
+						break;
+					case "axis":
+						CrossPlatformInputManager.SetAxis(words[1], Number(words[2]));
+						axesSet.Add(words[1]);
 						EngineHost.RunFrame(FrameStep);
 						break;
 					case "touch":
@@ -125,11 +135,20 @@ namespace Player
 			return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
 		}
 
-		/// <summary>What the screen shows: each active text with its path, and each active image's sprite name.</summary>
+		/// <summary>Inside a RectMask2D of zero width or height.</summary>
+		static bool Clipped(Transform t)
+		{
+			for (Transform p = t.parent; p != null; p = p.parent)
+				if (p.GetComponent<RectMask2D>() && p is RectTransform rect && (rect.sizeDelta.x <= 0 || rect.sizeDelta.y <= 0))
+					return true;
+			return false;
+		}
+
+		/// <summary>What the screen shows: each active text with its path, and each active image's sprite name, unless a mask clips them away.</summary>
 		public static string Show()
 		{
 			List<string> lines = new List<string>();
-			foreach (GameObject go in EngineHost.AllObjects().Where(g => g.activeInHierarchy))
+			foreach (GameObject go in EngineHost.AllObjects().Where(g => g.activeInHierarchy && !Clipped(g.transform)))
 			{
 				Text text = go.GetComponent<Text>();
 				if (text && text.enabled)

@@ -13,6 +13,7 @@ namespace Player
 		{
 			{ "EG_Menu_Mobile", MenuScene.Build },
 			{ "EG_Test", KnowledgeTestScene.Build },
+			{ "EG00_Tutorial_A320", TutorialScene.Build },
 		};
 
 		public static bool SetUp(string scene)

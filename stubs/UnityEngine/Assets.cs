@@ -28,9 +28,15 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
+		public float time;
+		public float pitch = 1f;
+		public bool loop;
 		public void Play() { }
 		public void PlayOneShot(AudioClip clip) { }
 	}
+
+	/// <summary>The look of the old immediate-mode GUI; blank here.</summary>
+	public class GUISkin : Object { }
 
 	public static class Resources
 	{

@@ -32,6 +32,11 @@ namespace UnityEngine.UI
 
 	public class Scrollbar : Behaviour { }
 
+	public class Button : Behaviour { }
+
+	/// <summary>Clips its children to its rect: at zero width or height none of them shows.</summary>
+	public class RectMask2D : Behaviour { }
+
 	public class Slider : Behaviour
 	{
 		float current;
