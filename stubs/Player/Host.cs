@@ -86,7 +86,8 @@ namespace Player
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 		/// <summary>As a button's onClick: the clicked object becomes the selected one, then the public
-		/// method runs on a component of that object, or else on the first script in the scene that has it.
+		/// method runs on a component of that object or of its nearest parent that has it, or else on the first
+		/// script in the scene that has it.
 		/// An object argument is found by its path, active or not, as an inspector reference would be.</summary>
 		public static void Click(string path, string method, string argument)
 		{
@@ -98,7 +99,10 @@ namespace Player
 			}
 			if (EventSystem.current)
 				EventSystem.current.SetSelectedGameObject(clicked);
-			IEnumerable<Component> targets = clicked.components.Concat(EngineHost.AllObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.components));
+			IEnumerable<Component> targets = Enumerable.Empty<Component>();
+			for (Transform t = clicked.transform; t != null; t = t.parent)
+				targets = targets.Concat(t.gameObject.components);
+			targets = targets.Concat(EngineHost.AllObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.components));
 			foreach (Component target in targets.ToList())
 			{
 				MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)

@@ -22,8 +22,6 @@ namespace Player
 			foreach (string sound in new[] { "InsidePlaneSoundFront", "InsidePlaneSoundMid", "TunnelSound", "TunnelSoundSlow" })
 				Add<AudioSource>("Sounds/" + sound).clip = Resources.Load<AudioClip>("Sounds/" + sound);
 
-			// The UI comes before the avatar, so a click on the pause menu's button finds the pause
-			// menu's ReturnToMenu before the avatar's.
 			Add<Animator>("Canvas/TutorialTitlePanel", true);
 			Label("Canvas/TutorialTitlePanel/TutorialTitleText", string.Empty);
 			foreach (string hint in new[] { "Swipe", "Touch", "Move", "Step" })
