@@ -11,21 +11,19 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float timeScale = 1f;
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float step)
 		{
 			frameCount++;
-			unscaledDeltaTime = step;
 			deltaTime = step * timeScale;
 			time += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledDeltaTime = 0f;
+			time = deltaTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
