@@ -88,5 +88,11 @@ namespace Player
 			go.SetActive(false);
 			return go;
 		}
+
+		/// <summary>A menu panel, closed until a script opens it.</summary>
+		public static MobileMenu Panel(string path)
+		{
+			return Hidden(path).AddComponent<MobileMenu>();
+		}
 	}
 }

@@ -34,18 +34,11 @@ namespace Player
 			Label("TestGUI/Request_Exit/Base/QuitButton/Text", "YES");
 
 			EGKnowledgeTestManager manager = Add<EGKnowledgeTestManager>("TestManager");
-			manager.requestFirst = Page("Request_First");
-			manager.requestSecond = Page("Request_Second");
+			manager.requestFirst = Panel("TestGUI/Request_First");
+			manager.requestSecond = Panel("TestGUI/Request_Second");
 			for (int q = 1; q <= 12; q++)
-				Page("Question_" + q);
-			Page("Results");
-		}
-
-		static MobileMenu Page(string name)
-		{
-			GameObject panel = Make("TestGUI/" + name, true);
-			panel.SetActive(false);
-			return panel.AddComponent<MobileMenu>();
+				Panel("TestGUI/Question_" + q);
+			Panel("TestGUI/Results");
 		}
 	}
 }

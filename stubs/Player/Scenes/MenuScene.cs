@@ -84,26 +84,19 @@ namespace Player
 			Add<SelfAdsManager>("GUI");
 
 			MobileMenuManager manager = Add<MobileMenuManager>("MenuManager");
-			manager.graphicsWarningMenu = Menu("QualityWarning");
-			manager.mainMenu = Menu("Main");
-			manager.settingsMenu = Menu("Settings");
-			Menu("Controls");
-			Menu("Graphics");
-			Menu("Audio");
-			Menu("About");
-			manager.termsMenu = Menu("Terms");
-			manager.levelMenu = Menu("Levels");
-			manager.loadingMenu = Menu("Loading");
-			Menu("AdsPanel");
+			manager.graphicsWarningMenu = Panel("GUI/QualityWarning");
+			manager.mainMenu = Panel("GUI/Main");
+			manager.settingsMenu = Panel("GUI/Settings");
+			Panel("GUI/Controls");
+			Panel("GUI/Graphics");
+			Panel("GUI/Audio");
+			Panel("GUI/About");
+			manager.termsMenu = Panel("GUI/Terms");
+			manager.levelMenu = Panel("GUI/Levels");
+			manager.loadingMenu = Panel("GUI/Loading");
+			Panel("GUI/AdsPanel");
 			manager.myMenuBackSceneManager = backScene;
 			slider.onValueChanged.AddListener(value => manager.SetSensitivity());
-		}
-
-		static MobileMenu Menu(string name)
-		{
-			GameObject panel = Make("GUI/" + name, true);
-			panel.SetActive(false);
-			return panel.AddComponent<MobileMenu>();
 		}
 	}
 }
