@@ -9,7 +9,7 @@ using System.IO;
 /// </summary>
 public static class DBManager {
 
-	const string serverUrl = "https://data.example/prepareforimpact/store.php";
+	const string serverUrl = "https://data.example/store.php";
 	static GameObject sender;
 
 	class Sender : MonoBehaviour {

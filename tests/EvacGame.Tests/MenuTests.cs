@@ -160,7 +160,7 @@ namespace EvacGame.Tests
 				Environment.SetEnvironmentVariable("UNITY_HOSTS", "ads.example=127.0.0.1:" + server.Port);
 				Start("EG_Menu_Mobile");
 				Run("wait 0.5");
-				Assert.Contains("GUI/Main/NewsButton/Text: GREAT NEWS FROM PREPARE FOR IMPACT!", Screen);
+				Assert.Contains("GUI/Main/NewsButton/Text: GREAT NEWS FROM", Screen);
 				Run("wait 2.1");
 				Assert.Contains("GUI/Main/NewsButton/Text: READ MORE", Screen);
 				Run("click GUI/Main/NewsButton ShowMenu GUI/AdsPanel", "click GUI/AdsPanel/StoreButton OpenStore");
