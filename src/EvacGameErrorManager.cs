@@ -1645,7 +1645,7 @@ public class EvacGameErrorManager : MonoBehaviour
         if(SimulationManager.simulationManagerInstance.useSubtitles && SubtitleManager.subtitleManagerInstance)
         {
 
-            if(SimulationManager.simulationManagerInstance.subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+            if(SimulationManager.simulationManagerInstance.subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
             {
                 SubtitleManager.subtitleManagerInstance.StartNewSubtitle("No! Non dovevi gonfiarla adesso!\\nNon hai sentito? Bisogna gonfiarla solo quando si sta per uscire!");
             }

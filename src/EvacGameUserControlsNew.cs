@@ -80,15 +80,15 @@ public class EvacGameUserControlsNew : UserControls
 		// Devices without a case here, such as MobileDisplay, keep the canvas and panel as placed
 		// in the scene.
 		switch (myOutputDevice) {
-		case ElevaidEnums.OutputDevice.DesktopMonitor:
+		case MelmevelEnums.OutputDevice.DesktopMonitor:
 			myCanvas.localPosition = new Vector3(0, 0, 1.1F);
 			myPanel.offsetMin = new Vector2(myPanel.offsetMin.x, -50);
 			break;
-		case ElevaidEnums.OutputDevice.OculusRift:
+		case MelmevelEnums.OutputDevice.OculusRift:
 			myCanvas.localPosition = new Vector3(0, 0, 0.75F);
 			myPanel.offsetMin = new Vector2(myPanel.offsetMin.x, -120);
 			break;
-		case ElevaidEnums.OutputDevice.SonyHMD:
+		case MelmevelEnums.OutputDevice.SonyHMD:
 			myCanvas.localPosition = new Vector3(0, 0, 1.6F);
 			myPanel.offsetMin = new Vector2(myPanel.offsetMin.x, -20);
 			break;
@@ -208,7 +208,7 @@ public class EvacGameUserControlsNew : UserControls
 		bool isOnSeat = userPassenger.currentSeat != null && userPassenger.currentSeat.row != 0;
 		if (!interactionEnabled) {
 			disabledTime += Time.deltaTime;
-			if (myOutputDevice == ElevaidEnums.OutputDevice.SonyHMD || myOutputDevice == ElevaidEnums.OutputDevice.MobileDisplay || forceHeadRotation) {
+			if (myOutputDevice == MelmevelEnums.OutputDevice.SonyHMD || myOutputDevice == MelmevelEnums.OutputDevice.MobileDisplay || forceHeadRotation) {
 				cameraParentTransform.rotation = Quaternion.Slerp (lastEnabledCameraRotation, cameraPlaceHolder.rotation, disabledTime / 0.8f);
 			}
 			// While interaction is disabled the slots are cleared, so BehaviorButtonClicked finds
@@ -222,7 +222,7 @@ public class EvacGameUserControlsNew : UserControls
 				myCollider.isTrigger = true;
 			}
 		} else {
-			if (myOutputDevice == ElevaidEnums.OutputDevice.SonyHMD || myOutputDevice == ElevaidEnums.OutputDevice.MobileDisplay) {
+			if (myOutputDevice == MelmevelEnums.OutputDevice.SonyHMD || myOutputDevice == MelmevelEnums.OutputDevice.MobileDisplay) {
 				enabledTime += Time.deltaTime;
 			} else {
 				enabledTime = 1;
@@ -246,13 +246,13 @@ public class EvacGameUserControlsNew : UserControls
 					moveStickAreaEnabler.forceDisable = false;
 				}
 				switch (myOutputDevice) {
-					case ElevaidEnums.OutputDevice.SonyHMD:
+					case MelmevelEnums.OutputDevice.SonyHMD:
 					
 						break;
-					case ElevaidEnums.OutputDevice.OculusRift:
+					case MelmevelEnums.OutputDevice.OculusRift:
 						
 						break;
-					case ElevaidEnums.OutputDevice.DesktopMonitor :
+					case MelmevelEnums.OutputDevice.DesktopMonitor :
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0 || CrossPlatformInputManager.GetAxis ("VerticalR") != 0) {
 							rotationX += CrossPlatformInputManager.GetAxis ("HorizontalR") * rXSensitivity * Time.deltaTime;
 							// Only the upper wrap is applied: an angle past 180 becomes negative
@@ -267,7 +267,7 @@ public class EvacGameUserControlsNew : UserControls
 						}
 						break;
 
-					case ElevaidEnums.OutputDevice.MobileDisplay:
+					case MelmevelEnums.OutputDevice.MobileDisplay:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0 || CrossPlatformInputManager.GetAxis ("VerticalR") != 0) {
 							rotationX += CrossPlatformInputManager.GetAxis ("HorizontalR") * rXSensitivity * Time.deltaTime;
 							if (rotationX > 180) {
@@ -307,7 +307,7 @@ public class EvacGameUserControlsNew : UserControls
 				}
 				Quaternion currentPosition = Quaternion.identity;
 				switch (myOutputDevice) {
-					case ElevaidEnums.OutputDevice.SonyHMD:
+					case MelmevelEnums.OutputDevice.SonyHMD:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0) {
 							// Head-mounted devices turn the whole body on the horizontal axis and
 							// keep camera pitch from rotationY.
@@ -315,13 +315,13 @@ public class EvacGameUserControlsNew : UserControls
 						}
 						currentPosition = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
 						break;
-					case ElevaidEnums.OutputDevice.OculusRift:
+					case MelmevelEnums.OutputDevice.OculusRift:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0) {
 							myTransform.Rotate (0, Input.GetAxis ("HorizontalR") * rXSensitivity * Time.deltaTime, 0);
 						}
 						currentPosition = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
 						break;
-					case ElevaidEnums.OutputDevice.DesktopMonitor:
+					case MelmevelEnums.OutputDevice.DesktopMonitor:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0 || CrossPlatformInputManager.GetAxis ("VerticalR") != 0) {
 							myTransform.Rotate (0, (CrossPlatformInputManager.GetAxis ("HorizontalR") * rXSensitivity * Time.deltaTime), 0);
 							rotationY += CrossPlatformInputManager.GetAxis ("VerticalR") * rYSensitivity * Time.deltaTime;
@@ -329,7 +329,7 @@ public class EvacGameUserControlsNew : UserControls
 						}
 						currentPosition = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
 						break;
-					case ElevaidEnums.OutputDevice.MobileDisplay:
+					case MelmevelEnums.OutputDevice.MobileDisplay:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0 || CrossPlatformInputManager.GetAxis ("VerticalR") != 0) {
 							myTransform.Rotate (0, (CrossPlatformInputManager.GetAxis ("HorizontalR") * rXSensitivity * Time.deltaTime), 0);
 							rotationY += CrossPlatformInputManager.GetAxis ("VerticalR") * rYSensitivity * Time.deltaTime;
@@ -730,7 +730,7 @@ public class EvacGameUserControlsNew : UserControls
 			cameraParentTransform.position = cameraPlaceHolder.position;
 		}
 		DrawNewGUI ();
-		if (myOutputDevice == ElevaidEnums.OutputDevice.OculusRift && CrossPlatformInputManager.GetButton("ResetTracking"))
+		if (myOutputDevice == MelmevelEnums.OutputDevice.OculusRift && CrossPlatformInputManager.GetButton("ResetTracking"))
 		{
 			// Recenters VR tracking while the reset button is held on the Oculus Rift.
 			UnityEngine.VR.InputTracking.Recenter();

@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using MelmevelEnums;
-using EvacGameErrorManager;
+using static EvacGameErrorManager;
 using Schemas;
 
 public class SMFor777OverrunEG5 : SimulationManagerForEvacGame

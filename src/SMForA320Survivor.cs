@@ -4,11 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-using Melmevel.UI.Subtitles;
-using Melmevel.Behaviors;
-using Melmevel.Evacuation;
-using Melmevel.Localization.Localization;
-using Melmevel.Localization.Localization.Languages;
 using MelmevelEnums;
 using Schemas;
 

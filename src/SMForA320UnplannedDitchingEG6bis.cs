@@ -212,7 +212,7 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 
                         if (useSubtitles && SubtitleManager.subtitleManagerInstance != null)
                         {
-                            if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+                            if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
                             {
                                 SubtitleManager.subtitleManagerInstance.StartNewSubtitle("Non hai sentito? Mettiti il giubbotto di salvataggio che trovi sotto il sedile.\\nHey! Mettiti il giubbotto!");
                             }
@@ -287,7 +287,7 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 
                 if (useSubtitles && SubtitleManager.subtitleManagerInstance != null)
                 {
-                    if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+                    if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
                     {
                         SubtitleManager.subtitleManagerInstance.StartNewSubtitle("Perché hai preso il bagaglio?\\nMollalo! Lascia il bagaglio. Ti rallenta.");
                     }
@@ -550,7 +550,7 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 								string subtitle = string.Empty;
 								if (useSubtitles)
 								{
-									if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+									if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
 									{
 										subtitle = "Da questa parte!\\nDa questa parte, da questa parte.\\nVenite, venite da questa parte!";
 									}
@@ -589,7 +589,7 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 								string subtitle = string.Empty;
 								if (useSubtitles)
 								{
-									if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+									if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
 									{
 										subtitle = "Andate in fondo! Sedetevi giù!\\nDa questa parte, andate in fondo, sedetevi giù!";
 									}
@@ -828,7 +828,7 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 
 						if (useSubtitles && SubtitleManager.subtitleManagerInstance != null)
 						{
-							if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+							if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
 							{
 								SubtitleManager.subtitleManagerInstance.StartNewSubtitle("Non intralciare gli altri! Vieni qui a sederti vicino a noi.");
 							}

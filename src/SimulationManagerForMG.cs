@@ -76,11 +76,11 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 		runtimeEventQueue = new Queue<ElevaidRuntimeEvent>();
 		if (PlayerPrefs.GetString("Language", string.Empty) == "Italiano")
 		{
-			subtitleLanguage = ElevaidEnums.ElevaidSupportedLanguages.Italiano;
+			subtitleLanguage = MelmevelEnums.MelmevelSupportedLanguages.Italiano;
 		}
 		else
 		{
-			subtitleLanguage = ElevaidEnums.ElevaidSupportedLanguages.English;
+			subtitleLanguage = MelmevelEnums.MelmevelSupportedLanguages.English;
 		}
 		
 		// PlayerPrefs is used to determine if subtitles functionality should be active
@@ -1134,7 +1134,7 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 						audioSources[i].audioSource.volume = (float) nextAudioEvent.Volume;
 						if (useSubtitles)
 						{
-							if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+							if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
 							{
 								audioSources[i].subtitle = nextAudioEvent.ItalianSubtitle;
 							}
@@ -1274,7 +1274,7 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
                 advice1_as.Play();
                 if (useSubtitles && SubtitleManager.subtitleManagerInstance)
                 {
-                    if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+                    if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
                     {
                         SubtitleManager.subtitleManagerInstance.StartNewSubtitle("Andate in fondo! Sedetevi giù!");
                     }
@@ -1306,7 +1306,7 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 				advice2_as.Play();
 				if (useSubtitles && SubtitleManager.subtitleManagerInstance)
 				{
-					if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+					if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
 					{
 						SubtitleManager.subtitleManagerInstance.StartNewSubtitle("Non perdere tempo con il giubbotto di salvataggio!\\nNon siamo sull'acqua!");
 					}
@@ -1334,7 +1334,7 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 			advice3_as.Play();
 			if (useSubtitles && SubtitleManager.subtitleManagerInstance)
 			{
-				if (subtitleLanguage == ElevaidEnums.ElevaidSupportedLanguages.Italiano)
+				if (subtitleLanguage == MelmevelEnums.MelmevelSupportedLanguages.Italiano)
 				{
 					SubtitleManager.subtitleManagerInstance.StartNewSubtitle("Lascia il bagaglio! Ci rallenti tutti!");
 				}

@@ -26,6 +26,16 @@ public abstract class UserControls : MonoBehaviour {
 	public Sprite fastenSeatBeltsTexture;
 	public Sprite sitDownTexture;
 	public Sprite standUpTexture;
+	public Sprite bendDownTexture;
+	public Sprite riseTexture;
+	public Sprite exitTexture;
+	public Sprite jumpTexture;
+	public Sprite unfastenSeatBeltsTexture;
+	public Sprite braceTexture;
+	public Sprite noLuggageTexture;
+	public Sprite seatOnRaftTexture;
+	public Sprite lifeVestTexture;
+	public Sprite oxygenMaskTexture;
 
 	public StickEnabler moveStickEnabler;
 	public StickEnabler moveStickAreaEnabler;
@@ -51,6 +61,8 @@ public abstract class UserControls : MonoBehaviour {
 	protected Collider myCollider;
 	protected Locomotion locomotion;
 	protected MelmevelEnums.OutputDevice myOutputDevice;
+	/// <summary>The level's user passenger; the tutorial's avatar has none.</summary>
+	protected UserPassenger userPassenger;
 
 	/// <summary>
 	/// Finds the avatar's parts, applies the menu's look settings and gives the user control.
@@ -64,6 +76,7 @@ public abstract class UserControls : MonoBehaviour {
 		myRigidbody = GetComponent<Rigidbody> ();
 		myCollider = GetComponent<Collider> ();
 		locomotion = new Locomotion (myAnimator);
+		userPassenger = GetComponent<UserPassenger> ();
 
 		// This is the mobile game: it always shows on the device's own display.
 		myOutputDevice = MelmevelEnums.OutputDevice.MobileDisplay;
@@ -104,6 +117,13 @@ public abstract class UserControls : MonoBehaviour {
 		myPauseButton.gameObject.SetActive (false);
 		currentSpeed = 0f;
 		locomotion.Do (0f, 0f);
+	}
+
+	/// <summary>
+	/// Turns the look to this yaw, in degrees from straight ahead.
+	/// </summary>
+	public void ForceHeadRotationToValue (float yaw) {
+		rotationX = yaw;
 	}
 
 	/// <summary>

@@ -14,6 +14,12 @@ namespace UnityStandardAssets.CrossPlatformInput
 			return axes.TryGetValue(name, out float value) ? value : 0f;
 		}
 
+		/// <summary>The host has no virtual buttons: none is ever held.</summary>
+		public static bool GetButton(string name)
+		{
+			return false;
+		}
+
 		/// <summary>The axis keeps the value until it is set again.</summary>
 		public static void SetAxis(string name, float value)
 		{

@@ -1,6 +1,6 @@
 // Stand-ins for Unity's assets: Resources reads the Resources folder that ships with the game
-// (art, sound and prefabs are blank placeholders named after their path), PlayerPrefs is kept in
-// a file, and sound plays silently.
+// (text assets are read from their files; art, sound and prefabs are blank placeholders named
+// after their path), PlayerPrefs is kept in a file, and sound plays silently.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +20,12 @@ namespace UnityEngine
 		public int height;
 	}
 
+	/// <summary>A text file of the Resources folder.</summary>
+	public class TextAsset : Object
+	{
+		public string text { get; internal set; }
+	}
+
 	public class AudioClip : Object
 	{
 		public float length = 1f;
@@ -31,8 +37,26 @@ namespace UnityEngine
 		public float time;
 		public float pitch = 1f;
 		public bool loop;
-		public void Play() { }
+		public float volume = 1f;
+		public float spatialBlend;
+		public float spread;
+		public float minDistance = 1f;
+		public float maxDistance = 500f;
+		bool playing;
+		float started;
+
+		/// <summary>From Play until the clip's length has passed (for ever when it loops), or Stop.</summary>
+		public bool isPlaying { get { return playing && (loop || Time.time - started < clip.length); } }
+
+		public void Play()
+		{
+			playing = clip != null;
+			started = Time.time;
+		}
+
+		public void Stop() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	/// <summary>The look of the old immediate-mode GUI; blank here.</summary>
@@ -46,9 +70,16 @@ namespace UnityEngine
 			get { return Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
+		/// <summary>A text asset is read from its file, whatever its extension; null when there is none.</summary>
 		static Object Placeholder(Type type, string path)
 		{
 			string name = Path.GetFileName(path);
+			if (type == typeof(TextAsset))
+			{
+				string dir = Path.GetDirectoryName(Path.Combine(Root, path));
+				string file = Directory.Exists(dir) ? Directory.GetFiles(dir, name + ".*").FirstOrDefault() : null;
+				return file == null ? null : new TextAsset { name = name, text = File.ReadAllText(file) };
+			}
 			if (type == typeof(GameObject) || type == typeof(Object))
 				return new GameObject(name, false);
 			Object asset = (Object)Activator.CreateInstance(type);
@@ -58,6 +89,7 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Placeholder(typeof(T), path); }
 		public static Object Load(string path) { return Placeholder(typeof(Object), path); }
+		public static Object Load(string path, Type systemTypeInstance) { return Placeholder(systemTypeInstance, path); }
 
 		/// <summary>A sprite placeholder for each file in the folder.</summary>
 		public static Object[] LoadAll(string path)

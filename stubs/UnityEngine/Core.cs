@@ -55,6 +55,8 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+		/// <summary>There is no joystick or mouse: every axis reads 0.</summary>
+		public static float GetAxis(string axisName) { return 0f; }
 		public static int touchCount { get { return currentTouches.Length; } }
 		public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
 	}
@@ -135,5 +137,7 @@ namespace UnityEngine
 	{
 		static readonly System.Random generator = new System.Random();
 		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
+		/// <summary>max is excluded.</summary>
+		public static int Range(int min, int max) { return generator.Next(min, max); }
 	}
 }

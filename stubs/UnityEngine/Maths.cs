@@ -1,5 +1,5 @@
 // Stand-in for Unity's maths types: Vector2, Vector3, Quaternion (Unity's Z, X, Y Euler order),
-// Mathf, Rect and Color, doing the real arithmetic.
+// Mathf, Rect, Color and Bounds, doing the real arithmetic.
 using System;
 
 namespace UnityEngine
@@ -21,6 +21,7 @@ namespace UnityEngine
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -124,7 +125,15 @@ namespace UnityEngine
 			return n < 1e-12f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		static Quaternion Normalize(Quaternion q)
+		/// <summary>The angle in degrees between two rotations.</summary>
+		public static float Angle(Quaternion a, Quaternion b)
+		{
+			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
+			return dot > 1f - 1e-6f ? 0f : (float)(Math.Acos(dot) * 2 * Mathf.Rad2Deg);
+		}
+
+		/// <summary>A zero quaternion becomes the identity, as Unity makes it.</summary>
+		internal static Quaternion Normalize(Quaternion q)
 		{
 			float n = (float)Math.Sqrt(Dot(q, q));
 			return n < 1e-12f ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
@@ -167,6 +176,12 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		/// <summary>NaN outside [-1, 1].</summary>
+		public static float Asin(float f) { return (float)Math.Asin(f); }
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		/// <summary>Rounds half to even, as .NET's Math.Round that Unity calls.</summary>
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
@@ -188,5 +203,35 @@ namespace UnityEngine
 	{
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+	}
+
+	/// <summary>An axis-aligned box.</summary>
+	public struct Bounds
+	{
+		public Vector3 center;
+		public Vector3 size;
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+
+		public Vector3 extents { get { return size / 2f; } }
+		public Vector3 min { get { return center - extents; } }
+		public Vector3 max { get { return center + extents; } }
+
+		public bool Contains(Vector3 p)
+		{
+			Vector3 a = min, b = max;
+			return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
+		}
+
+		public bool Intersects(Bounds other)
+		{
+			Vector3 a = min, b = max, c = other.min, d = other.max;
+			return a.x <= d.x && c.x <= b.x && a.y <= d.y && c.y <= b.y && a.z <= d.z && c.z <= b.z;
+		}
+
+		public Vector3 ClosestPoint(Vector3 p)
+		{
+			Vector3 a = min, b = max;
+			return new Vector3(Mathf.Clamp(p.x, a.x, b.x), Mathf.Clamp(p.y, a.y, b.y), Mathf.Clamp(p.z, a.z, b.z));
+		}
 	}
 }

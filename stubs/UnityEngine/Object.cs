@@ -1,9 +1,11 @@
 // Stand-in for Unity's scene graph: Object, GameObject, Component, Behaviour, MonoBehaviour,
-// Transform and RectTransform, with Unity's false-when-destroyed test and the lookups the scripts use.
+// Transform and RectTransform, with Unity's false-when-destroyed test, the lookups the scripts use
+// and Instantiate copying an object with its components and children.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -37,28 +39,63 @@ namespace UnityEngine
 				go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		/// <summary>Placeholder prefabs are blank: a copy is a new empty object with the clone's name.</summary>
-		public static Object Instantiate(Object original)
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, (position, rotation)); }
+
+		/// <summary>A game object (or a component's object) is copied with its components and children
+		/// to the scene root, at the original's place unless given one; their Awake comes once all is
+		/// copied. Placeholder prefabs are blank, so their copies are empty objects.</summary>
+		static Object Clone(Object original, (Vector3 position, Quaternion rotation)? pose)
 		{
-			if (original is GameObject prefab)
-				return new GameObject(prefab.name + "(Clone)");
-			return (Object)original.MemberwiseClone();
+			GameObject go = original as GameObject ?? (original as Component)?.gameObject;
+			if (go == null)
+				return (Object)original.MemberwiseClone();
+			var copies = new Dictionary<Object, Object>();
+			GameObject copy = go.Copy(null, copies);
+			copy.name = go.name + "(Clone)";
+			foreach (var pair in copies)
+				if (pair.Key is Component c)
+					CopyFields(c, (Component)pair.Value, copies);
+			copy.transform.position = pose?.position ?? go.transform.position;
+			copy.transform.rotation = pose?.rotation ?? go.transform.rotation;
+			foreach (Component c in copies.Values.OfType<Component>().Where(c => !(c is Transform)).ToList())
+				EngineHost.ComponentAdded(c);
+			return copies[original];
+		}
+
+		/// <summary>Copies the fields that Unity serializes (public or [SerializeField], not readonly);
+		/// arrays and lists are copied, and a reference into the copied objects leads to the copy.</summary>
+		static void CopyFields(Component from, Component to, Dictionary<Object, Object> copies)
+		{
+			for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+					{
+						object v = f.GetValue(from);
+						if (v is Object o && copies.TryGetValue(o, out Object copy))
+							v = copy;
+						else if (v is Array a)
+							v = a.Clone();
+						else if (v is IList && v.GetType().IsGenericType)
+							v = Activator.CreateInstance(v.GetType(), v);
+						f.SetValue(to, v);
+					}
+		}
+
+		/// <summary>Active objects' components; a behaviour only when enabled.</summary>
+		static IEnumerable<Component> Live(Type type)
+		{
+			return EngineHost.AllObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.components)
+				.Where(c => type.IsInstanceOfType(c) && c && (!(c is Behaviour b) || b.enabled));
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (GameObject go in EngineHost.AllObjects())
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (type.IsInstanceOfType(c) && c && (!(c is Behaviour b) || b.enabled))
-							return c;
-			return null;
-		}
+		public static Object FindObjectOfType(Type type) { return Live(type).FirstOrDefault(); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return Live(typeof(T)).Cast<T>().ToArray(); }
 	}
 
 	public class SerializeField : Attribute { }
+	public class HideInInspector : Attribute { }
 
 	public sealed class GameObject : Object
 	{
@@ -68,6 +105,7 @@ namespace UnityEngine
 		readonly Transform myTransform;
 
 		public int layer;
+		public string tag = "Untagged";
 
 		public GameObject(string name) : this(name, new Type[0]) { }
 
@@ -104,11 +142,41 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			Component c = Create(type);
+			EngineHost.ComponentAdded(c);
+			return c;
+		}
+
+		Component Create(Type type)
+		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.Attach(this);
 			components.Add(c);
-			EngineHost.ComponentAdded(c);
 			return c;
+		}
+
+		/// <summary>A copy of the object and its children under parent, with new components of the
+		/// same types; copies maps each original to its copy.</summary>
+		internal GameObject Copy(Transform parent, Dictionary<Object, Object> copies)
+		{
+			GameObject copy = new GameObject(name, true, myTransform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]) { layer = layer, tag = tag, active = active };
+			copy.transform.SetParent(parent, false);
+			copies[this] = copy;
+			copies[myTransform] = copy.myTransform;
+			foreach (Component c in components.Where(c => !(c is Transform)))
+				copies[c] = copy.Create(c.GetType());
+			foreach (Transform child in myTransform.children)
+				child.gameObject.Copy(copy.transform, copies);
+			return copy;
+		}
+
+		/// <summary>On this object or a child at any depth, active objects only.</summary>
+		public T GetComponentInChildren<T>()
+		{
+			foreach (GameObject go in EngineHost.Walk(transform))
+				if (go.activeInHierarchy && go.GetComponent(typeof(T)) is Component c)
+					return (T)(object)c;
+			return default;
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -137,6 +205,14 @@ namespace UnityEngine
 			}
 			return null;
 		}
+
+		/// <summary>Active objects only.</summary>
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			return EngineHost.AllObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
+		}
+
+		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 	}
 
 	public class Component : Object
@@ -229,7 +305,17 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
-			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			set
+			{
+				value = Quaternion.Normalize(value);
+				localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
+			}
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return localRotation.eulerAngles; }
+			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -246,6 +332,19 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(float x, float y, float z, Space relativeTo) { Turn(Quaternion.Euler(x, y, z), relativeTo); }
+		public void Rotate(Vector3 axis, float angle, Space relativeTo) { Turn(Quaternion.AngleAxis(angle, axis), relativeTo); }
+
+		void Turn(Quaternion turn, Space relativeTo)
+		{
+			if (relativeTo == Space.Self)
+				localRotation = localRotation * turn;
+			else
+				rotation = turn * rotation;
+		}
+
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>A child name or a path "A/B"; inactive children are found too.</summary>
 		public Transform Find(string path)
@@ -259,7 +358,12 @@ namespace UnityEngine
 			}
 			return t;
 		}
+
+		/// <summary>The old name of Find.</summary>
+		public Transform FindChild(string name) { return Find(name); }
 	}
+
+	public enum Space { World, Self }
 
 	public class RectTransform : Transform
 	{

@@ -18,6 +18,7 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = new Color(1, 1, 1, 1);
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class Text : Graphic
@@ -73,9 +74,13 @@ namespace UnityEngine.EventSystems
 namespace UnityEngine.SceneManagement
 {
 	/// <summary>A load takes place at the end of the frame, through the host's scene set-ups.</summary>
+	public enum LoadSceneMode { Single, Additive }
+
 	public static class SceneManager
 	{
-		public static void LoadScene(string sceneName) { EngineHost.RequestScene(sceneName); }
+		public static void LoadScene(string sceneName) { EngineHost.RequestScene(sceneName, false); }
+		/// <summary>An additive load sets up the named scene beside the objects already there.</summary>
+		public static void LoadScene(string sceneName, LoadSceneMode mode) { EngineHost.RequestScene(sceneName, mode == LoadSceneMode.Additive); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return EngineHost.RequestSceneAsync(sceneName); }
 	}
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The aircraft models a generated scenario can use.
+/// </summary>
+public enum ElevgenAircraftModelType {
+	A320
+}

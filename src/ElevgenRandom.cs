@@ -1,0 +1,52 @@
+using System;
+using UnityEngine;
+using Schemas;
+
+/// <summary>
+/// Makes a new random scenario when it wakes: place, passenger count, user seat, damage to each
+/// aircraft part and, on water, how fast the water rises. Kept across scene loads by its creator.
+/// </summary>
+public class ElevgenRandom : MonoBehaviour {
+
+	public ElevgenScenarioType currentElevgenScenario;
+
+	const float damageChance = 0.25f;
+
+	void Awake () {
+		currentElevgenScenario = NewScenario ();
+	}
+
+	public static ElevgenScenarioType NewScenario () {
+		AircraftDefinitionType aircraft = new Airplane (ElevgenAircraftModelType.A320).aircraftDefinitionType;
+		Array places = Enum.GetValues (typeof (PlaceType));
+
+		ElevgenInitialDataType initialData = new ElevgenInitialDataType ();
+		initialData.ElevgenAircraftModel = ElevgenAircraftModelType.A320;
+		initialData.ElevgenPlace = (PlaceType) places.GetValue (UnityEngine.Random.Range (0, places.Length));
+		initialData.ElevgenPassengerNumber = UnityEngine.Random.Range (20, 61);
+		initialData.ElevgenUserSeat = new SeatType ();
+		initialData.ElevgenUserSeat.Row = UnityEngine.Random.Range (1, aircraft.SeatRows + 1);
+		initialData.ElevgenUserSeat.Column = aircraft.SeatColumns[UnityEngine.Random.Range (0, aircraft.SeatColumns.Length)];
+
+		Array components = Enum.GetValues (typeof (ElevgenAircraftComponentType));
+		ElevgenAircraftDamageSetType[] damageSet = new ElevgenAircraftDamageSetType[components.Length];
+		for (int i = 0; i < damageSet.Length; i++) {
+			damageSet[i] = new ElevgenAircraftDamageSetType ();
+			damageSet[i].ElevgenAircraftComponent = (ElevgenAircraftComponentType) components.GetValue (i);
+			damageSet[i].ElevgenIsBroken = UnityEngine.Random.Range (0f, 1f) < damageChance;
+			damageSet[i].ElevgenIsOnFire = UnityEngine.Random.Range (0f, 1f) < damageChance;
+		}
+
+		ElevgenDangerType danger = new ElevgenDangerType ();
+		if (initialData.ElevgenPlace == PlaceType.River) {
+			danger.ElevgenWaterTimeToReachMaxLevelSpecified = true;
+			danger.ElevgenWaterTimeToReachMaxLevel = UnityEngine.Random.Range (60f, 180f);
+		}
+
+		ElevgenScenarioType scenario = new ElevgenScenarioType ();
+		scenario.ElevgenInitialData = initialData;
+		scenario.ElevgenAircraftDamageSet = damageSet;
+		scenario.ElevgenDanger = danger;
+		return scenario;
+	}
+}

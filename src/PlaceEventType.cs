@@ -1,0 +1,10 @@
+namespace Schemas {
+
+	/// <summary>
+	/// The place the aircraft is at.
+	/// </summary>
+	public class PlaceEventType {
+
+		public PlaceType Place { get; set; }
+	}
+}

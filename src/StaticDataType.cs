@@ -1,0 +1,10 @@
+namespace Schemas {
+
+	/// <summary>
+	/// What does not change during a scenario.
+	/// </summary>
+	public class StaticDataType {
+
+		public MandatoryDataType MandatoryData { get; set; }
+	}
+}
