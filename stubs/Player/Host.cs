@@ -24,6 +24,7 @@ namespace Player
 			foreach (string axis in axesSet)
 				CrossPlatformInputManager.SetAxis(axis, 0f);
 			EngineHost.SceneSetup = Scenes.SetUp;
+			Resources.prefabs["Prefabs/GameOverFire"] = new[] { typeof(Fire) };
 			EngineHost.LoadNow(scene);
 			EngineHost.RunFrame(FrameStep);
 		}
@@ -148,17 +149,17 @@ namespace Player
 			return false;
 		}
 
-		/// <summary>What the screen shows: each active text with its path, and each active image's sprite name, unless a mask clips them away.</summary>
+		/// <summary>What the screen shows: each active text with its path, and each active image's sprite name, unless a mask clips them away or they are wholly transparent.</summary>
 		public static string Show()
 		{
 			List<string> lines = new List<string>();
 			foreach (GameObject go in EngineHost.AllObjects().Where(g => g.activeInHierarchy && !Clipped(g.transform)))
 			{
 				Text text = go.GetComponent<Text>();
-				if (text && text.enabled)
+				if (text && text.enabled && text.color.a > 0f)
 					lines.Add("text " + PathOf(go) + ": " + text.text);
 				Image image = go.GetComponent<Image>();
-				if (image && image.enabled && image.sprite)
+				if (image && image.enabled && image.sprite && image.color.a > 0f)
 					lines.Add("image " + PathOf(go) + ": " + image.sprite.name);
 			}
 			return string.Join(Environment.NewLine, lines);

@@ -14,6 +14,7 @@ namespace Player
 			{ "EG_Menu_Mobile", MenuScene.Build },
 			{ "EG_Test", KnowledgeTestScene.Build },
 			{ "EG00_Tutorial_A320", TutorialScene.Build },
+			{ "EG01_Overrun_777", Level1Scene.Build },
 		};
 
 		public static bool SetUp(string scene)

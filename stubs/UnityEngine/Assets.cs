@@ -70,6 +70,9 @@ namespace UnityEngine
 			get { return Environment.GetEnvironmentVariable("UNITY_RESOURCES") ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
 
+		/// <summary>The components on the root of each prefab, by path, which the host gives; other prefabs are empty objects.</summary>
+		public static readonly Dictionary<string, Type[]> prefabs = new Dictionary<string, Type[]>();
+
 		/// <summary>A text asset is read from its file, whatever its extension; null when there is none.</summary>
 		static Object Placeholder(Type type, string path)
 		{
@@ -81,14 +84,15 @@ namespace UnityEngine
 				return file == null ? null : new TextAsset { name = name, text = File.ReadAllText(file) };
 			}
 			if (type == typeof(GameObject) || type == typeof(Object))
-				return new GameObject(name, false);
+				return new GameObject(name, false, prefabs.TryGetValue(path, out Type[] components) ? components : new Type[0]);
 			Object asset = (Object)Activator.CreateInstance(type);
 			asset.name = name;
 			return asset;
 		}
 
 		public static T Load<T>(string path) where T : Object { return (T)Placeholder(typeof(T), path); }
-		public static Object Load(string path) { return Placeholder(typeof(Object), path); }
+		/// <summary>What the folder holds: a sound under Sounds, else a prefab.</summary>
+		public static Object Load(string path) { return Placeholder(path.StartsWith("Sounds/") ? typeof(AudioClip) : typeof(GameObject), path); }
 		public static Object Load(string path, Type systemTypeInstance) { return Placeholder(systemTypeInstance, path); }
 
 		/// <summary>A sprite placeholder for each file in the folder.</summary>

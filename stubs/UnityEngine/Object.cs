@@ -122,7 +122,12 @@ namespace UnityEngine
 				EngineHost.AddRoot(this);
 			foreach (Type t in componentTypes)
 				if (t != typeof(RectTransform) && t != typeof(Transform))
-					AddComponent(t);
+				{
+					if (inScene)
+						AddComponent(t);
+					else
+						Create(t);
+				}
 		}
 
 		public Transform transform { get { return myTransform; } }
