@@ -29,16 +29,11 @@ public class UserPassenger : Passenger {
 		if (currentLeafBehavior.Name != "Idle") {
 			return;
 		}
-		bool afterImpact = SimulationManager.simulationManagerInstance.GetCurrentFlightPhase () == FlightPhaseType.PostImpact;
 		if (isSeated) {
 			Offer (hasSeatBeltFastened ? "UnfastenSeatBelt" : "FastenSeatBelt", null);
-			if (isBracing) {
-				Offer ("Unbrace", null);
-			} else if (afterImpact) {
-				Offer ("StandUp", null);
-			} else {
-				Offer ("Brace", null);
-			}
+			// The controls show Brace before the impact and StandUp after it.
+			Offer (isBracing ? "Unbrace" : "Brace", null);
+			Offer ("StandUp", null);
 		} else if (currentSeat != null && currentSeat.row != 0) {
 			Offer ("SitDown", null);
 			Seat right = GetSeatOnRight (), left = GetSeatOnLeft ();

@@ -82,8 +82,8 @@ namespace EvacGame.Tests
 			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
 			Person nearby = GameObject.Find("Passenger nearby").GetComponent<Person>();
 			Assert.Equal("Idle", nearby.currentLeafBehavior.Name);
-			Run(Brace, "wait 2");
 			Assert.Contains(Buttons + "2/Text: STAND", Screen);
+			Run(Brace, "wait 2");
 
 			Run(Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
 			UserPassenger user = GameObject.Find("MaleUser").GetComponent<UserPassenger>();
