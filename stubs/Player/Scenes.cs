@@ -95,5 +95,63 @@ namespace Player
 		{
 			return Hidden(path).AddComponent<MobileMenu>();
 		}
+
+		/// <summary>The on-screen controls every user control script finds: the behaviour buttons,
+		/// the sticks and the pause menu, wired to the script.</summary>
+		public static void ControlsPanel(UserControls controls)
+		{
+			Add<RectMask2D>("Canvas/BehaviorPanel/PanelWithBehaviorButtons", true);
+			for (int i = 1; i <= 9; i++) {
+				string button = "Canvas/BehaviorPanel/PanelWithBehaviorButtons/BehaviorButton" + i;
+				Add<Button>(button, true);
+				Label(button + "/Text", string.Empty);
+				Picture(button + "/Image");
+			}
+			controls.moveStickEnabler = Add<StickEnabler>("Canvas/MoveStick", true);
+			Picture("Canvas/MoveStick", "MoveStick");
+			controls.moveStickAreaEnabler = Add<StickEnabler>("Canvas/MoveStickArea", true);
+			Picture("Canvas/MoveStickArea");
+			controls.myPauseButton = Add<Button>("Canvas/PauseButton", true);
+			Picture("Canvas/PauseButton", "Pause");
+			PausePanel pausePanel = Add<PausePanel>("Canvas/PauseMenu", true);
+			pausePanel.panel = Hidden("Canvas/PauseMenu/Panel");
+			Label("Canvas/PauseMenu/Panel/ResumeButton/Text", "RESUME");
+			Label("Canvas/PauseMenu/Panel/MenuButton/Text", "MENU");
+			controls.myPausePanel = pausePanel;
+			pausePanel.userControls = controls;
+		}
+
+		/// <summary>A level's controls and the UI its scripts find: the subtitle, the error manager's
+		/// message panel and blood panel, and the behaviour icons.</summary>
+		public static void LevelControls(EvacGameUserControlsNew controls)
+		{
+			ControlsPanel(controls);
+			Label("Canvas/SubtitleText", string.Empty).gameObject.AddComponent<SubtitleManager>();
+			Picture("Canvas/MessageTextPanel");
+			Label("Canvas/MessageTextPanel/GameOverText", string.Empty);
+			Picture("Canvas/MessageTextPanel/Image");
+			Label("Canvas/MessageTextPanel/TouchToContinue", "Touch the screen to continue");
+			Picture("Canvas/BloodPanel");
+			controls.frontBackMovementLayerMask = 1 << LayerMask.NameToLayer("Default") | 1 << LayerMask.NameToLayer("Person");
+			controls.sideMovementLayerMask = controls.frontBackMovementLayerMask;
+			controls.luggageTexture = Icon("Luggage");
+			controls.moveRightTexture = Icon("MoveRight");
+			controls.moveLeftTexture = Icon("MoveLeft");
+			controls.fastenSeatBeltsTexture = Icon("SeatBeltFasten");
+			controls.sitDownTexture = Icon("SitDown");
+			controls.standUpTexture = Icon("StandUp");
+			controls.bendDownTexture = Icon("BendDown");
+			controls.riseTexture = Icon("Rise");
+			controls.exitTexture = Icon("GoExit");
+			controls.jumpTexture = Icon("Slide");
+			controls.unfastenSeatBeltsTexture = Icon("SeatBeltUnfasten");
+			controls.braceTexture = Icon("SeatBrace");
+			controls.noLuggageTexture = Icon("NoLuggage");
+			controls.seatOnRaftTexture = Icon("SeatOnRaft");
+			controls.lifeVestTexture = Icon("LifeVest");
+			controls.oxygenMaskTexture = Icon("OxygenMask");
+		}
+
+		static Sprite Icon(string name) { return Resources.Load<Sprite>("GUI/BehaviorSprites/" + name); }
 	}
 }

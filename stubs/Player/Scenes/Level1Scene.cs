@@ -29,29 +29,6 @@ namespace Player
 			Make("AisleRespawnPlace").transform.position = new Vector3(1.25f, 0f, 0f);
 			Make("OverHeadBin_RC 19/LuggageOnShelf").transform.position = new Vector3(1f, 2f, 0f);
 
-			Label("Canvas/SubtitleText", string.Empty).gameObject.AddComponent<SubtitleManager>();
-			Add<RectMask2D>("Canvas/BehaviorPanel/PanelWithBehaviorButtons", true);
-			for (int i = 1; i <= 9; i++) {
-				string button = "Canvas/BehaviorPanel/PanelWithBehaviorButtons/BehaviorButton" + i;
-				Add<Button>(button, true);
-				Label(button + "/Text", string.Empty);
-				Picture(button + "/Image");
-			}
-			StickEnabler moveStick = Add<StickEnabler>("Canvas/MoveStick", true);
-			Picture("Canvas/MoveStick", "MoveStick");
-			StickEnabler moveStickArea = Add<StickEnabler>("Canvas/MoveStickArea", true);
-			Picture("Canvas/MoveStickArea");
-			Button pauseButton = Add<Button>("Canvas/PauseButton", true);
-			Picture("Canvas/PauseButton", "Pause");
-			PausePanel pausePanel = Add<PausePanel>("Canvas/PauseMenu", true);
-			pausePanel.panel = Hidden("Canvas/PauseMenu/Panel");
-			Label("Canvas/PauseMenu/Panel/ResumeButton/Text", "RESUME");
-			Label("Canvas/PauseMenu/Panel/MenuButton/Text", "MENU");
-			Picture("Canvas/MessageTextPanel");
-			Label("Canvas/MessageTextPanel/GameOverText", string.Empty);
-			Picture("Canvas/MessageTextPanel/Image");
-			Label("Canvas/MessageTextPanel/TouchToContinue", "Touch the screen to continue");
-			Picture("Canvas/BloodPanel");
 
 			// The cabin: seat blocks, aisle zones and the volumes the level script watches.
 			for (int row = 17; row <= 21; row++)
@@ -117,37 +94,13 @@ namespace Player
 			Add<ShakeCamera>(User + "/CameraParent/Camera");
 
 			EvacGameUserControlsNew controls = user.AddComponent<EvacGameUserControlsNew>();
-			controls.frontBackMovementLayerMask = 1 << LayerMask.NameToLayer("Default") | 1 << LayerMask.NameToLayer("Person");
-			controls.sideMovementLayerMask = controls.frontBackMovementLayerMask;
-			controls.luggageTexture = Icon("Luggage");
-			controls.moveRightTexture = Icon("MoveRight");
-			controls.moveLeftTexture = Icon("MoveLeft");
-			controls.fastenSeatBeltsTexture = Icon("SeatBeltFasten");
-			controls.sitDownTexture = Icon("SitDown");
-			controls.standUpTexture = Icon("StandUp");
-			controls.bendDownTexture = Icon("BendDown");
-			controls.riseTexture = Icon("Rise");
-			controls.exitTexture = Icon("GoExit");
-			controls.jumpTexture = Icon("Slide");
-			controls.unfastenSeatBeltsTexture = Icon("SeatBeltUnfasten");
-			controls.braceTexture = Icon("SeatBrace");
-			controls.noLuggageTexture = Icon("NoLuggage");
-			controls.seatOnRaftTexture = Icon("SeatOnRaft");
-			controls.lifeVestTexture = Icon("LifeVest");
-			controls.oxygenMaskTexture = Icon("OxygenMask");
-			controls.moveStickEnabler = moveStick;
-			controls.moveStickAreaEnabler = moveStickArea;
-			controls.myPausePanel = pausePanel;
-			controls.myPauseButton = pauseButton;
-			pausePanel.userControls = controls;
+			LevelControls(controls);
 
 			Add<EvacGameErrorManager>("ErrorManager");
 			SMFor777OverrunEG5 simulation = Add<SMFor777OverrunEG5>("SimulationManager");
 			simulation.wingColliders = wings;
 			simulation.insideAudioSourcesParents = new Transform[0];
 		}
-
-		static Sprite Icon(string name) { return Resources.Load<Sprite>("GUI/BehaviorSprites/" + name); }
 
 		/// <summary>An object standing on the cabin floor at (x, z).</summary>
 		static GameObject Place(string path, float x, float z)

@@ -26,23 +26,6 @@ namespace Player
 			Label("Canvas/TutorialTitlePanel/TutorialTitleText", string.Empty);
 			foreach (string hint in new[] { "Swipe", "Touch", "Move", "Step" })
 				Picture("Canvas/Hints/" + hint, hint);
-			Add<RectMask2D>("Canvas/BehaviorPanel/PanelWithBehaviorButtons", true);
-			for (int i = 1; i <= 9; i++) {
-				string button = "Canvas/BehaviorPanel/PanelWithBehaviorButtons/BehaviorButton" + i;
-				Add<Button>(button, true);
-				Label(button + "/Text", string.Empty);
-				Picture(button + "/Image");
-			}
-			StickEnabler moveStick = Add<StickEnabler>("Canvas/MoveStick", true);
-			Picture("Canvas/MoveStick", "MoveStick");
-			StickEnabler moveStickArea = Add<StickEnabler>("Canvas/MoveStickArea", true);
-			Picture("Canvas/MoveStickArea");
-			Button pauseButton = Add<Button>("Canvas/PauseButton", true);
-			Picture("Canvas/PauseButton", "Pause");
-			PausePanel pausePanel = Add<PausePanel>("Canvas/PauseMenu", true);
-			pausePanel.panel = Hidden("Canvas/PauseMenu/Panel");
-			Label("Canvas/PauseMenu/Panel/ResumeButton/Text", "RESUME");
-			Label("Canvas/PauseMenu/Panel/MenuButton/Text", "MENU");
 
 			Place("1L", -2f, 12f).AddComponent<Door>();
 			Place("AircraftFront", 0f, 15f);
@@ -77,11 +60,7 @@ namespace Player
 			controls.fastenSeatBeltsTexture = Resources.Load<Sprite>("FastenSeatBelts");
 			controls.sitDownTexture = Resources.Load<Sprite>("SitDown");
 			controls.standUpTexture = Resources.Load<Sprite>("StandUp");
-			controls.moveStickEnabler = moveStick;
-			controls.moveStickAreaEnabler = moveStickArea;
-			controls.myPausePanel = pausePanel;
-			controls.myPauseButton = pauseButton;
-			pausePanel.userControls = controls;
+			ControlsPanel(controls);
 		}
 
 		/// <summary>An object standing on the cabin floor at (x, z).</summary>
