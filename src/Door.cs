@@ -1,11 +1,14 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine.AI;
 using Schemas;
 
 /// <summary>
 /// An aircraft exit. Once it is told to open it swings open over openingSeconds, and then it is
-/// open and its slide, if it has one, is asked to deploy.
+/// open and its slide, if it has one, is asked to deploy. Its children are the places of the way
+/// out: AislePlace inside it, OutsideRespawnPlace outside it, and InsideRespawnPlace where the user
+/// comes back after opening it wrongly.
 /// </summary>
 public class Door : MonoBehaviour {
 
@@ -51,6 +54,11 @@ public class Door : MonoBehaviour {
 		if (openedFor >= openingSeconds) {
 			opening = false;
 			open = true;
+			// An overwing hatch is thrown out: it falls free and people go round it.
+			if (!isFloorLevel) {
+				doorModel.AddComponent<Rigidbody> ();
+				doorModel.AddComponent<NavMeshObstacle> ();
+			}
 			Slide slide = GetComponent<Slide> ();
 			if (slide) {
 				slide.deployingRequested = true;

@@ -24,6 +24,23 @@ public class EvacGameLogger : MonoBehaviour {
 	/// <summary>The medal the run earned, "None" while none is given.</summary>
 	public string currentBadge = "None";
 
+	static readonly string[] badges = { "Gold", "Silver", "Bronze" };
+	/// <summary>
+	/// The most time score, in seconds, that earns Gold, Silver and Bronze, by levelNum; the
+	/// tutorial, the random mission and the editor's levels give no medal.
+	/// </summary>
+	static readonly int[][] badgeTimes = {
+		new int[0],
+		new[] { 150, 180, 240 },
+		new[] { 150, 180, 240 },
+		new[] { 150, 180, 240 },
+		new[] { 150, 180, 240 },
+		new[] { 120, 150, 210 },
+		new[] { 120, 150, 210 },
+		new int[0],
+		new int[0]
+	};
+
 	bool saved;
 	List<EvacGameLogEvent> logEvents = new List<EvacGameLogEvent> ();
 
@@ -64,11 +81,23 @@ public class EvacGameLogger : MonoBehaviour {
 
 	/// <summary>
 	/// Marks the run completed or not, stops the play time and keeps the run's record: level,
-	/// completion, play time and the logged events, one a line.
+	/// completion, play time and the logged events, one a line. A completed run earns its medal
+	/// and becomes the level's best result, which the menu shows on the level's card and which
+	/// unlocks the next level, when the level has none yet or this time score is lower.
 	/// </summary>
 	public void SaveLog (bool completed) {
 		isCompleted = completed;
 		saved = true;
+		if (completed) {
+			int badge = Array.FindIndex (badgeTimes [levelNum], limit => timeScore <= limit);
+			currentBadge = badge < 0 ? "None" : badges [badge];
+			string level = "LV" + levelNum;
+			if (PlayerPrefs.GetString (level + "BestScoreWings", string.Empty) == string.Empty || timeScore < PlayerPrefs.GetInt (level + "BestTimeScore", 0)) {
+				PlayerPrefs.SetString (level + "BestScoreWings", currentBadge);
+				PlayerPrefs.SetInt (level + "BestTimeScore", timeScore);
+				PlayerPrefs.Save ();
+			}
+		}
 		JSONObject record = new JSONObject (JSONObject.Type.OBJECT);
 		record.AddField ("level", levelName);
 		record.AddField ("levelNum", levelNum);
@@ -79,16 +108,11 @@ public class EvacGameLogger : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Keeps the level's best result, which the menu shows on the level's card and which unlocks
-	/// the next level: the time score and its badge, when the level has none yet or this time
-	/// score is lower.
+	/// Reports to the platform's game service the level's achievement and the time score on the
+	/// level's leaderboard.
 	/// </summary>
 	public void UnlockAchievementAndSendTimeScore () {
-		string level = "LV" + levelNum;
-		if (PlayerPrefs.GetString (level + "BestScoreWings", string.Empty) == string.Empty || timeScore < PlayerPrefs.GetInt (level + "BestTimeScore", 0)) {
-			PlayerPrefs.SetString (level + "BestScoreWings", currentBadge);
-			PlayerPrefs.SetInt (level + "BestTimeScore", timeScore);
-			PlayerPrefs.Save ();
-		}
+		Social.ReportProgress ("LV" + levelNum + "Completed", 100.0, null);
+		Social.ReportScore (timeScore, "LV" + levelNum + "TimeScore", null);
 	}
 }

@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// An engine explosion of the level: its sound, on the same object, and its effect objects (fire,
-/// smoke), hidden until it blows. Play blows it, Stop ends the sound while the effects burn on,
-/// Reset puts everything back as before the explosion.
+/// smoke), hidden until it blows. Play blows it, Stop ends the sound while the effects burn on.
 /// </summary>
 public class ExplosionManager : MonoBehaviour {
 
@@ -12,6 +11,7 @@ public class ExplosionManager : MonoBehaviour {
 	public GameObject[] effects = new GameObject[0];
 
 	AudioSource explosionSound;
+	bool blown;
 
 	void Awake () {
 		instance = this;
@@ -19,9 +19,8 @@ public class ExplosionManager : MonoBehaviour {
 	}
 
 	public void Play () {
-		foreach (GameObject effect in effects) {
-			effect.SetActive (true);
-		}
+		blown = true;
+		ShowEffects ();
 		explosionSound.Play ();
 	}
 
@@ -29,10 +28,22 @@ public class ExplosionManager : MonoBehaviour {
 		explosionSound.Stop ();
 	}
 
+	/// <summary>
+	/// After a rewind: the effects of an explosion that has blown start over, as the level goes on
+	/// from a time after it; one that has not blown stays hidden.
+	/// </summary>
 	public void Reset () {
-		Stop ();
+		if (blown) {
+			foreach (GameObject effect in effects) {
+				effect.SetActive (false);
+			}
+			ShowEffects ();
+		}
+	}
+
+	void ShowEffects () {
 		foreach (GameObject effect in effects) {
-			effect.SetActive (false);
+			effect.SetActive (true);
 		}
 	}
 }

@@ -1,17 +1,9 @@
-using System;
-
 namespace Schemas {
 
 	/// <summary>
 	/// The size and place of a fire at a time of the scenario; between two events they change
 	/// evenly.
 	/// </summary>
-	public class FireEventType {
-
-		public DateTime TimeStamp { get; set; }
-
-		public SizeType Size { get; set; }
-
-		public PositionType Position { get; set; }
+	public class FireEventType : SourceEventType {
 	}
 }

@@ -20,6 +20,18 @@ public class Passenger : Person {
 	public Airplane plane;
 	public PersonErrorType errorType;
 
+	const string luggageOnHand = "Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand/LuggageHorizontal";
+
+	/// <summary>
+	/// The luggage goes into the passenger's hand, or is left behind; luggage once taken is not
+	/// taken again.
+	/// </summary>
+	public void HoldLuggage (bool held) {
+		hasLuggage = held;
+		hadLuggage = true;
+		transform.Find (luggageOnHand).gameObject.SetActive (held);
+	}
+
 	/// <summary>
 	/// Seats the passenger in the seat they start from.
 	/// </summary>

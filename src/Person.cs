@@ -6,8 +6,9 @@ using Schemas;
 /// <summary>
 /// A person on board. A seated person is a child of their Seat's object. The cabin's front is +z
 /// and its right +x, with the centreline at x = 0, so a seat block lies left of it, right of it or
-/// across it. What the person does is one behaviour at a time: currentLeafBehavior names it and
-/// mainBehavior is its running component; once that has completed the person is Idle.
+/// across it. What the person does is one behaviour at a time, mainBehavior, its running component;
+/// a composite one runs leaf behaviours in turn. currentLeafBehavior names the behaviour or the
+/// leaf running; once mainBehavior has completed the person is Idle.
 /// </summary>
 public class Person : MonoBehaviour {
 
@@ -56,18 +57,27 @@ public class Person : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Ends what the person is doing and starts the behaviour, a copy of the one given: its
-	/// component, Name + "Behavior", or the plain MelmevelBehavior when it has none.
+	/// Ends what the person is doing and starts the behaviour as mainBehavior.
 	/// </summary>
 	public void SetTrackBehavior (PersonBehaviorType behavior) {
 		if (mainBehavior) {
 			mainBehavior.SafelyDestroy ();
 		}
+		mainBehavior = StartBehavior (behavior);
+	}
+
+	/// <summary>
+	/// Starts the behaviour, a copy of the one given, which currentLeafBehavior then names: its
+	/// component, Name + "Behavior", or the plain MelmevelBehavior when it has none. A composite
+	/// behaviour starts its leaves with it.
+	/// </summary>
+	public MelmevelBehavior StartBehavior (PersonBehaviorType behavior) {
 		currentLeafBehavior = new PersonBehaviorType { Name = behavior.Name, Target = behavior.Target, HealthCondition = behavior.HealthCondition };
 		Type type = Type.GetType (behavior.Name + "Behavior");
-		mainBehavior = (MelmevelBehavior)gameObject.AddComponent (type != null && type.IsSubclassOf (typeof (MelmevelBehavior)) ? type : typeof (MelmevelBehavior));
-		mainBehavior.behaviorName = behavior.Name;
-		mainBehavior.target = behavior.Target;
+		MelmevelBehavior component = (MelmevelBehavior)gameObject.AddComponent (type != null && type.IsSubclassOf (typeof (MelmevelBehavior)) ? type : typeof (MelmevelBehavior));
+		component.behaviorName = behavior.Name;
+		component.target = behavior.Target;
+		return component;
 	}
 
 	/// <summary>
@@ -165,7 +175,7 @@ public class Person : MonoBehaviour {
 	/// <summary>
 	/// The spot of the aisle beside the seat, on the side the person steps out to.
 	/// </summary>
-	Vector3 NearbyAisleSpot () {
+	public Vector3 NearbyAisleSpot () {
 		float side = IsOnLeftSeat () || IsOnCentralSeatCloserToRight () ? 1f : -1f;
 		return currentSeat.transform.position + new Vector3 (side * 0.5f, 0f, 0f);
 	}

@@ -819,7 +819,7 @@ public class SMFor777OverrunEG5 : SimulationManagerForEvacGame
                 if (!userPassenger.currentAisles.Exists(x => x.aisleName == Aisle.AisleName.Doors3)) {
                     if (currentMaxTime.Year == 2010) {
                         DateTime startDoors3Time = new DateTime(2009, 01, 15, 15, 31, 28);
-                        if (currentTime.Subtract(new TimeSpan(0, 0, 7)).Subtract(startDoors3Time).TotalSeconds < 0) {
+                        if (currentTime.Subtract(new TimeSpan(0, 0, 7)).Subtract(startDoors3Time).TotalSeconds > 0) {
                             newTime = currentTime.Subtract(new TimeSpan(0, 0, 7));
                         } else {
                             newTime = startDoors3Time;

@@ -1,15 +1,17 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Schemas;
 
 /// <summary>
 /// The simulation of a level: the people, sources and colliders of its scene, and its scenario,
 /// read from the Resources file "Scenarios/" + the level script's class name. The clock runs at
 /// simulationClockSpeed, the flight phase follows its events and each person gets their behaviour
-/// events when due.
+/// events when due. The level ends when the user reaches a safe area.
 /// </summary>
 public class SimulationManagerForEvacGame : SimulationManager {
 
@@ -66,6 +68,11 @@ public class SimulationManagerForEvacGame : SimulationManager {
 		fireSources = FindObjectsOfType<FireSource> ();
 		oxygenMaskList = new List<OxygenMask> (FindObjectsOfType<OxygenMask> ());
 		omDoors = new List<Transform> ();
+		foreach (OxygenMask mask in oxygenMaskList) {
+			if (mask.door && !omDoors.Contains (mask.door)) {
+				omDoors.Add (mask.door);
+			}
+		}
 		// The unsafe areas outside are the children of "UnsafeAreas", if the scene has them.
 		List<RedirectCollider> unsafeAreas = new List<RedirectCollider> ();
 		GameObject unsafeAreasParent = GameObject.Find ("UnsafeAreas");
@@ -89,6 +96,23 @@ public class SimulationManagerForEvacGame : SimulationManager {
 		}
 		foreach (CrewTrackType track in emergencyScenario.DynamicData.CrewTracks ?? new CrewTrackType[0]) {
 			GiveEvents (Array.Find (crew, c => c.name == track.Tag [0]), track.PersonBehaviorEvent);
+		}
+		// The scene's seats; only the generator's levels read the model's layout.
+		airplane = new Airplane (ElevgenAircraftModelType.A320);
+		// The slide of each exit with a track can deploy as the track's events allow.
+		SlideStatusTrackType[] slideTracks = emergencyScenario.DynamicData.AircraftTracks?.SlideStatusTrack ?? new SlideStatusTrackType[0];
+		slides = Array.ConvertAll (slideTracks, track => GameObject.Find (track.ExitName).GetComponent<Slide> ());
+		for (int i = 0; i < slides.Length; i++) {
+			slides [i].statusEventQueue = new Queue<SlideStatusEventType> (slideTracks [i].SlideStatusEvent);
+		}
+		// The nth fire and smoke tracks drive the scene's nth fire and smoke sources.
+		FireTrackType[] fireTracks = emergencyScenario.DynamicData.AircraftTracks?.FireTrack ?? new FireTrackType[0];
+		for (int i = 0; i < fireTracks.Length; i++) {
+			fireSources [i].fireEventQueue = new Queue<FireEventType> (fireTracks [i].FireEvent);
+		}
+		SmokeTrackType[] smokeTracks = emergencyScenario.DynamicData.AircraftTracks?.SmokeTrack ?? new SmokeTrackType[0];
+		for (int i = 0; i < smokeTracks.Length; i++) {
+			smokeSources [i].smokeEventQueue = new Queue<SmokeEventType> (smokeTracks [i].SmokeEvent);
 		}
 	}
 
@@ -115,12 +139,41 @@ public class SimulationManagerForEvacGame : SimulationManager {
 		foreach (CrewMember member in crew) {
 			HandDueEvent (member);
 		}
+		foreach (Slide slide in slides) {
+			if (slide.statusEventQueue.Count > 0 && slide.statusEventQueue.Peek ().TimeStamp <= currentTime) {
+				slide.deployable = slide.statusEventQueue.Dequeue ().Deployable;
+			}
+		}
+		foreach (FireSource source in fireSources) {
+			source.currentFireEvent = SourceEventType.Follow (source.fireEventQueue, source.currentFireEvent, currentTime, source.transform, ref source.size);
+		}
+		foreach (SmokeSource source in smokeSources) {
+			source.currentSmokeEvent = SourceEventType.Follow (source.smokeEventQueue, source.currentSmokeEvent, currentTime, source.transform, ref source.size);
+		}
 	}
 
 	void HandDueEvent (Person person) {
 		if (person.behaviorEventQueue.Count > 0 && person.behaviorEventQueue.Peek ().TimeStamp <= currentTime) {
 			person.SetTrackBehavior (person.behaviorEventQueue.Dequeue ().Behavior);
 		}
+	}
+
+	/// <summary>
+	/// Ends the level once the user has reached a safe area: the clock stops, the run is saved as
+	/// completed and the debriefing loads after the fade.
+	/// </summary>
+	protected virtual void LateUpdate () {
+		if (simulationClockSpeed > 0 && userPassenger.scenarioCompleted) {
+			simulationClockSpeed = 0f;
+			EvacGameLogger.loggerInstance.SaveLog (true);
+			StartCoroutine (FadeOutAndLoadDebriefing ());
+		}
+	}
+
+	IEnumerator FadeOutAndLoadDebriefing () {
+		FadeInOut.instance.FadeOut (1f);
+		yield return new WaitForSeconds (1f);
+		SceneManager.LoadScene ("EG_Debriefing_Mobile");
 	}
 
 	/// <summary>
@@ -137,6 +190,9 @@ public class SimulationManagerForEvacGame : SimulationManager {
 	/// </summary>
 	protected void TriggerMasks () {
 		masksTriggered = true;
+		foreach (OxygenMask mask in oxygenMaskList) {
+			mask.Drop ();
+		}
 	}
 
 	/// <summary>

@@ -25,6 +25,7 @@ namespace Player
 				CrossPlatformInputManager.SetAxis(axis, 0f);
 			EngineHost.SceneSetup = Scenes.SetUp;
 			Resources.prefabs["Prefabs/GameOverFire"] = new[] { typeof(Fire) };
+			Resources.prefabs["Prefabs/ElevgenRandom"] = new[] { typeof(ElevgenRandom) };
 			EngineHost.LoadNow(scene);
 			EngineHost.RunFrame(FrameStep);
 		}

@@ -15,6 +15,14 @@ namespace Player
 			{ "EG_Test", KnowledgeTestScene.Build },
 			{ "EG00_Tutorial_A320", TutorialScene.Build },
 			{ "EG01_Overrun_777", Level1Scene.Build },
+			{ "EG_Debriefing_Mobile", DebriefingScene.Build },
+			{ "AirbusA320", AirbusA320Scene.Build },
+			{ "Airport", TerrainScene.Build },
+			{ "River", TerrainScene.Build },
+			{ "LevelEditor", LevelEditorScene.Build },
+			{ "EG02_UnplannedDitching_A320", Level2Scene.Build },
+			{ "EG05_RejectedTakeOff", Level5Scene.Build },
+			{ "EG04_Survivor", Level4Scene.Build },
 		};
 
 		public static bool SetUp(string scene)

@@ -35,6 +35,32 @@ namespace EvacGame.Tests
 
 		protected string Screen { get { return Host.Show(); } }
 
+		/// <summary>Runs until the level's clock reaches the time.</summary>
+		protected void Until(double seconds)
+		{
+			for (int i = 0; i < 3000 && Level1Tests.Clock < seconds; i++)
+				Run("wait 0.1");
+		}
+
+		/// <summary>From the menu, the levels before it played: the level's card, a tap, then the touch to start.</summary>
+		protected void StartLevel(int level, string language = "", int subtitles = 0)
+		{
+			Start("EG_Menu_Mobile");
+			PlayerPrefs.SetInt("GraphicsWarningShown", 1);
+			PlayerPrefs.SetInt("TutorialPlayed", 1);
+			for (int i = 1; i < level; i++)
+				PlayerPrefs.SetString("LV" + i + "BestScoreWings", "Gold");
+			PlayerPrefs.SetString("Language", language);
+			PlayerPrefs.SetInt("UseSubtitles", subtitles);
+			PlayerPrefs.Save();
+			Start("EG_Menu_Mobile");
+			Run("click GUI/Main/PlayButton ShowMenu GUI/Levels", "click GUI/Levels/PointsPanel/Point" + level + " GoToLevel " + level, "wait 1");
+			Run("click GUI/Levels/LevelPanel/Level_0" + level + "/Base/Unlocked TouchLevel " + level, "touch began 500 500", "touch ended 505 500", "wait 1");
+			if (!Screen.Contains("TouchToStartButton"))
+				Run("wait 0.5");
+			Run("click GUI/Loading/TouchToStartButton ContinueToScene", "wait 1");
+		}
+
 		public void Dispose()
 		{
 			EngineHost.Reset();

@@ -12,41 +12,22 @@ namespace EvacGame.Tests
 {
 	public class Level1Tests : GameTest
 	{
-		const string Buttons = "Canvas/BehaviorPanel/PanelWithBehaviorButtons/BehaviorButton";
+		internal const string Buttons = "Canvas/BehaviorPanel/PanelWithBehaviorButtons/BehaviorButton";
 		/// <summary>The belt button (fasten or release), the brace button (brace or rise) and stand up.</summary>
-		const string Belt = "click " + Buttons + "3 BehaviorButtonClicked 2", Brace = "click " + Buttons + "4 BehaviorButtonClicked 3", StandUp = "click " + Buttons + "2 BehaviorButtonClicked 1";
+		internal const string Belt = "click " + Buttons + "3 BehaviorButtonClicked 2", Brace = "click " + Buttons + "4 BehaviorButtonClicked 3", StandUp = "click " + Buttons + "2 BehaviorButtonClicked 1";
 
 		/// <summary>Seconds of the level's clock.</summary>
-		static double Clock
+		internal static double Clock
 		{
 			get { SimulationManager sm = SimulationManager.simulationManagerInstance; return (sm.currentTime - sm.initialTime).TotalSeconds; }
 		}
 
-		static int Fatal(FatalErrorCause cause) { return EvacGameLogger.loggerInstance.fatalErrors[(int)cause]; }
+		internal static int Fatal(FatalErrorCause cause) { return EvacGameLogger.loggerInstance.fatalErrors[(int)cause]; }
 
-		/// <summary>From the menu: level 1's card, a tap, then the touch to start.</summary>
 		void StartLevel1(string language = "", int subtitles = 0)
 		{
-			Start("EG_Menu_Mobile");
-			PlayerPrefs.SetInt("GraphicsWarningShown", 1);
-			PlayerPrefs.SetInt("TutorialPlayed", 1);
-			PlayerPrefs.SetString("Language", language);
-			PlayerPrefs.SetInt("UseSubtitles", subtitles);
-			PlayerPrefs.Save();
-			Start("EG_Menu_Mobile");
-			Run("click GUI/Main/PlayButton ShowMenu GUI/Levels", "click GUI/Levels/PointsPanel/Point1 GoToLevel 1", "wait 1");
-			Run("click GUI/Levels/LevelPanel/Level_01/Base/Unlocked TouchLevel 1", "touch began 500 500", "touch ended 505 500", "wait 1");
-			if (!Screen.Contains("TouchToStartButton"))
-				Run("wait 0.5");
-			Run("click GUI/Loading/TouchToStartButton ContinueToScene", "wait 1");
+			StartLevel(1, language, subtitles);
 			Assert.Contains("load scene: EG01_Overrun_777", output);
-		}
-
-		/// <summary>Runs until the level's clock reaches the time.</summary>
-		void Until(double seconds)
-		{
-			for (int i = 0; i < 3000 && Clock < seconds; i++)
-				Run("wait 0.1");
 		}
 
 		/// <summary>Belt fastened and brace taken at 20 s, then on to the impact.</summary>
@@ -90,8 +71,8 @@ namespace EvacGame.Tests
 			Assert.False(user.isSeated);
 			Assert.Null(user.currentSeat);
 			Assert.Contains(user.currentAisles, aisle => aisle.aisleName == Aisle.AisleName.From3To4R);
-			Assert.Equal("ExitPlane", nearby.currentLeafBehavior.Name);
-			Assert.Equal("ExitPlane", GameObject.Find("Passenger 4To3 1").GetComponent<Person>().currentLeafBehavior.Name);
+			Assert.Equal("ExitPlane", nearby.mainBehavior.behaviorName);
+			Assert.Equal("ExitPlane", GameObject.Find("Passenger 4To3 1").GetComponent<Person>().mainBehavior.behaviorName);
 
 			Run("key Escape");
 			Assert.Equal(0f, Time.timeScale);

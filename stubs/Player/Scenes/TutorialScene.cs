@@ -27,7 +27,7 @@ namespace Player
 			foreach (string hint in new[] { "Swipe", "Touch", "Move", "Step" })
 				Picture("Canvas/Hints/" + hint, hint);
 
-			Place("1L", -2f, 12f).AddComponent<Door>();
+			Place("1L", -2f, 12f).AddComponent<Door>().isFloorLevel = true;
 			Place("AircraftFront", 0f, 15f);
 			Box(Place("Flight Assistant 1", 0.5f, 12f), "Person");
 			Box(Place("WingsTo1", -3f, -4f), "Default").isTrigger = true;

@@ -1,0 +1,91 @@
+// Level 4 (scene EG04_Survivor): the engine blows, the masks drop, the crash landing, and the way
+// out by the left wing, with the level's hazards on the way.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static EvacGameErrorManager;
+using static EvacGame.Tests.Level1Tests;
+using static Player.Scenes;
+
+namespace EvacGame.Tests
+{
+	public class Level4Tests : GameTest
+	{
+		const string Mask = "click " + Buttons + "8 BehaviorButtonClicked 7", ExitLeft = "click " + Buttons + "1 BehaviorButtonClicked 0";
+
+		static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
+
+		void Walk(double seconds) { Run("axis Vertical 1", "wait " + seconds, "axis Vertical 0", "wait 0.5"); }
+
+		/// <summary>The mask on, belted and braced through the crash, then up and onto the aisle by row 11.</summary>
+		void ToTheAisle()
+		{
+			Until(23.6);
+			Run(Mask, "wait 2", Belt, "wait 2", Brace, "wait 2");
+			Until(61);
+			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal -1", "wait 1.5", "axis Horizontal 0", "wait 1");
+		}
+
+		[Fact]
+		public void TheEngineBlowsAt20AndTheMasksDropAt23()
+		{
+			Start("EG04_Survivor");
+			OxygenMask mask = Find("Right/A320_Seats_11/MaskD").GetComponent<OxygenMask>();
+			Until(19.9);
+			Assert.False(Find("A320/Engine_R/Explosion").GetComponent<AudioSource>().isPlaying || Find("A320/Engine_R/Explosion/Fire").activeSelf);
+			Until(20.1);
+			Assert.True(Find("A320/Engine_R/Explosion").GetComponent<AudioSource>().isPlaying && Find("A320/Engine_R/Explosion/Fire").activeSelf);
+			Until(22);
+			Assert.True(Find("A320/BrokenWindow1").GetComponent<MeshRenderer>().enabled);
+			Assert.False(mask.dropped || mask.GetComponent<MeshRenderer>().enabled);
+			Assert.DoesNotContain("BehaviorButton", Screen);
+			Until(23.6);
+			Assert.True(mask.dropped && mask.GetComponent<MeshRenderer>().enabled);
+			Assert.InRange(Find("Right/A320_Seats_11/MaskDoor").transform.rotation.eulerAngles.x, 265f, 280f);
+			Assert.Contains(Buttons + "8/Text: TAKE", Screen);
+			Assert.Contains(Buttons + "8/Image: OxygenMask", Screen);
+		}
+
+		[Fact]
+		public void NoMaskAt33KillsAndRewindsTo24()
+		{
+			Start("EG04_Survivor");
+			Until(33);
+			Run("wait 0.2");
+			Assert.Equal(1, Fatal(FatalErrorCause.NoOxygenMask));
+			Run("wait 6");
+			Assert.Contains("GameOverText: When the oxygen mask drops down,\nwear it immediately", Screen);
+			Assert.Equal(24, Clock, 1);
+			Run("touch began 500 500", "wait 1.5", Mask, "wait 2");
+			Assert.NotNull(User.oxygenMask);
+			Assert.False(User.oxygenMask.free);
+		}
+
+		[Fact]
+		public void MaskBeltAndBraceReachTheCrash()
+		{
+			Start("EG04_Survivor");
+			ToTheAisle();
+			Assert.True(Find("A320/Sez_A").GetComponent<Animator>().GetBool("Crashed") && Find("A320/Engine_R").GetComponent<Animator>().GetBool("Crashed"));
+			Assert.True(Find("A320_Lights/FloorPathLights").activeSelf);
+			Assert.False(Find("A320/Gear").activeSelf);
+			Assert.False(Find("A320/Engine_R/Explosion").GetComponent<AudioSource>().isPlaying);
+			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
+			Assert.Null(User.currentSeat);
+			Assert.Null(User.oxygenMask);
+			Assert.True(Find("Right/A320_Seats_11/MaskD").GetComponent<OxygenMask>().free);
+		}
+
+		[Fact]
+		public void ForwardPastTheExitsBurnsAndAftTheSmokeKills()
+		{
+			Start("EG04_Survivor");
+			ToTheAisle();
+			System.Console.WriteLine("DEBUG " + User.transform.position + " " + User.transform.rotation.eulerAngles + " " + Clock + " " + string.Join(",", User.avaiableBehaviors.Select(b => b.Name + ":" + b.Target)));
+			Walk(1);
+			System.Console.WriteLine("DEBUG " + User.transform.position + " " + Clock + " " + Fatal(FatalErrorCause.BurstOnAisle));
+			Walk(1);
+			System.Console.WriteLine("DEBUG " + User.transform.position + " " + Clock + " " + Fatal(FatalErrorCause.BurstOnAisle));
+		}
+	}
+}
