@@ -14,6 +14,9 @@ public class ExitOverwingDoorBehavior : UserScriptedBehavior {
 		while (!IsOpen ()) {
 			yield return null;
 		}
+		// Off the seat block, if the user stood on it at the hatch, and out.
+		user.AssignSeat (null);
+		GetComponent<Animator> ().SetBool ("OnSeatBlock", false);
 		yield return StartCoroutine (GlideTo (door.transform.Find ("AislePlace"), 0.5f));
 		yield return StartCoroutine (GlideTo (door.transform.Find ("OutsideRespawnPlace"), 1.5f));
 		user.chosenExit = target;

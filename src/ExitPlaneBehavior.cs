@@ -23,6 +23,13 @@ public class ExitPlaneBehavior : MelmevelBehavior {
 		get { return "MoveOnAisle"; }
 	}
 
+	/// <summary>
+	/// The person goes out by the exit once beside it, rather than stopping there.
+	/// </summary>
+	protected virtual bool GoesOut {
+		get { return true; }
+	}
+
 	void Start () {
 		completed = false;
 		person = GetComponent<Person> ();
@@ -54,7 +61,7 @@ public class ExitPlaneBehavior : MelmevelBehavior {
 			return null;
 		}
 		if (last == MoveOnAisle) {
-			return new PersonBehaviorType { Name = "ExitDoor", Target = target };
+			return GoesOut ? new PersonBehaviorType { Name = "ExitDoor", Target = target } : null;
 		}
 		if (person.isSeated) {
 			return new PersonBehaviorType { Name = "StandUp" };

@@ -24,6 +24,7 @@ public class MoveOnAisleWithLuggageBehavior : MoveOnAisleBehavior {
 			}
 			// The bin is the shelf's sibling named alike; open, it turns on its hinge.
 			shelf.parent.Find (shelf.name.Replace ("LuggageOnShelfPassenger", "OverheadBin")).localEulerAngles = new Vector3 (0f, 0f, 90f);
+			agent.SetDestination (transform.position);
 			GetComponent<Animator> ().SetTrigger ("TakeLuggage");
 			yield return new WaitForSeconds (1f);
 			shelf.gameObject.SetActive (false);

@@ -2,23 +2,39 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Goes out by the overwing exit, target: the user reaches its AislePlace, from a seat of its row
-/// as well as from the aisle, then runs OpenOverwingDoor and ExitOverwingDoor in turn.
+/// Goes out by the overwing exit, target: the user reaches the hatch over the seat block of its
+/// row, from a seat of it as well as from the aisle, and standing there runs OpenOverwingDoor, then
+/// ExitOverwingDoor.
 /// </summary>
 public class ReachAndExitDoorOnWingsBehavior : MelmevelBehavior {
 
 	MelmevelBehavior step;
 
+	/// <summary>
+	/// The user goes out once the hatch is open.
+	/// </summary>
+	protected virtual bool GoesOut {
+		get { return true; }
+	}
+
 	void Start () {
 		completed = false;
 		Person person = GetComponent<Person> ();
-		// The controls place a user who is off the seats; one on a seat leaves it for the place.
-		if (person.currentSeat != null) {
-			person.AssignSeat (null);
-			person.isSeated = false;
-			GetComponent<Animator> ().SetBool ("OnSeatBlock", false);
-			transform.position = GameObject.Find (target).transform.Find ("AislePlace").position;
+		// The controls place a user from the aisle at the exit's AislePlace, from where he steps onto
+		// the seat of its row nearest to the hatch; one on a seat stands up on it.
+		if (person.currentSeat == null) {
+			Transform exit = GameObject.Find (target).transform;
+			Seat nearest = null;
+			foreach (Seat seat in FindObjectsOfType<Seat> ()) {
+				if (seat.row != 0 && (nearest == null || Utils.FloorDistance (seat.transform.position, exit.position) < Utils.FloorDistance (nearest.transform.position, exit.position))) {
+					nearest = seat;
+				}
+			}
+			person.AssignSeat (nearest);
 		}
+		person.isSeated = false;
+		GetComponent<Animator> ().SetBool ("Seated", false);
+		GetComponent<Animator> ().SetBool ("OnSeatBlock", true);
 		step = Step ("OpenOverwingDoor");
 	}
 
@@ -27,7 +43,7 @@ public class ReachAndExitDoorOnWingsBehavior : MelmevelBehavior {
 			return;
 		}
 		step.SafelyDestroy ();
-		if (step is OpenOverwingDoorBehavior) {
+		if (step is OpenOverwingDoorBehavior && GoesOut) {
 			step = Step ("ExitOverwingDoor");
 		} else {
 			completed = true;

@@ -1,6 +1,10 @@
 /// <summary>
-/// Goes out by an overwing exit, target, that should not be opened: the user forces it open as
-/// any other, and the level decides what comes of it.
+/// Forces open an overwing exit, target, that should not be opened: the user reaches and opens it
+/// as any other, and stays; the level decides what comes of it.
 /// </summary>
 public class ReachAndForceOpenDoorOnWingsBehavior : ReachAndExitDoorOnWingsBehavior {
+
+	protected override bool GoesOut {
+		get { return false; }
+	}
 }

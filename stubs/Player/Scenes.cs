@@ -23,6 +23,7 @@ namespace Player
 			{ "EG02_UnplannedDitching_A320", Level2Scene.Build },
 			{ "EG05_RejectedTakeOff", Level5Scene.Build },
 			{ "EG04_Survivor", Level4Scene.Build },
+			{ "EG03_AFatalEncounter", Level3Scene.Build },
 		};
 
 		public static bool SetUp(string scene)

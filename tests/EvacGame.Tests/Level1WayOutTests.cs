@@ -102,20 +102,21 @@ namespace EvacGame.Tests
 		public void KeepingTheBagOrStandingStillOnTheAisleBurnsTheUser()
 		{
 			ToTheAisle();
-			Run(Luggage, "wait 2", "wait 7.5");
+			Run(Luggage, "wait 9.5");
 			Assert.Equal(1, Fatal(FatalErrorCause.KeepLuggage));
 			Run("wait 2");
 			Assert.Equal(Place("AisleRespawnPlace"), At);
 			Assert.True(Find("OverHeadBin_RC 19/LuggageOnShelf").activeSelf);
 			Assert.False(User.hasLuggage);
-			Run("touch began 500 500", "wait 1.5", "wait 10.5");
+			Run("touch began 500 500", "wait 12");
 			Assert.Equal("GPStop", Voice("2DSoundEvent").clip.name);
 			Assert.Equal(1, EvacGameLogger.loggerInstance.nonFatalErrors[(int)NonFatalErrorCause.WastedTimeOnAisle]);
-			Run("wait 10", "wait 6");
+			Run("wait 16");
 			Assert.Equal(1, Fatal(FatalErrorCause.BurstOnAisle));
 			Assert.Equal(104, Clock, 1);
 		}
 
+		/// <summary>Once door 3 is reached, the rewind of a BurstOnAisle outside it is to no earlier than 15:31:28 (158 s).</summary>
 		[Fact]
 		public void LingeringPastDoor3BurnsAndTheClockGoesToNoEarlierThanItsTime()
 		{

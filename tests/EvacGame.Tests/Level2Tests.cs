@@ -55,6 +55,9 @@ namespace EvacGame.Tests
 			Assert.Contains(Buttons + "7/Text: OPEN", Screen);
 			Run(Door, "wait 3.5");
 			Assert.True(Find("1L").GetComponent<Slide>().deployed && Find("1L/RaftBarriers").activeSelf);
+			Assert.True(Find("Water/CabinWater").activeSelf && Find("RedirectCollider2R").GetComponent<CapsuleCollider>().isTrigger);
+			MelmevelBehavior redirected = GameObject.Find("Passenger redirect").GetComponent<Person>().mainBehavior;
+			Assert.Equal("ExitPlane_StopAtExit RightOverwing2", redirected.behaviorName + " " + redirected.target);
 			Run(Vest, "wait 2");
 			Assert.True(User.hasInflatedLiveVest);
 			Run("axis Vertical 1", "axis Vertical 0", "wait 2.5");
@@ -63,8 +66,6 @@ namespace EvacGame.Tests
 			Run(Raft, "wait 2");
 			Assert.Equal("01A", User.transform.parent.name);
 			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum() + EvacGameLogger.loggerInstance.nonFatalErrors.Sum());
-			Assert.True(Find("Water/CabinWater").activeSelf && Find("RedirectCollider2R").GetComponent<CapsuleCollider>().isTrigger);
-			Assert.Equal("RightOverwing2", GameObject.Find("Passenger redirect").GetComponent<Person>().currentLeafBehavior.Target);
 
 			Run("wait 2", "click " + Score + "ForwardButton ForwardPressed", "wait 0.5");
 			Assert.Contains("load scene: EG_Debriefing_Mobile", output);

@@ -1,5 +1,6 @@
 // Level 4 (scene EG04_Survivor): the engine blows, the masks drop, the crash landing, and the way
 // out by the left wing, with the level's hazards on the way.
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -47,7 +48,7 @@ namespace EvacGame.Tests
 		}
 
 		[Fact]
-		public void NoMaskAt33KillsAndRewindsTo24()
+		public void NoMaskAt33RewindsTo24AndNoBeltTo40WithTheEngineStillBurning()
 		{
 			Start("EG04_Survivor");
 			Until(33);
@@ -59,6 +60,11 @@ namespace EvacGame.Tests
 			Run("touch began 500 500", "wait 1.5", Mask, "wait 2");
 			Assert.NotNull(User.oxygenMask);
 			Assert.False(User.oxygenMask.free);
+			Until(44);
+			Run("wait 9");
+			Assert.Equal(1, Fatal(FatalErrorCause.NoSeatBelt));
+			Assert.Equal(40, Clock, 1);
+			Assert.True(Find("A320/Engine_R/Explosion/Fire").activeSelf);
 		}
 
 		[Fact]
@@ -81,11 +87,45 @@ namespace EvacGame.Tests
 		{
 			Start("EG04_Survivor");
 			ToTheAisle();
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + User.transform.rotation.eulerAngles + " " + Clock + " " + string.Join(",", User.avaiableBehaviors.Select(b => b.Name + ":" + b.Target)));
-			Walk(1);
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + Clock + " " + Fatal(FatalErrorCause.BurstOnAisle));
-			Walk(1);
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + Clock + " " + Fatal(FatalErrorCause.BurstOnAisle));
+			Walk(3);
+			Assert.Equal(1, Fatal(FatalErrorCause.BurstOnAisle));
+			double burnt = Clock;
+			Run("wait 9");
+			Assert.Equal(Find("LeftOverwing1/AislePlace").transform.position, User.transform.position);
+			Assert.Equal(burnt - 1, Clock, 1);
+			Run("touch began 500 500", "wait 1.5", "axis HorizontalR 1", "wait 2", "axis HorizontalR 0");
+			Walk(8);
+			Assert.Equal(1, Fatal(FatalErrorCause.LongInsideSmoke));
+			Run("wait 4");
+			Assert.Equal(Find("AisleRespawnPlace").transform.position, User.transform.position);
+			Assert.Equal(65, Clock, 1);
+			Assert.Equal(0, Fatal(FatalErrorCause.InsideSmoke));
+		}
+
+		[Fact]
+		public void OutByTheLeftWingToTheDebriefingLevel5AndTheSecondTest()
+		{
+			Start("EG_Menu_Mobile");
+			PlayerPrefs.SetInt("FirstTestProposed", 1);
+			PlayerPrefs.SetInt("FirstTestCompleted", 1);
+			PlayerPrefs.Save();
+			StartLevel(4);
+			Assert.Contains("load scene: EG04_Survivor", output);
+			ToTheAisle();
+			Run(ExitLeft, "wait 5");
+			Assert.Equal("LeftOverwing2", User.chosenExit);
+			Walk(0.5);
+			Run("click " + Buttons + "7 BehaviorButtonClicked 6", "wait 3");
+			Assert.True(Vector3.Distance(Find("LeftOverwing2/Slide/SlideEnd").transform.position, User.transform.position) < 0.01f);
+			Walk(7);
+			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
+			Assert.Contains("load scene: EG_Debriefing_Mobile", output);
+			Assert.NotEmpty(PlayerPrefs.GetString("LV4BestScoreWings", ""));
+			Run("key Escape", "wait 2");
+			Assert.Equal("load scene: EG_Test", output.Last());
+			Assert.Contains("Request_Second/Base/Text", Screen);
+			Run("key Escape", "click TestGUI/Request_Exit/Base/QuitButton QuitTest", "wait 0.1");
+			Assert.Contains("\"PrePost\":1", File.ReadAllText(Directory.GetFiles(Path.Combine(data, "Records", "KnowledgeTest")).Single()));
 		}
 	}
 }

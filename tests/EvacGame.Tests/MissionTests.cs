@@ -67,6 +67,8 @@ namespace EvacGame.Tests
 			Passenger[] others = Object.FindObjectsOfType<Passenger>().Where(p => p != User).ToArray();
 			Assert.Contains(others, p => p.chosenExit == "1L");
 			Assert.DoesNotContain(others, p => p.chosenExit.StartsWith("2"));
+			Assert.True(GameObject.Find("LeftOverwing1").GetComponent<Slide>().deployed && GameObject.Find("1L").GetComponent<Slide>().deployed);
+			Assert.False(GameObject.Find("2L").GetComponent<Slide>().deployable);
 
 			Run("click " + Over + "ExitToMenu ExitToMenu", "wait 2");
 			Assert.Contains("load scene: EG_Menu_Mobile", output.Last());

@@ -16,15 +16,24 @@ namespace Player
 {
 	public static class Level1Scene
 	{
-		const string User = "Seats/Centre/19G/MaleUser";
 		static readonly float[] columnX = { -2.75f, -2.25f, -1.75f, -0.75f, -0.25f, 0.25f, 0.75f, 1.75f, 2.25f, 2.75f };
 
 		public static void Build()
 		{
-			Make("StepCube");
+			RedirectCollider[] wings = Cabin("19G");
 			Make("AisleRespawnPlace").transform.position = new Vector3(1.25f, 0f, 0f);
 			Make("OverHeadBin_RC 19/LuggageOnShelf").transform.position = new Vector3(1f, 2f, 0f);
+			SMFor777OverrunEG5 simulation = Add<SMFor777OverrunEG5>("SimulationManager");
+			simulation.wingColliders = wings;
+			simulation.insideAudioSourcesParents = new Transform[0];
+		}
 
+		/// <summary>What levels 1 and 3 share: the cabin, its doors, the wings and the aircraft, the
+		/// people with the user in the seat (row and letter), and the error manager; returns the wing
+		/// colliders.</summary>
+		internal static RedirectCollider[] Cabin(string userSeat)
+		{
+			Make("StepCube");
 
 			// The cabin: seat blocks, aisle zones and the volumes the level script watches.
 			for (int row = 17; row <= 21; row++)
@@ -91,13 +100,11 @@ namespace Player
 			Crew("Flight Assistant 3R", 2.6f, 3.5f).AddComponent<EvacGameManageFlowOnExitBehavior>();
 			Crew("Flight Assistant 4R", 2.6f, -4f).AddComponent<BlockExitBehavior>();
 
-			Seated("MaleUser", "19G");
-			Rig(User);
+			Seated("MaleUser", userSeat);
+			Rig(SeatPath(userSeat) + "/MaleUser");
 
 			Add<EvacGameErrorManager>("ErrorManager");
-			SMFor777OverrunEG5 simulation = Add<SMFor777OverrunEG5>("SimulationManager");
-			simulation.wingColliders = wings;
-			simulation.insideAudioSourcesParents = new Transform[0];
+			return wings;
 		}
 
 		/// <summary>What every level's scene has: the event system, the logger, the fade and the 2D
@@ -175,8 +182,12 @@ namespace Player
 		/// <summary>A person sitting in the seat (row and letter), a child of the seat's object.</summary>
 		static GameObject Seated(string name, string seat)
 		{
-			string block = seat[2] <= 'C' ? "Left" : seat[2] <= 'G' ? "Centre" : "Right";
-			return Sit("Seats/" + block + "/" + seat + "/" + name);
+			return Sit(SeatPath(seat) + "/" + name);
+		}
+
+		static string SeatPath(string seat)
+		{
+			return "Seats/" + (seat[2] <= 'C' ? "Left" : seat[2] <= 'G' ? "Centre" : "Right") + "/" + seat;
 		}
 
 		/// <summary>A person sitting in the seat whose object is the path's parent; MaleUser is the user.</summary>

@@ -58,7 +58,7 @@ namespace Player
 			// slide's top on the wing and its end on the ground, 3 m below.
 			foreach (string side in new[] { "Left", "Right" })
 				for (int n = 1; n <= 2; n++) {
-					float x = side == "Left" ? -1f : 1f, z = RowZ(12 - n);
+					float x = side == "Left" ? -1f : 1f, z = RowZ(9 + n);
 					string exit = side + "Overwing" + n;
 					Door door = Place(exit, x * 1.95f, z).AddComponent<Door>();
 					door.isOnWings = true;
