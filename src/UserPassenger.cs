@@ -87,7 +87,7 @@ public class UserPassenger : Passenger {
 					Offer ("ExitFLDoorOnWings", door.name);
 				} else if (door.isFloorLevel && SimulationManager.simulationManagerInstance.evacuationIsOnWater && Vector3.Angle (transform.forward, toDoor) < 45f &&
 					Utils.FloorDistance (door.transform.Find ("AislePlace").position, transform.position) < 1.5f) {
-					// On the water the door is opened, then gone out by onto its raft once deployed.
+					// On the water the door is opened, then the user goes out onto its deployed raft.
 					Slide raft = door.GetComponent<Slide> ();
 					if (!door.open) {
 						Offer ("OpenFloorLevelDoor", door.name);

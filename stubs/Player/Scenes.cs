@@ -24,6 +24,7 @@ namespace Player
 			{ "EG05_RejectedTakeOff", Level5Scene.Build },
 			{ "EG04_Survivor", Level4Scene.Build },
 			{ "EG03_AFatalEncounter", Level3Scene.Build },
+			{ "EG06_CabinSmoke", Level6Scene.Build },
 		};
 
 		public static bool SetUp(string scene)

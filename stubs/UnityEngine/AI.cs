@@ -1,5 +1,5 @@
 // Stand-in for Unity's navigation: an agent walks straight towards its destination at its speed
-// each frame, turned the way it walks; an obstacle only holds its flags.
+// each frame, turned the way it walks, and waits while a carving obstacle stands just ahead.
 namespace UnityEngine.AI
 {
 	public class NavMeshAgent : Behaviour
@@ -34,16 +34,31 @@ namespace UnityEngine.AI
 			velocity = Vector3.zero;
 			Vector3 way = target - transform.position;
 			float step = Mathf.Min(speed * deltaTime, way.magnitude - stoppingDistance);
-			if (!hasPath || isStopped || step <= 0f)
+			if (!hasPath || isStopped || step <= 0f || Blocked(way.normalized))
 				return;
 			velocity = way.normalized * speed;
 			transform.position += way.normalized * step;
 			if (way.x != 0f || way.z != 0f)
 				transform.rotation = Quaternion.Euler(0f, (float)System.Math.Atan2(way.x, way.z) * Mathf.Rad2Deg, 0f);
 		}
+
+		/// <summary>An enabled carving obstacle of another body stands less than 0.8 ahead on the way.</summary>
+		bool Blocked(Vector3 direction)
+		{
+			foreach (NavMeshObstacle obstacle in Object.FindObjectsOfType<NavMeshObstacle>())
+			{
+				Vector3 to = obstacle.transform.position - transform.position;
+				float ahead = Vector3.Dot(to, direction);
+				if (obstacle.carving && obstacle.enabled && obstacle.gameObject != gameObject && ahead > 0f && ahead < 0.8f && (to - direction * ahead).magnitude < 0.5f)
+					return true;
+			}
+			return false;
+		}
 	}
 
 	public class NavMeshObstacle : Behaviour
 	{
+		/// <summary>Agents do not walk through it.</summary>
+		public bool carving;
 	}
 }

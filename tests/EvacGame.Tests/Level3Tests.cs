@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Schemas;
 using static EvacGameErrorManager;
 using static EvacGame.Tests.Level1Tests;
 using static Player.Scenes;
@@ -28,51 +29,77 @@ namespace EvacGame.Tests
 			Run("wait 3", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
 		}
 
-		/// <summary>Up the left aisle to door 3, facing the front.</summary>
-		void ToDoor3()
+		/// <summary>Up the left aisle to door 3 and a turn to face door 3R (way 1) or 3L (way -1).</summary>
+		void ToDoor3(int way)
 		{
 			Walk(2.5);
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + Clock + " " + string.Join(",", User.avaiableBehaviors.Select(b => b.Name + ":" + b.Target)));
+			Turn(1, way);
 		}
 
 		[Fact]
-		public void Probe()
+		public void FromTheSeatDoor3RTheWingAndTheSlideLeadToTheDebriefingAndUnlockLevel4()
 		{
 			ToTheAisle();
-			ToDoor3();
-			Turn(1);
+			Assert.Equal(FlightPhaseType.PostImpact, SimulationManager.simulationManagerInstance.GetCurrentFlightPhase());
+			ToDoor3(1);
 			Walk(2.5);
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + User.transform.rotation.eulerAngles + " " + User.chosenExit + " " + string.Join(",", User.avaiableBehaviors.Select(b => b.Name + ":" + b.Target)));
 			Run("wait 4.5");
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + User.transform.rotation.eulerAngles + " " + User.chosenExit + " " + string.Join(",", User.avaiableBehaviors.Select(b => b.Name + ":" + b.Target)));
+			Assert.Equal("3R", User.chosenExit);
 			Turn(1);
 			Walk(1);
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + Screen.Contains(Buttons + "7/Text: JUMP"));
 			Run(Jump, "wait 3");
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + Place("3R/Slide/SlideEnd"));
-			Walk(4);
-			System.Console.WriteLine("DEBUG " + User.scenarioCompleted + " " + Clock);
+			Assert.Equal(Place("3R/Slide/SlideEnd"), User.transform.position);
+			Walk(6);
+			Assert.True(User.scenarioCompleted);
+			EvacGameLogger logger = EvacGameLogger.loggerInstance;
+			Assert.Equal(0, logger.fatalErrors.Sum());
+			Assert.Equal((3, "RunwayIncursion"), (logger.levelNum, logger.levelName));
 			Run("wait 2");
-			System.Console.WriteLine("DEBUG " + string.Join("|", output));
+			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
+			string time = logger.timeScore / 60 + "m " + (logger.timeScore % 60).ToString("00") + "s";
 			Run("key Escape", "wait 2");
-			System.Console.WriteLine("DEBUG " + Screen);
+			Assert.Equal("load scene: EG_Menu_Mobile", output.Last());
+			Assert.Contains("Level_03/Base/Unlocked/Label_Score: " + time, Screen);
+			Assert.Contains("Level_03/Base/Unlocked/Badge: GoldMedal", Screen);
+			Assert.Contains("Level_04/Base/Unlocked/Label_Description1: LEVEL 4", Screen);
 		}
 
 		[Fact]
-		public void Probe2()
+		public void OpeningDoor3LBehindTheScrapPlaysDebrisDoorAndGivesControlBack()
 		{
 			ToTheAisle();
-			ToDoor3();
-			Turn(1, -1);
-			System.Console.WriteLine("DEBUG " + User.transform.position + " " + User.transform.rotation.eulerAngles + " " + User.chosenExit + " " + string.Join(",", User.avaiableBehaviors.Select(b => b.Name + ":" + b.Target)));
+			ToDoor3(-1);
 			Walk(0);
-			for (int i = 0; i < 14; i++) {
-				Run("wait 0.5");
-				System.Console.WriteLine("DEBUG2 " + i + " " + User.transform.position + " " + Find("Scrap").GetComponent<Animator>().GetBool("Scrap") + " " + Find("3L").GetComponent<Door>().open + Find("3L").GetComponent<Door>().opening + " " + Find("Fade").GetComponent<Image>().color.a + " " + Fatal(FatalErrorCause.DebrisDoor) + " " + User.currentLeafBehavior.Name + " " + User.chosenExit);
-			}
-			System.Console.WriteLine("DEBUG " + Screen);
-			Run("touch began 500 500", "wait 1.5");
-			System.Console.WriteLine("DEBUG " + Screen + Find("Fade").GetComponent<Image>().color.a + " " + Clock);
+			Animator scrap = Find("Scrap").GetComponent<Animator>();
+			Door door = Find("3L").GetComponent<Door>();
+			Run("wait 1.5");
+			Assert.Equal(1, Fatal(FatalErrorCause.DebrisDoor));
+			Assert.True(scrap.GetBool("Scrap"));
+			Run("wait 3.5");
+			Assert.False(scrap.GetBool("Scrap") || door.open || door.opening);
+			Assert.Equal(1f, Find("Fade").GetComponent<Image>().color.a);
+			Assert.Equal(Place("3L/InsideRespawnPlace"), User.transform.position);
+			Run("wait 2");
+			Assert.Contains("GameOverText: When there is debris behind a door,\ndo not open it", Screen);
+			Run("touch began 500 500", "wait 3.5");
+			Assert.Equal(0f, Find("Fade").GetComponent<Image>().color.a);
+			Assert.Contains(Buttons + "9/Text: BEND", Screen);
+			Assert.Equal(("Idle", ""), (User.currentLeafBehavior.Name, User.chosenExit));
+		}
+
+		[Fact]
+		public void KeepingTheBagGivesKeepLuggageAndResetsItsBin()
+		{
+			ToTheAisle();
+			Run(Luggage, "wait 2");
+			Assert.True(User.hasLuggage);
+			Run("wait 6.5");
+			Assert.Equal(1, Fatal(FatalErrorCause.KeepLuggage));
+			Run("wait 2");
+			Assert.Equal(Place("AisleRespawnPlace"), User.transform.position);
+			Assert.Equal(Quaternion.Euler(270f, 90f, 180f), Find("OverHeadBin_L 22").transform.localRotation);
+			Assert.True(Find("OverHeadBin_L 22/LuggageOnShelf").activeSelf);
+			Assert.False(User.hasLuggage);
 		}
 	}
 }

@@ -100,6 +100,12 @@ namespace EvacGame.Tests
 			Assert.Equal(Find("AisleRespawnPlace").transform.position, User.transform.position);
 			Assert.Equal(65, Clock, 1);
 			Assert.Equal(0, Fatal(FatalErrorCause.InsideSmoke));
+			// Facing the left side, a step sideways forward into the exits' stretch offers the left exit only.
+			Run("wait 6", "touch began 500 500", "wait 1.5", "axis HorizontalR 1", "wait 1", "axis HorizontalR 0");
+			Assert.DoesNotContain("EXIT", Screen);
+			Run("axis Horizontal 1", "wait 1", "axis Horizontal 0", "wait 0.5");
+			Assert.Contains(Buttons + "1/Text: EXIT LEFT", Screen);
+			Assert.DoesNotContain("EXIT RIGHT", Screen);
 		}
 
 		[Fact]
@@ -126,6 +132,23 @@ namespace EvacGame.Tests
 			Assert.Contains("Request_Second/Base/Text", Screen);
 			Run("key Escape", "click TestGUI/Request_Exit/Base/QuitButton QuitTest", "wait 0.1");
 			Assert.Contains("\"PrePost\":1", File.ReadAllText(Directory.GetFiles(Path.Combine(data, "Records", "KnowledgeTest")).Single()));
+		}
+
+		[Fact]
+		public void OpeningRightOverwing2FromTheSeatByItBurnsThenTheUserStandsAtItsAislePlace()
+		{
+			Start("EG04_Survivor");
+			ToTheAisle();
+			Assert.Contains(Buttons + "1/Text: EXIT LEFT", Screen);
+			Assert.Contains(Buttons + "4/Text: EXIT RIGHT", Screen);
+			double opened = Clock;
+			Run("click " + Buttons + "4 BehaviorButtonClicked 3", "wait 0.5");
+			Assert.Equal(1, Fatal(FatalErrorCause.FireDoor));
+			Run("wait 8");
+			Assert.Equal(Find("RightOverwing2/AislePlace").transform.position, User.transform.position);
+			Assert.Null(User.currentSeat);
+			Assert.False(Find("RightOverwing2").GetComponent<Door>().open);
+			Assert.Equal(opened - 1, Clock, 0.2);
 		}
 	}
 }

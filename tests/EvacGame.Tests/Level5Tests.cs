@@ -10,12 +10,53 @@ namespace EvacGame.Tests
 {
 	public class Level5Tests : GameTest
 	{
-		static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
+		/// <summary>The luggage button (take, drop or warn), the jump and the right overwing exit.</summary>
+		const string Luggage = "click " + Buttons + "6 BehaviorButtonClicked 5", Jump = "click " + Buttons + "7 BehaviorButtonClicked 6", ExitRight = "click " + Buttons + "4 BehaviorButtonClicked 3";
+
+		static Transform User { get { return GameObject.Find("MaleUser").transform; } }
+
+		static Passenger Luggager(string seat) { return GameObject.Find("Luggager " + seat).GetComponent<Passenger>(); }
 
 		void StartLevel5()
 		{
 			StartLevel(5);
 			Assert.Contains("load scene: EG05_RejectedTakeOff", output);
+		}
+
+		/// <summary>Belted through the take-off, then up, to 16B once the nearby passenger has left it,
+		/// into the aisle and forward to the first luggage trap.</summary>
+		void ToTheAisle()
+		{
+			StartLevel5();
+			Until(6);
+			Run(Belt, "wait 2");
+			Until(65.5);
+			Run(Belt, "wait 2", StandUp, "wait 4", "axis Horizontal -1", "wait 0.5", "axis Horizontal 0", "wait 2");
+			Run("axis Horizontal -1", "wait 0.1", "axis Horizontal 0", "wait 2", "axis Horizontal -1", "wait 1", "axis Horizontal 0");
+			Walk(-2.2f);
+		}
+
+		/// <summary>Forward until z, or the clock stops.</summary>
+		void Walk(float z)
+		{
+			Run("axis Vertical 1");
+			for (int i = 0; i < 100 && User.position.z < z && SimulationManager.simulationManagerInstance.simulationClockSpeed > 0; i++)
+				Run("wait 0.1");
+			Run("axis Vertical 0");
+		}
+
+		void WaitForBag(string seat)
+		{
+			for (int i = 0; i < 150 && !Luggager(seat).hasLuggage; i++)
+				Run("wait 0.1");
+		}
+
+		/// <summary>Waits for the luggager to have his bag in hand, then warns him.</summary>
+		void WarnLuggager(string seat)
+		{
+			WaitForBag(seat);
+			Run("wait 0.2", Luggage, "wait 1.5");
+			Assert.False(Luggager(seat).hasLuggage);
 		}
 
 		[Fact]
@@ -50,6 +91,86 @@ namespace EvacGame.Tests
 			Run("touch began 500 500", "wait 1.5", Belt, "wait 2");
 			Until(66);
 			Assert.Equal(1, Fatal(FatalErrorCause.NoSeatBeltTakeOff));
+		}
+
+		/// <summary>Each luggager warned, to door 1R, out onto its sill and down onto the tarmac.</summary>
+		void OutAt1R()
+		{
+			ToTheAisle();
+			WarnLuggager("14C");
+			Walk(1.6f);
+			WarnLuggager("10B");
+			Walk(3.3f);
+			WarnLuggager("8B");
+			Walk(9f);
+			Assert.Equal("FA02", GameObject.Find("Flight Assistant 1L").GetComponent<AudioSource>().clip.name);
+			Run("axis HorizontalR 1", "wait 1", "axis HorizontalR 0", "axis Vertical 1", "axis Vertical 0", "wait 3", Jump, "wait 2");
+			Assert.Equal("1R", User.GetComponent<UserPassenger>().chosenExit);
+		}
+
+		[Fact]
+		public void EachLuggagerWarnedTheUserGetsOutAt1RAndAway()
+		{
+			OutAt1R();
+			Walk(16f);
+			Run("wait 2");
+			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
+			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
+			Assert.NotEqual(string.Empty, PlayerPrefs.GetString("LV5BestScoreWings", string.Empty));
+		}
+
+		[Fact]
+		public void PassingALuggagerUnwarnedBurnsAndRewindsToHim()
+		{
+			ToTheAisle();
+			WaitForBag("14C");
+			Walk(1.4f);
+			Assert.Equal(1, Fatal(FatalErrorCause.BurstBecauseOfLuggager));
+			Run("wait 6");
+			Assert.Equal(-2.6f, User.position.z, 1);
+			Assert.Equal("Idle", Luggager("14C").currentLeafBehavior.Name);
+			Assert.Equal(Vector3.zero, GameObject.Find("OverheadBin_05").transform.localEulerAngles);
+			Assert.True(GameObject.Find("LuggageOnShelfPassenger_05").activeSelf);
+			Run("touch began 500 500", "wait 1.5");
+			WarnLuggager("14C");
+		}
+
+		[Fact]
+		public void OpeningAnOverwingExitFromItsRowBurnsAndLeavesTheUserInTheAisle()
+		{
+			ToTheAisle();
+			WarnLuggager("14C");
+			Walk(1.5f);
+			Run(ExitRight, "wait 0.5");
+			Assert.Equal(1, Fatal(FatalErrorCause.FireDoor));
+			Assert.Equal("11C", User.GetComponent<UserPassenger>().currentSeat.name);
+			Run("wait 10");
+			Assert.Null(User.GetComponent<UserPassenger>().currentSeat);
+			Assert.Equal(Find("WingsAisleRespawnPlace").transform.position, User.position);
+			Assert.False(Find("RightOverwing1").GetComponent<Door>().open);
+			Assert.Equal(string.Empty, User.GetComponent<UserPassenger>().chosenExit);
+		}
+
+		[Fact]
+		public void BackUnderTheBurningWingTheUserIsHurtAndRespawnsAway()
+		{
+			OutAt1R();
+			Run("axis Vertical -1", "wait 4", "axis Vertical 0", "wait 8");
+			Assert.Equal(1, Fatal(FatalErrorCause.HurtInUnsafeArea));
+			Assert.Equal(Find("ExternalRespawnPlaceR").transform.position, User.position);
+		}
+
+		[Fact]
+		public void KeepingTheBagKillsAndRewindsTo78()
+		{
+			ToTheAisle();
+			Run(Luggage, "wait 7");
+			Assert.Equal(1, EvacGameLogger.loggerInstance.nonFatalErrors[(int)NonFatalErrorCause.TakenLuggage]);
+			Assert.Equal(1, Fatal(FatalErrorCause.KeepLuggage));
+			Run("wait 2");
+			Assert.Equal(78, Clock, 1);
+			Assert.Equal(-2.4f, User.position.z, 1);
+			Assert.True(Find("OverheadBins/LuggageOnShelf").activeSelf);
 		}
 	}
 }

@@ -153,8 +153,8 @@ namespace Player
 
 		/// <summary>A person with what every person has: body, animator and level of detail. The
 		/// animator's table: bracing, bending down and rising, standing up and sitting down on the seat
-		/// block, the side steps onto the aisle, and the still poses seated and standing on the seat
-		/// block.</summary>
+		/// block, the side steps onto the aisle facing front or back, and the still poses seated and
+		/// standing on the seat block.</summary>
 		internal static GameObject Person(GameObject go)
 		{
 			go.layer = LayerMask.NameToLayer("Person");
@@ -176,6 +176,8 @@ namespace Player
 			animator.controller.Add(("Seated", true, "OnSeatBlock", "SitDownOnSeatBlock"));
 			animator.controller.Add(("SideStepRight", true, "!OnSeatBlock", "StepOnRightAisleFrontFacing"));
 			animator.controller.Add(("SideStepLeft", true, "!OnSeatBlock", "StepOnLeftAisleFrontFacing"));
+			animator.controller.Add(("SideStepRight", true, "!OnSeatBlock Backwards", "StepOnRightAisleBackFacing"));
+			animator.controller.Add(("SideStepLeft", true, "!OnSeatBlock Backwards", "StepOnLeftAisleBackFacing"));
 			return go;
 		}
 

@@ -2,10 +2,12 @@
 // blocks, ABC left and DEF right of the one aisle at x = 0, each row's block under "Left" or
 // "Right" with its oxygen masks, hidden until they drop, and the lid of their compartment. The
 // overwing exits are by rows 10 (Overwing1) and 11 (Overwing2); the user sits in 11D, on the aisle
-// by RightOverwing2, across from the nearby passenger in 11C. The cabin burns forward and fills
-// with smoke aft; the blown right engine burns outside the right wing. Out of LeftOverwing2, aft
-// along the wing to the slide, down to the ground and away to the safe area.
+// by RightOverwing2, across from the nearby passenger in 11C. The level script burns the user
+// forward of row 7 and smothers him aft of row 21; smoke fills the aft cabin to head height and the
+// blown right engine burns outside the right wing. Out of LeftOverwing2, aft along the wing to the
+// slide, down to the ground and away to the safe area.
 using UnityEngine;
+using Schemas;
 using static Player.Level1Scene;
 using static Player.Scenes;
 
@@ -33,10 +35,10 @@ namespace Player
 					for (int i = 0; i < 3; i++) {
 						int column = side == "Left" ? i : 3 + i;
 						float x = (side == "Left" ? -1.5f : 0.5f) + i * 0.5f;
-						Seat seat = Place(block + "/" + row + (Schemas.SeatColumnType)column, x, RowZ(row)).AddComponent<Seat>();
+						Seat seat = Place(block + "/" + row + (SeatColumnType)column, x, RowZ(row)).AddComponent<Seat>();
 						seat.row = row;
-						seat.column = (Schemas.SeatColumnType)column;
-						GameObject mask = Place(block + "/Mask" + (Schemas.SeatColumnType)column, x, RowZ(row), 1.8f);
+						seat.column = (SeatColumnType)column;
+						GameObject mask = Place(block + "/Mask" + (SeatColumnType)column, x, RowZ(row), 1.8f);
 						mask.AddComponent<MeshRenderer>().enabled = false;
 						mask.AddComponent<LODGroup>();
 						mask.AddComponent<OxygenMask>().door = lid;
@@ -88,7 +90,6 @@ namespace Player
 			Sit("Left/A320_Seats_11/11C/Passenger nearby");
 			Sit("Left/A320_Seats_10/10C/Passenger 10C");
 			Sit("Right/A320_Seats_13/13D/Passenger 13D");
-			Sit("Right/A320_Seats_11/11F/Passenger 11F");
 			Sit(User);
 			Rig(User);
 

@@ -7,6 +7,7 @@
 // door colliders and respawn places, the unsafe and safe areas outside, the aircraft's animator
 // and lights, and the B777 that takes off ahead.
 using UnityEngine;
+using UnityEngine.AI;
 using Schemas;
 using static Player.Scenes;
 using static Player.Level1Scene;
@@ -15,33 +16,21 @@ namespace Player
 {
 	public static class Level5Scene
 	{
-		const float AisleX = -0.25f, Ground = -2f;
+		internal const float AisleX = -0.25f, Ground = -2f;
 		const string Hand = "/Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 R Clavicle/Bip001 R UpperArm/Bip001 R Forearm/Bip001 R Hand/LuggageHorizontal";
 
 		/// <summary>The z of a row; the rows before the exit row, 11, have its legroom too.</summary>
-		static float Row(int row) { return (13 - row) * 0.8f + (row <= 10 ? 0.6f : 0f); }
+		internal static float Row(int row) { return (13 - row) * 0.8f + (row <= 10 ? 0.6f : 0f); }
 
 		public static void Build()
 		{
-			Make("StepCube");
-			for (int row = 5; row <= 18; row++)
-				foreach (SeatColumnType column in new[] { SeatColumnType.A, SeatColumnType.B, SeatColumnType.C }) {
-					Seat seat = Add<Seat>("Seats/" + (column == SeatColumnType.A ? "Left/" : "Right/") + row + column);
-					seat.row = row;
-					seat.column = column;
-					seat.transform.position = new Vector3(column == SeatColumnType.A ? -0.75f : column == SeatColumnType.B ? 0.25f : 0.75f, 0f, Row(row));
-				}
-			Add<LODGroup>("Seats/Left");
-			Add<LODGroup>("Seats/Right");
+			Cabin(5);
 			// The bins over the right block, each over two rows, with the bags on their shelves.
 			foreach ((string bin, int row) in new[] { ("06", 16), ("05", 14), ("03", 10), ("02", 8) }) {
 				Place("OverheadBins/OverheadBin_" + bin, 0.5f, Row(row), 2f);
 				Place("OverheadBins/LuggageOnShelf" + (bin == "06" ? "" : "Passenger_" + bin), 0.25f, Row(row), 2f);
 			}
 
-			Zone("WingsTo2", AisleX, -1.6f, 0.5f, 5.6f).AddComponent<Aisle>().aisleName = Aisle.AisleName.WingsTo2;
-			Zone("WingsTo1", AisleX, 4.6f, 0.5f, 6.8f).AddComponent<Aisle>().aisleName = Aisle.AisleName.WingsTo1;
-			Zone("Doors1", 0f, 9f, 3f, 2f).AddComponent<Aisle>().aisleName = Aisle.AisleName.Doors1;
 			// Each luggager's trap and block: the user reaches the trap behind him, and the block holds
 			// the aisle ahead until he has his bag.
 			Zone("LuggageTrap1Collider", AisleX, -1.9f, 0.6f, 0.2f).AddComponent<CallToHeadCollider>();
@@ -55,16 +44,8 @@ namespace Player
 			Place("WingsAisleRespawnPlace", AisleX, 1f);
 			Place("DoorAisleRespawnPlace", AisleX, 9f);
 
-			foreach (string side in new[] { "Left", "Right" }) {
-				float x = side == "Left" ? -1f : 1f;
-				Door exit = Place(side + "Overwing1", x * 1.2f, Row(11)).AddComponent<Door>();
-				exit.isOnWings = true;
-				exit.doorModel = Make(side + "Overwing1/Hatch");
-				Place(side + "Overwing1/AislePlace", AisleX, Row(11), 0f, x * 90f);
-				Place(side + "Overwing1/OutsideRespawnPlace", x * 2.5f, Row(11), 0f, x * 90f);
-				Place("ExternalRespawnPlace" + side.Substring(0, 1), x * 4f, 10f, Ground);
-			}
-			// Door 1R opens onto its sill, 2 m over the tarmac, from which the user jumps.
+			// Door 1R is gone out by as a floor-level door onto a wing (ExitFLDoorOnWings): onto its
+			// sill, 2 m over the tarmac, from which the user jumps.
 			Door door = Place("1R", 1.2f, 9f).AddComponent<Door>();
 			door.isFloorLevel = true;
 			door.isOnWings = true;
@@ -75,10 +56,6 @@ namespace Player
 			Zone("UnsafeAreas/Wing", 4f, 2f, 6f, 8f, Ground).AddComponent<RedirectCollider>();
 			Zone("SafeAreas/Front", 4f, 18f, 10f, 4f, Ground);
 
-			Add<Animator>("ERJ145_Prefab");
-			Add<EmergencyLightManager>("ERJ145_Lights");
-			Make("ERJ145_Lights/FloorPathLights");
-			Make("ERJ145_Lights/ExitSigns");
 			Transform b777 = Place("B777", 0f, -400f).transform;
 
 			Sit("Seats/Right/16B/Passenger nearby");
@@ -91,11 +68,46 @@ namespace Player
 			Crew("Flight Assistant 1L", -0.9f, 9f).AddComponent<EvacGameManageFlowOnExitBehavior>();
 			Sit("Seats/Right/16C/MaleUser");
 			Rig("Seats/Right/16C/MaleUser");
+			// Once in the aisle the user holds up those walking behind, the follower first.
+			Find("Seats/Right/16C/MaleUser").GetComponent<NavMeshObstacle>().carving = true;
 
 			Add<EvacGameErrorManager>("ErrorManager");
 			SMForERJ145AbortedTakeOff simulation = Add<SMForERJ145AbortedTakeOff>("SimulationManager");
 			simulation.takingOffB777 = b777;
 			simulation.insideAudioSourcesParents = new Transform[0];
+		}
+
+		/// <summary>The ERJ145 cabin levels 5 and 6 share, from the first row to row 18: the seats, the
+		/// aisle zones, the overwing exits at row 11 with their places inside and out, and the
+		/// aircraft's animator and lights.</summary>
+		internal static void Cabin(int firstRow)
+		{
+			Make("StepCube");
+			for (int row = firstRow; row <= 18; row++)
+				foreach (SeatColumnType column in new[] { SeatColumnType.A, SeatColumnType.B, SeatColumnType.C }) {
+					Seat seat = Add<Seat>("Seats/" + (column == SeatColumnType.A ? "Left/" : "Right/") + row + column);
+					seat.row = row;
+					seat.column = column;
+					seat.transform.position = new Vector3(column == SeatColumnType.A ? -0.75f : column == SeatColumnType.B ? 0.25f : 0.75f, 0f, Row(row));
+				}
+			Add<LODGroup>("Seats/Left");
+			Add<LODGroup>("Seats/Right");
+			Zone("WingsTo2", AisleX, -1.6f, 0.5f, 5.6f).AddComponent<Aisle>().aisleName = Aisle.AisleName.WingsTo2;
+			Zone("WingsTo1", AisleX, 4.6f, 0.5f, 6.8f).AddComponent<Aisle>().aisleName = Aisle.AisleName.WingsTo1;
+			Zone("Doors1", 0f, 9f, 3f, 2f).AddComponent<Aisle>().aisleName = Aisle.AisleName.Doors1;
+			foreach (string side in new[] { "Left", "Right" }) {
+				float x = side == "Left" ? -1f : 1f;
+				Door exit = Place(side + "Overwing1", x * 1.2f, Row(11)).AddComponent<Door>();
+				exit.isOnWings = true;
+				exit.doorModel = Make(side + "Overwing1/Hatch");
+				Place(side + "Overwing1/AislePlace", AisleX, Row(11), 0f, x * 90f);
+				Place(side + "Overwing1/OutsideRespawnPlace", x * 2.5f, Row(11), 0f, x * 90f);
+				Place("ExternalRespawnPlace" + side.Substring(0, 1), x * 4f, 10f, Ground);
+			}
+			Add<Animator>("ERJ145_Prefab");
+			Add<EmergencyLightManager>("ERJ145_Lights");
+			Make("ERJ145_Lights/FloorPathLights");
+			Make("ERJ145_Lights/ExitSigns");
 		}
 	}
 }
