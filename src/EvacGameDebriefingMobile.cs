@@ -205,6 +205,7 @@ public class EvacGameDebriefingMobile : MonoBehaviour {
 			case 2: sceneName = "EG02_UnplannedDitching_A320"; break;
 			case 3: sceneName = "EG03_AFatalEncounter"; break;
 			case 4: sceneName = "EG04_Survivor"; break;
+			case 5: sceneName = "EG05_RejectedTakeOff"; break;
 		}
 		// The logger is destroyed before reloading so the replayed level starts with a new one;
 		// levelNum is read above before this happens.

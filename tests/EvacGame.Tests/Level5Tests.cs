@@ -117,6 +117,8 @@ namespace EvacGame.Tests
 			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
 			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
 			Assert.NotEqual(string.Empty, PlayerPrefs.GetString("LV5BestScoreWings", string.Empty));
+			Run("click Debriefing/ScoreDebriefing/Base/ReplayButton Replay", "wait 1");
+			Assert.Equal("load scene: EG05_RejectedTakeOff", output.Last());
 		}
 
 		[Fact]

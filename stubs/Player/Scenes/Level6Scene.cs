@@ -3,7 +3,9 @@
 // passenger in 4B, the bag in bin 00 above; the crew at 1L calls the passengers back from the front,
 // where the fumes come from. The way out is aft to the overwing exits at row 11, out onto the wing,
 // aft along it to the jump place on its trailing edge and down to the ground; the wing's outer part
-// is no place to go, the engines on the tail are unsafe, and the safe areas lie off the wingtips.
+// and leading edge are no place to jump from, the engines on the tail are unsafe, and the safe
+// areas lie off the wingtips.
+using System.Collections.Generic;
 using UnityEngine;
 using static Player.Scenes;
 using static Player.Level1Scene;
@@ -18,6 +20,7 @@ namespace Player
 		public static void Build()
 		{
 			Cabin(4);
+			// The user's bag in bin 00 over row 4, the aisle's respawn place by it, and the masks.
 			Place("OverheadBins/OverheadBin_00", 0.5f, Row(4), 2f);
 			Place("OverheadBins/LuggageOnShelf", 0.25f, Row(4), 2f);
 			Place("AisleRespawnPlace", AisleX, Row(4));
@@ -44,14 +47,16 @@ namespace Player
 				Place("CabinSmoke" + (i + 1), AisleX, 9f - i * 1.2f, 1.5f).AddComponent<Smoke>().slowActivationSeconds = 3f;
 
 			// Outside each exit: the jump place 2 m aft on the wing's trailing edge, facing aft, its
-			// landing below facing away, and the respawn place beside it.
-			RedirectCollider[] wings = new RedirectCollider[2];
+			// landing below facing away and the respawn place beside it; the wing's outer part and
+			// leading edge, the engine's ground and the safe area.
+			List<RedirectCollider> wings = new List<RedirectCollider>();
 			foreach (string side in new[] { "Left", "Right" }) {
 				float x = side == "Left" ? -1f : 1f;
 				Place(side + "Overwing1/JumpPlace", x * 2.5f, -0.4f, 0f, 180f);
 				Place(side + "Overwing1/JumpPlace/Landing", x * 2.5f, -1.4f, Ground, x * 90f);
 				Place("ExternalRespawnPlace" + side[0], x * 4f, -1.4f, Ground, x * 90f);
-				wings[side == "Left" ? 0 : 1] = Zone("WingColliders/" + side, x * 6.5f, 1.2f, 5f, 6f).AddComponent<RedirectCollider>();
+				wings.Add(Zone("WingColliders/" + side, x * 6.5f, 1.2f, 5f, 6f).AddComponent<RedirectCollider>());
+				wings.Add(Zone("WingColliders/" + side + "Front", x * 2.6f, 4.1f, 2.8f, 1.8f).AddComponent<RedirectCollider>());
 				Zone("UnsafeAreas/Engine" + side[0], x * 2f, -9f, 3f, 5f, Ground).AddComponent<RedirectCollider>();
 				Zone("SafeAreas/" + side, x * 10f, -1f, 6f, 12f, Ground);
 			}
@@ -67,7 +72,7 @@ namespace Player
 
 			Add<EvacGameErrorManager>("ErrorManager");
 			SMForERJ145CabinSmoke simulation = Add<SMForERJ145CabinSmoke>("SimulationManager");
-			simulation.wingColliders = wings;
+			simulation.wingColliders = wings.ToArray();
 			simulation.insideAudioSourcesParents = new Transform[0];
 		}
 	}
