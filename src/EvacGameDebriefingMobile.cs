@@ -206,6 +206,7 @@ public class EvacGameDebriefingMobile : MonoBehaviour {
 			case 3: sceneName = "EG03_AFatalEncounter"; break;
 			case 4: sceneName = "EG04_Survivor"; break;
 			case 5: sceneName = "EG05_RejectedTakeOff"; break;
+			case 6: sceneName = "EG06_CabinSmoke"; break;
 		}
 		// The logger is destroyed before reloading so the replayed level starts with a new one;
 		// levelNum is read above before this happens.
