@@ -82,11 +82,13 @@ public class UserPassenger : Passenger {
 			foreach (Door door in doors) {
 				Vector3 toDoor = door.transform.position - transform.position;
 				toDoor.y = 0f;
-				if (door.isFloorLevel && door.isOnWings && Vector3.Angle (transform.forward, toDoor) < 45f &&
-					Utils.FloorDistance (door.transform.Find ("AislePlace").position, transform.position) < 1.5f) {
+				if (!door.isFloorLevel || !(door.isOnWings || SimulationManager.simulationManagerInstance.evacuationIsOnWater) ||
+					!(Vector3.Angle (transform.forward, toDoor) < 45f && Utils.FloorDistance (door.transform.Find ("AislePlace").position, transform.position) < 1.5f)) {
+					continue;
+				}
+				if (door.isOnWings) {
 					Offer ("ExitFLDoorOnWings", door.name);
-				} else if (door.isFloorLevel && SimulationManager.simulationManagerInstance.evacuationIsOnWater && Vector3.Angle (transform.forward, toDoor) < 45f &&
-					Utils.FloorDistance (door.transform.Find ("AislePlace").position, transform.position) < 1.5f) {
+				} else {
 					// On the water the door is opened, then the user goes out onto its deployed raft.
 					Slide raft = door.GetComponent<Slide> ();
 					if (!door.open) {

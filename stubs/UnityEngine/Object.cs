@@ -375,6 +375,5 @@ namespace UnityEngine
 		public Vector2 anchoredPosition;
 		public Vector2 sizeDelta;
 		public Vector2 offsetMin;
-		public Vector2 offsetMax;
 	}
 }

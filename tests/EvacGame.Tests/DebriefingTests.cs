@@ -19,7 +19,7 @@ namespace EvacGame.Tests
 		/// <summary>The user reaches a safe area; the debriefing follows the fade.</summary>
 		void Complete()
 		{
-			GameObject.Find("MaleUser").GetComponent<UserPassenger>().scenarioCompleted = true;
+			User.scenarioCompleted = true;
 			Run("wait 1.5");
 			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
 		}
@@ -34,7 +34,7 @@ namespace EvacGame.Tests
 			Run("wait 9", "touch began 500 500", "wait 1.5", Belt, "wait 2", Brace, "wait 2");
 			Until(108);
 			Run("wait 16");
-			Assert.Equal(1, EvacGameLogger.loggerInstance.nonFatalErrors[(int)NonFatalErrorCause.WastedTimeOnSeat]);
+			Assert.Equal(1, NonFatal(NonFatalErrorCause.WastedTimeOnSeat));
 			Complete();
 			EvacGameLogger logger = EvacGameLogger.loggerInstance;
 			int play = (int)logger.playSeconds;

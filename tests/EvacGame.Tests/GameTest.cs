@@ -35,6 +35,15 @@ namespace EvacGame.Tests
 
 		protected string Screen { get { return Host.Show(); } }
 
+		protected static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
+		protected static Vector3 Place(string path) { return Scenes.Find(path).transform.position; }
+		protected static AudioSource Voice(string name) { return GameObject.Find(name).GetComponent<AudioSource>(); }
+
+		/// <summary>The left stick forward (way -1: back) for the seconds.</summary>
+		protected void Walk(double seconds, int way = 1) { Run("axis Vertical " + way, "wait " + seconds, "axis Vertical 0"); }
+		/// <summary>A swipe to the right (way -1: left) for the seconds.</summary>
+		protected void Turn(double seconds, int way = 1) { Run("axis HorizontalR " + way, "wait " + seconds, "axis HorizontalR 0"); }
+
 		/// <summary>Runs until the level's clock reaches the time.</summary>
 		protected void Until(double seconds)
 		{
@@ -61,7 +70,7 @@ namespace EvacGame.Tests
 			Run("click GUI/Loading/TouchToStartButton ContinueToScene", "wait 1");
 		}
 
-		public void Dispose()
+		public virtual void Dispose()
 		{
 			EngineHost.Reset();
 			if (Directory.Exists(data))

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace EvacGame.Tests
 {
-	public class KnowledgeTestTests : GameTest, IDisposable
+	public class KnowledgeTestTests : GameTest
 	{
 		const string Begin = "click TestGUI/Request_First/Base/StartButton ShowMenu TestGUI/Question_1";
 		const string Quit = "click TestGUI/Request_Exit/Base/QuitButton QuitTest";
@@ -23,7 +23,7 @@ namespace EvacGame.Tests
 			Environment.SetEnvironmentVariable("UNITY_HOSTS", "data.example=127.0.0.1:" + server.Port);
 		}
 
-		public new void Dispose() { server.Dispose(); base.Dispose(); }
+		public override void Dispose() { server.Dispose(); base.Dispose(); }
 
 		static string Tick(int q, int option)
 		{

@@ -22,7 +22,7 @@ namespace EvacGame.Tests
 			Until(104);
 			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
 			Run("axis Vertical 1", "wait 2", "axis Vertical 0");
-			Assert.Contains(GameObject.Find("MaleUser").GetComponent<UserPassenger>().currentAisles, a => a.aisleName == Aisle.AisleName.Doors3);
+			Assert.Contains(User.currentAisles, a => a.aisleName == Aisle.AisleName.Doors3);
 		}
 
 		/// <summary>A tenth of a second at door 3; every 8 s the user shifts a little, so as not to stand still for 20 s.</summary>

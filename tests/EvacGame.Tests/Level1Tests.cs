@@ -23,6 +23,7 @@ namespace EvacGame.Tests
 		}
 
 		internal static int Fatal(FatalErrorCause cause) { return EvacGameLogger.loggerInstance.fatalErrors[(int)cause]; }
+		internal static int NonFatal(NonFatalErrorCause cause) { return EvacGameLogger.loggerInstance.nonFatalErrors[(int)cause]; }
 
 		void StartLevel1(string language = "", int subtitles = 0)
 		{
@@ -67,7 +68,7 @@ namespace EvacGame.Tests
 			Run(Brace, "wait 2");
 
 			Run(Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
-			UserPassenger user = GameObject.Find("MaleUser").GetComponent<UserPassenger>();
+			UserPassenger user = User;
 			Assert.False(user.isSeated);
 			Assert.Null(user.currentSeat);
 			Assert.Contains(user.currentAisles, aisle => aisle.aisleName == Aisle.AisleName.From3To4R);
@@ -128,7 +129,7 @@ namespace EvacGame.Tests
 			Assert.True(call.isPlaying);
 			Assert.Equal("GPStop", call.clip.name);
 			Assert.Equal(subtitle, Find("Canvas/SubtitleText").GetComponent<Text>().text);
-			Assert.Equal(1, EvacGameLogger.loggerInstance.nonFatalErrors[(int)NonFatalErrorCause.WastedTimeOnSeat]);
+			Assert.Equal(1, NonFatal(NonFatalErrorCause.WastedTimeOnSeat));
 			Assert.Equal(0, Fatal(FatalErrorCause.BurstOnSeats));
 			Run("wait 10");
 			Assert.Equal(1, Fatal(FatalErrorCause.BurstOnSeats));

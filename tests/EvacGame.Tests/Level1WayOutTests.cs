@@ -14,16 +14,7 @@ namespace EvacGame.Tests
 		/// <summary>The luggage button (take or drop), the jump and bend (or rise).</summary>
 		const string Luggage = "click " + Buttons + "6 BehaviorButtonClicked 5", Jump = "click " + Buttons + "7 BehaviorButtonClicked 6", Bend = "click " + Buttons + "9 BehaviorButtonClicked 8";
 
-		static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
 		static Vector3 At { get { return User.transform.position; } }
-		static Vector3 Place(string path) { return Find(path).transform.position; }
-		static AudioSource Voice(string name) { return GameObject.Find(name).GetComponent<AudioSource>(); }
-
-		void Until(double seconds)
-		{
-			for (int i = 0; i < 3000 && Clock < seconds; i++)
-				Run("wait 0.1");
-		}
 
 		/// <summary>Belted and braced through the impact, then up and onto the right aisle by row 19, facing the front.</summary>
 		void ToTheAisle()
@@ -34,9 +25,6 @@ namespace EvacGame.Tests
 			Until(104);
 			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
 		}
-
-		void Walk(double seconds) { Run("axis Vertical 1", "wait " + seconds, "axis Vertical 0"); }
-		void Turn(double seconds) { Run("axis HorizontalR 1", "wait " + seconds, "axis HorizontalR 0"); }
 
 		/// <summary>Bent down up the aisle to door 3, a right turn to face 3R, and the stick out onto the wing.</summary>
 		void OutByDoor3R()
@@ -110,7 +98,7 @@ namespace EvacGame.Tests
 			Assert.False(User.hasLuggage);
 			Run("touch began 500 500", "wait 12");
 			Assert.Equal("GPStop", Voice("2DSoundEvent").clip.name);
-			Assert.Equal(1, EvacGameLogger.loggerInstance.nonFatalErrors[(int)NonFatalErrorCause.WastedTimeOnAisle]);
+			Assert.Equal(1, NonFatal(NonFatalErrorCause.WastedTimeOnAisle));
 			Run("wait 16");
 			Assert.Equal(1, Fatal(FatalErrorCause.BurstOnAisle));
 			Assert.Equal(104, Clock, 1);

@@ -15,13 +15,6 @@ namespace EvacGame.Tests
 		const string Raft = "click " + Buttons + "5 BehaviorButtonClicked 4", Door = "click " + Buttons + "7 BehaviorButtonClicked 6", Vest = "click " + Buttons + "8 BehaviorButtonClicked 7";
 		const string Score = "Debriefing/ScoreDebriefing/Base/";
 
-		static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
-		static AudioSource Voice(string name) { return GameObject.Find(name).GetComponent<AudioSource>(); }
-		static int NonFatal(NonFatalErrorCause cause) { return EvacGameLogger.loggerInstance.nonFatalErrors[(int)cause]; }
-
-		void Walk(double seconds, int way = 1) { Run("axis Vertical " + way, "wait " + seconds, "axis Vertical 0"); }
-		void Turn(double seconds, int way = 1) { Run("axis HorizontalR " + way, "wait " + seconds, "axis HorizontalR 0"); }
-
 		/// <summary>Belted and braced by 21 s through the ditching at 73 s, then out of the brace and
 		/// the belt, the vest taken or not, and up.</summary>
 		void ToTheWater(bool vest)

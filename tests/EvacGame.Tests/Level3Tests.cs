@@ -15,12 +15,6 @@ namespace EvacGame.Tests
 	{
 		const string Luggage = "click " + Buttons + "6 BehaviorButtonClicked 5", Jump = "click " + Buttons + "7 BehaviorButtonClicked 6";
 
-		static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
-		static Vector3 Place(string path) { return Find(path).transform.position; }
-
-		void Walk(double seconds) { Run("axis Vertical 1", "wait " + seconds, "axis Vertical 0"); }
-		void Turn(double seconds, int way = 1) { Run("axis HorizontalR " + way, "wait " + seconds, "axis HorizontalR 0"); }
-
 		/// <summary>From the menu, up from 20C onto the left aisle, facing the front.</summary>
 		void ToTheAisle()
 		{

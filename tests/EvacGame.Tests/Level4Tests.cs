@@ -14,8 +14,6 @@ namespace EvacGame.Tests
 	{
 		const string Mask = "click " + Buttons + "8 BehaviorButtonClicked 7", ExitLeft = "click " + Buttons + "1 BehaviorButtonClicked 0";
 
-		static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
-
 		void Walk(double seconds) { Run("axis Vertical 1", "wait " + seconds, "axis Vertical 0", "wait 0.5"); }
 
 		/// <summary>The mask on, belted and braced through the crash, then up and onto the aisle by row 11.</summary>

@@ -13,8 +13,6 @@ namespace EvacGame.Tests
 		/// <summary>The luggage button (take, drop or warn), the jump and the right overwing exit.</summary>
 		const string Luggage = "click " + Buttons + "6 BehaviorButtonClicked 5", Jump = "click " + Buttons + "7 BehaviorButtonClicked 6", ExitRight = "click " + Buttons + "4 BehaviorButtonClicked 3";
 
-		static Transform User { get { return GameObject.Find("MaleUser").transform; } }
-
 		static Passenger Luggager(string seat) { return GameObject.Find("Luggager " + seat).GetComponent<Passenger>(); }
 
 		void StartLevel5()
@@ -33,14 +31,14 @@ namespace EvacGame.Tests
 			Until(65.5);
 			Run(Belt, "wait 2", StandUp, "wait 4", "axis Horizontal -1", "wait 0.5", "axis Horizontal 0", "wait 2");
 			Run("axis Horizontal -1", "wait 0.1", "axis Horizontal 0", "wait 2", "axis Horizontal -1", "wait 1", "axis Horizontal 0");
-			Walk(-2.2f);
+			WalkTo(-2.2f);
 		}
 
 		/// <summary>Forward until z, or the clock stops.</summary>
-		void Walk(float z)
+		void WalkTo(float z)
 		{
 			Run("axis Vertical 1");
-			for (int i = 0; i < 100 && User.position.z < z && SimulationManager.simulationManagerInstance.simulationClockSpeed > 0; i++)
+			for (int i = 0; i < 100 && User.transform.position.z < z && SimulationManager.simulationManagerInstance.simulationClockSpeed > 0; i++)
 				Run("wait 0.1");
 			Run("axis Vertical 0");
 		}
@@ -98,21 +96,21 @@ namespace EvacGame.Tests
 		{
 			ToTheAisle();
 			WarnLuggager("14C");
-			Walk(1.6f);
+			WalkTo(1.6f);
 			WarnLuggager("10B");
-			Walk(3.3f);
+			WalkTo(3.3f);
 			WarnLuggager("8B");
-			Walk(9f);
+			WalkTo(9f);
 			Assert.Equal("FA02", GameObject.Find("Flight Assistant 1L").GetComponent<AudioSource>().clip.name);
 			Run("axis HorizontalR 1", "wait 1", "axis HorizontalR 0", "axis Vertical 1", "axis Vertical 0", "wait 3", Jump, "wait 2");
-			Assert.Equal("1R", User.GetComponent<UserPassenger>().chosenExit);
+			Assert.Equal("1R", User.chosenExit);
 		}
 
 		[Fact]
 		public void EachLuggagerWarnedTheUserGetsOutAt1RAndAway()
 		{
 			OutAt1R();
-			Walk(16f);
+			WalkTo(16f);
 			Run("wait 2");
 			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
 			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
@@ -126,10 +124,10 @@ namespace EvacGame.Tests
 		{
 			ToTheAisle();
 			WaitForBag("14C");
-			Walk(1.4f);
+			WalkTo(1.4f);
 			Assert.Equal(1, Fatal(FatalErrorCause.BurstBecauseOfLuggager));
 			Run("wait 6");
-			Assert.Equal(-2.6f, User.position.z, 1);
+			Assert.Equal(-2.6f, User.transform.position.z, 1);
 			Assert.Equal("Idle", Luggager("14C").currentLeafBehavior.Name);
 			Assert.Equal(Vector3.zero, GameObject.Find("OverheadBin_05").transform.localEulerAngles);
 			Assert.True(GameObject.Find("LuggageOnShelfPassenger_05").activeSelf);
@@ -142,15 +140,15 @@ namespace EvacGame.Tests
 		{
 			ToTheAisle();
 			WarnLuggager("14C");
-			Walk(1.5f);
+			WalkTo(1.5f);
 			Run(ExitRight, "wait 0.5");
 			Assert.Equal(1, Fatal(FatalErrorCause.FireDoor));
-			Assert.Equal("11C", User.GetComponent<UserPassenger>().currentSeat.name);
+			Assert.Equal("11C", User.currentSeat.name);
 			Run("wait 10");
-			Assert.Null(User.GetComponent<UserPassenger>().currentSeat);
-			Assert.Equal(Find("WingsAisleRespawnPlace").transform.position, User.position);
+			Assert.Null(User.currentSeat);
+			Assert.Equal(Find("WingsAisleRespawnPlace").transform.position, User.transform.position);
 			Assert.False(Find("RightOverwing1").GetComponent<Door>().open);
-			Assert.Equal(string.Empty, User.GetComponent<UserPassenger>().chosenExit);
+			Assert.Equal(string.Empty, User.chosenExit);
 		}
 
 		[Fact]
@@ -159,7 +157,7 @@ namespace EvacGame.Tests
 			OutAt1R();
 			Run("axis Vertical -1", "wait 4", "axis Vertical 0", "wait 8");
 			Assert.Equal(1, Fatal(FatalErrorCause.HurtInUnsafeArea));
-			Assert.Equal(Find("ExternalRespawnPlaceR").transform.position, User.position);
+			Assert.Equal(Find("ExternalRespawnPlaceR").transform.position, User.transform.position);
 		}
 
 		[Fact]
@@ -167,11 +165,11 @@ namespace EvacGame.Tests
 		{
 			ToTheAisle();
 			Run(Luggage, "wait 7");
-			Assert.Equal(1, EvacGameLogger.loggerInstance.nonFatalErrors[(int)NonFatalErrorCause.TakenLuggage]);
+			Assert.Equal(1, NonFatal(NonFatalErrorCause.TakenLuggage));
 			Assert.Equal(1, Fatal(FatalErrorCause.KeepLuggage));
 			Run("wait 2");
 			Assert.Equal(78, Clock, 1);
-			Assert.Equal(-2.4f, User.position.z, 1);
+			Assert.Equal(-2.4f, User.transform.position.z, 1);
 			Assert.True(Find("OverheadBins/LuggageOnShelf").activeSelf);
 		}
 	}

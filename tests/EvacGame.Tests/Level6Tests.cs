@@ -14,7 +14,6 @@ namespace EvacGame.Tests
 		const string Mask = "click " + Buttons + "8 BehaviorButtonClicked 7", Bend = "click " + Buttons + "9 BehaviorButtonClicked 8";
 		const string ExitLeft = "click " + Buttons + "1 BehaviorButtonClicked 0", Jump = "click " + Buttons + "7 BehaviorButtonClicked 6";
 
-		static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
 		static Vector3 OutsideLeftExit { get { return Find("LeftOverwing1/OutsideRespawnPlace").transform.position; } }
 
 		/// <summary>From the menu to the masks' drop at 25.5 s, the mask put on unless told not to.</summary>

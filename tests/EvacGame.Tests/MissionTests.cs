@@ -13,7 +13,6 @@ namespace EvacGame.Tests
 	{
 		const string Over = "Canvas/MessageTextPanel/RetryOrExitButtons/";
 
-		static UserPassenger User { get { return GameObject.Find("MaleUser").GetComponent<UserPassenger>(); } }
 		static ElevgenScenarioType Random { get { return Object.FindObjectOfType<ElevgenRandom>().currentElevgenScenario; } }
 
 		/// <summary>The random mission's card, then its scenario made known and played again: at the

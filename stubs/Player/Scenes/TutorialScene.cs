@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Player.Scenes;
+using static Player.Level1Scene;
 
 namespace Player
 {
@@ -32,14 +33,13 @@ namespace Player
 			Box(Place("Flight Assistant 1", 0.5f, 12f), "Person");
 			Box(Place("WingsTo1", -3f, -4f), "Default").isTrigger = true;
 			Place("SeatPlaceholderOnAisle", 0f, 4f);
-			Place("LuggagePlaceholderOnAisle", 0f, 4.3f).transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+			Place("LuggagePlaceholderOnAisle", 0f, 4.3f, yaw: 90f);
 			Make("LuggageOnShelf").transform.position = new Vector3(0.9f, 2f, 4.3f);
 			Place("D19", 0.6f, 4f);
 			Place("E19", 1.1f, 4f);
 			Place("F19", 1.6f, 4f);
 
-			GameObject player = Place("Player", -6f, 12f);
-			player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+			GameObject player = Place("Player", -6f, 12f, yaw: 90f);
 			Box(player, "Person");
 			player.AddComponent<Rigidbody>();
 			Animator animator = player.AddComponent<Animator>();
@@ -61,14 +61,6 @@ namespace Player
 			controls.sitDownTexture = Resources.Load<Sprite>("SitDown");
 			controls.standUpTexture = Resources.Load<Sprite>("StandUp");
 			ControlsPanel(controls);
-		}
-
-		/// <summary>An object standing on the cabin floor at (x, z).</summary>
-		static GameObject Place(string name, float x, float z)
-		{
-			GameObject go = Make(name);
-			go.transform.position = new Vector3(x, 0f, z);
-			return go;
 		}
 
 		/// <summary>A person-sized box collider on the named layer.</summary>
