@@ -121,6 +121,7 @@ public class UserPassenger : Passenger {
 				avaiableBehaviors.Add (behavior);
 			}
 		}
+		behaviorsToAdd.Clear ();
 	}
 
 	void Offer (string name, string target) {

@@ -22,7 +22,10 @@ public abstract class UserScriptedBehavior : MelmevelBehavior {
 
 	IEnumerator Run () {
 		yield return StartCoroutine (Play ());
-		controls.EnableInteraction ();
+		// During a game over the error manager gives the controls back itself.
+		if (SimulationManager.simulationManagerInstance.simulationClockSpeed > 0f) {
+			controls.EnableInteraction ();
+		}
 		completed = true;
 	}
 

@@ -133,20 +133,32 @@ namespace EvacGame.Tests
 		}
 
 		[Fact]
-		public void OpeningRightOverwing2FromTheSeatByItBurnsThenTheUserStandsAtItsAislePlace()
+		public void TheExitsOfferedFollowTheFacingAndOpeningRightOverwing2BurnsWithTheControlsOff()
 		{
 			Start("EG04_Survivor");
 			ToTheAisle();
 			Assert.Contains(Buttons + "1/Text: EXIT LEFT", Screen);
 			Assert.Contains(Buttons + "4/Text: EXIT RIGHT", Screen);
+			Turn(1, -1);
+			Assert.Contains(Buttons + "1/Text: EXIT LEFT", Screen);
+			Assert.DoesNotContain("EXIT RIGHT", Screen);
+			Turn(2);
+			Assert.Contains(Buttons + "4/Text: EXIT RIGHT", Screen);
+			Assert.DoesNotContain("EXIT LEFT", Screen);
 			double opened = Clock;
 			Run("click " + Buttons + "4 BehaviorButtonClicked 3", "wait 0.5");
 			Assert.Equal(1, Fatal(FatalErrorCause.FireDoor));
-			Run("wait 8");
+			Run("wait 3");
+			Assert.DoesNotContain("BehaviorButton", Screen);
+			Assert.DoesNotContain("PauseButton", Screen);
+			Run("wait 5");
 			Assert.Equal(Find("RightOverwing2/AislePlace").transform.position, User.transform.position);
 			Assert.Null(User.currentSeat);
 			Assert.False(Find("RightOverwing2").GetComponent<Door>().open);
 			Assert.Equal(opened - 1, Clock, 0.2);
+			Run("wait 1", "touch began 500 500", "wait 1.5");
+			Assert.Contains("BehaviorButton", Screen);
+			Assert.Contains("image Canvas/PauseButton: Pause", Screen);
 		}
 	}
 }
