@@ -99,7 +99,9 @@ namespace EvacGame.Tests
 			Assert.Equal(Place("AisleRespawnPlace"), At);
 			Assert.True(Find("OverHeadBin_RC 19/LuggageOnShelf").activeSelf);
 			Assert.False(User.hasLuggage);
-			Run("touch began 500 500", "wait 12");
+			Run("wait 1", "touch began 500 500", "wait 1.5");
+			Assert.Contains(Buttons + "6/Text: TAKE", Screen);
+			Run("wait 10.5");
 			Assert.Equal("GPStop", Voice("2DSoundEvent").clip.name);
 			Assert.Equal(1, NonFatal(NonFatalErrorCause.WastedTimeOnAisle));
 			Run("wait 16");

@@ -94,6 +94,8 @@ namespace EvacGame.Tests
 			Assert.Equal(Quaternion.Euler(270f, 90f, 180f), Find("OverHeadBin_L 22").transform.localRotation);
 			Assert.True(Find("OverHeadBin_L 22/LuggageOnShelf").activeSelf);
 			Assert.False(User.hasLuggage);
+			Run("wait 2", "touch began 500 500", "wait 1.5");
+			Assert.Contains(Buttons + "6/Text: TAKE", Screen);
 		}
 	}
 }

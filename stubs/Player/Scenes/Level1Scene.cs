@@ -22,7 +22,8 @@ namespace Player
 		{
 			RedirectCollider[] wings = Cabin("19G");
 			Make("AisleRespawnPlace").transform.position = new Vector3(1.25f, 0f, 0f);
-			Make("OverHeadBin_RC 19/LuggageOnShelf").transform.position = new Vector3(1f, 2f, 0f);
+			Place("OverHeadBin_RC 19", 1f, 0f, 2f).transform.localEulerAngles = new Vector3(270f, -90f, 0f);
+			Make("OverHeadBin_RC 19/LuggageOnShelf");
 			SMFor777OverrunEG5 simulation = Add<SMFor777OverrunEG5>("SimulationManager");
 			simulation.wingColliders = wings;
 			simulation.insideAudioSourcesParents = new Transform[0];

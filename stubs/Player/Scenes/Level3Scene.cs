@@ -14,8 +14,8 @@ namespace Player
 		{
 			Cabin("20C");
 			Place("AisleRespawnPlace", -1.25f, -0.85f);
-			Place("OverHeadBin_L 22", -2.25f, -0.85f, 2f);
-			Place("OverHeadBin_L 22/LuggageOnShelf", -1.5f, -0.85f, 2f);
+			Place("OverHeadBin_L 22", -1.5f, -0.85f, 2f).transform.localEulerAngles = new Vector3(270f, 90f, 180f);
+			Make("OverHeadBin_L 22/LuggageOnShelf");
 			Place("3L/InsideRespawnPlace", -1.25f, 3.5f, 0f, 90f);
 			Place("Scrap", -4f, 3.5f, 0f).AddComponent<Animator>();
 
