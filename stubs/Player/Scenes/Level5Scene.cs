@@ -36,7 +36,7 @@ namespace Player
 			Zone("LuggageTrap1Collider", AisleX, -1.9f, 0.6f, 0.2f).AddComponent<CallToHeadCollider>();
 			Zone("LuggageTrap2Collider", AisleX, 1.9f, 0.6f, 0.2f).AddComponent<CallToHeadCollider>();
 			Zone("CallToHeadCollider", AisleX, 5.3f, 0.6f, 0.2f).AddComponent<CallToHeadCollider>();
-			foreach ((string block, float z) in new[] { ("Luggager1Block", -0.2f), ("Luggager2Block", 2.2f), ("Luggager3Block", 3.8f) })
+			foreach ((string block, float z) in new[] { ("Luggager1Block", -1.6f), ("Luggager2Block", 2.2f), ("Luggager3Block", 3.8f) })
 				Place(block, AisleX, z).AddComponent<BoxCollider>().size = new Vector3(0.6f, 4f, 0.2f);
 			Zone("PreDoor1RCollider", AisleX, 7.9f, 0.6f, 0.6f).AddComponent<RedirectCollider>();
 			Zone("PostDoor1RCollider", 0f, 10.2f, 3f, 0.6f).AddComponent<RedirectCollider>();
