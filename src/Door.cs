@@ -18,6 +18,8 @@ public class Door : MonoBehaviour {
 	public bool openable = true;
 	public bool isNearFire;
 	public bool isNearDebris;
+	/// <summary>Service carts stand in the way of the door: passengers who check it go elsewhere.</summary>
+	public bool isBlockedByCarts;
 	/// <summary>The door leaf.</summary>
 	public GameObject doorModel;
 	public float openingSeconds = 2f;

@@ -55,7 +55,7 @@ public class ExitPlaneBehavior : MelmevelBehavior {
 		}
 	}
 
-	PersonBehaviorType NextLeaf () {
+	protected virtual PersonBehaviorType NextLeaf () {
 		string last = person.currentLeafBehavior.Name;
 		if (last == "ExitDoor") {
 			return null;

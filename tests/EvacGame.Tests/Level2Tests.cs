@@ -2,6 +2,7 @@
 // vest, door 1L and its raft, the debriefing after, and the level's water hazards on the way.
 using System.Linq;
 using UnityEngine;
+using Schemas;
 using Xunit;
 using static EvacGameErrorManager;
 using static EvacGame.Tests.Level1Tests;
@@ -147,6 +148,27 @@ namespace EvacGame.Tests
 			Run("wait 10");
 			Assert.Contains("GameOverText: Inflate the life vest\nas soon as you exit the aircraft", Screen);
 			Assert.Equal(Find("1L/OutsideRespawnPlace").transform.position, User.transform.position);
+		}
+
+		[Fact]
+		public void TheNearbyPassengerFindsCartsAt2LAndGoesOnUnlessTheUserOpened2R()
+		{
+			ToTheWater(true);
+			Passenger nearby = GameObject.Find("Passenger nearby").GetComponent<Passenger>();
+			Run("wait 6");
+			Assert.Equal("ExitPlane_CheckCartsAfterReachingExit 2L", nearby.mainBehavior.behaviorName + " " + nearby.mainBehavior.target);
+			Run("wait 3");
+			Assert.Equal("NP_Carts", Voice("Passenger nearby").clip.name);
+			Assert.Equal("ExitPlane_CheckCartsAfterReachingExit LeftOverwing2", nearby.mainBehavior.behaviorName + " " + nearby.mainBehavior.target);
+
+			// Again, with 2R opened while he is on his way: its button's behaviour, started without the
+			// user's walk there, which takes longer than his.
+			ToTheWater(true);
+			User.SetTrackBehavior(new PersonBehaviorType { Name = "OpenFloorLevelDoor", Target = "2R" });
+			Run("wait 12");
+			Assert.Equal(1, Fatal(FatalErrorCause.WaterDoor));
+			Assert.Null(Voice("Passenger nearby").clip);
+			Assert.Equal(0, Vector3.Distance(Place("2L/AislePlace"), GameObject.Find("Passenger nearby").transform.position), 2);
 		}
 	}
 }

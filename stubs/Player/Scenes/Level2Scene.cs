@@ -61,6 +61,8 @@ namespace Player
 				float x = name[1] == 'L' ? -1f : 1f, z = name[0] == '1' ? 12.6f : -12.6f;
 				Door door = Place(name, x * 1.9f, z).AddComponent<Door>();
 				door.isFloorLevel = true;
+				// The carts of the rear galley stand in the way of doors 2.
+				door.isBlockedByCarts = name[0] == '2';
 				door.doorModel = Place(name + "/Leaf", x * 1.9f, z);
 				Solid(door.doorModel, 0.2f, 1f);
 				Place(name + "/AislePlace", x * 1.4f, z, 0f, x * 90f);
