@@ -18,7 +18,6 @@ public class SimulationManagerForEvacGame : SimulationManager {
 	protected Passenger[] passengers;
 	protected CrewMember[] crew;
 	protected UserPassenger userPassenger;
-	protected DateTime impactTime;
 	protected EvacGameUserControlsNew evacGameUserControls;
 	protected EvacGameErrorManager gameOverManager;
 	/// <summary>
@@ -87,7 +86,6 @@ public class SimulationManagerForEvacGame : SimulationManager {
 		emergencyScenario = (EmergencyScenarioType)new XmlSerializer (typeof (EmergencyScenarioType)).Deserialize (new StringReader (data.text));
 		FlightPhaseEventType[] phases = emergencyScenario.DynamicData.SettingTracks.FlightPhaseTrack.FlightPhaseEvent;
 		initialTime = phases [0].TimeStamp;
-		impactTime = phases [phases.Length - 1].TimeStamp;
 		currentTime = initialTime;
 		currentFlightPhaseEvent = 0;
 		// A person's track is the one whose first tag is the person's name.

@@ -7,12 +7,11 @@ using System.Text.Json;
 
 public class JSONObject
 {
-	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL, BAKED }
+	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
 
 	public Type type;
 	public string str;
 	public float n;
-	public bool b;
 	public List<JSONObject> list = new List<JSONObject>();
 	public List<string> keys = new List<string>();
 
@@ -54,7 +53,6 @@ public class JSONObject
 			case JsonValueKind.True:
 			case JsonValueKind.False:
 				type = Type.BOOL;
-				b = e.GetBoolean();
 				break;
 			default:
 				type = Type.NULL;
@@ -109,16 +107,8 @@ public class JSONObject
 				}
 				w.WriteEndObject();
 				break;
-			case Type.ARRAY:
-				w.WriteStartArray();
-				foreach (JSONObject item in list)
-					item.Write(w);
-				w.WriteEndArray();
-				break;
 			case Type.STRING: w.WriteStringValue(str); break;
 			case Type.NUMBER: w.WriteNumberValue(n); break;
-			case Type.BOOL: w.WriteBooleanValue(b); break;
-			default: w.WriteNullValue(); break;
 		}
 	}
 }

@@ -113,7 +113,6 @@ namespace Player
 			Add<RectMask2D>("Canvas/BehaviorPanel/PanelWithBehaviorButtons", true);
 			for (int i = 1; i <= 9; i++) {
 				string button = "Canvas/BehaviorPanel/PanelWithBehaviorButtons/BehaviorButton" + i;
-				Add<Button>(button, true);
 				Label(button + "/Text", string.Empty);
 				Picture(button + "/Image");
 			}

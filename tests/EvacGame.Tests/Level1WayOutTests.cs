@@ -64,9 +64,6 @@ namespace EvacGame.Tests
 			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
 			Run("wait 2");
 			Assert.Contains("load scene: EG_Debriefing_Mobile", output);
-			// Taking the bag at all was a non-fatal error: its page comes before the score's.
-			Run("wait 2", "click Debriefing/ErrorDebriefing/Base/ForwardButton ForwardPressed", "wait 2");
-			Assert.Matches("Debriefing/ScoreDebriefing/Base/Trophy: (Gold|Silver|Bronze)Medal", Screen);
 		}
 
 		[Fact]

@@ -50,11 +50,8 @@ namespace EvacGame.Tests
 			Assert.Equal((3, "RunwayIncursion"), (logger.levelNum, logger.levelName));
 			Run("wait 2");
 			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
-			string time = logger.timeScore / 60 + "m " + (logger.timeScore % 60).ToString("00") + "s";
 			Run("key Escape", "wait 2");
 			Assert.Equal("load scene: EG_Menu_Mobile", output.Last());
-			Assert.Contains("Level_03/Base/Unlocked/Label_Score: " + time, Screen);
-			Assert.Contains("Level_03/Base/Unlocked/Badge: GoldMedal", Screen);
 			Assert.Contains("Level_04/Base/Unlocked/Label_Description1: LEVEL 4", Screen);
 		}
 

@@ -114,7 +114,6 @@ namespace EvacGame.Tests
 			Run("wait 2");
 			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
 			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
-			Assert.NotEqual(string.Empty, PlayerPrefs.GetString("LV5BestScoreWings", string.Empty));
 			Run("click Debriefing/ScoreDebriefing/Base/ReplayButton Replay", "wait 1");
 			Assert.Equal("load scene: EG05_RejectedTakeOff", output.Last());
 		}

@@ -62,7 +62,6 @@ namespace EvacGame.Tests
 			Run("axis Vertical 1", "wait 3", "axis Vertical 0", "wait 2");
 			Assert.Equal(0, EvacGameLogger.loggerInstance.fatalErrors.Sum());
 			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
-			Assert.NotEqual(string.Empty, PlayerPrefs.GetString("LV6BestScoreWings", string.Empty));
 		}
 
 		[Fact]

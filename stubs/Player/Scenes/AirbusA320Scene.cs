@@ -10,7 +10,6 @@
 // and of the game over.
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.UI;
 using Schemas;
 using static Player.Scenes;
 using static Player.Level1Scene;
@@ -119,10 +118,8 @@ namespace Player
 			user.GetComponent<Animator>().SetBool("OnSeatBlock", true);
 			Rig("MaleUser");
 			Hidden("Canvas/MessageTextPanel/TouchToContinue");
-			foreach (string button in new[] { "Retry", "NewEdit", "ExitToMenu" }) {
-				Add<Button>("Canvas/MessageTextPanel/RetryOrExitButtons/" + button, true);
+			foreach (string button in new[] { "Retry", "NewEdit", "ExitToMenu" })
 				Label("Canvas/MessageTextPanel/RetryOrExitButtons/" + button + "/Text", button == "Retry" ? "RETRY" : button == "NewEdit" ? "NEW" : "MENU");
-			}
 		}
 
 		static float SeatX(int column) { return (column < 3 ? -1.5f : 0.5f) + (column % 3) * 0.5f; }

@@ -1,7 +1,6 @@
 // Set-up of scene LevelEditor, level 8: the editor's controls under "Editor", for each aircraft
 // part a Broken and an OnFire toggle, the water time slider and the button that starts the mission.
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using static Player.Scenes;
 
 namespace Player
@@ -18,9 +17,7 @@ namespace Player
 				Picture("Editor/" + part + "/OnFire", "Toggle_Deactive");
 				Label("Editor/" + part + "/OnFire/Text", "ON FIRE");
 			}
-			Add<Slider>("Editor/WaterTime", true);
 			Label("Editor/WaterTime/Text", "-");
-			Add<Button>("Editor/StartButton", true);
 			Label("Editor/StartButton/Text", "START");
 			Add<ElevgenUI>("Editor", true);
 		}
