@@ -1,7 +1,9 @@
 // Stand-in for Unity's Animator: it keeps its parameters and a current state. A trigger, Play or
 // CrossFade enters the state of that name for a stand-in clip length, then the resting state comes
 // back. The controller's transitions on parameters come from a short table that the scene set-up
-// gives. In the default state the body walks forward at the Speed float, as root motion would.
+// gives. In the default state the body walks forward at the Speed float, as root motion would; a
+// side step ("SideStepLeft") or a step onto the aisle ("StepOnRightAisleFrontFacing") carries it
+// stepWidth to that side over the clip.
 // States are told apart by their short names: "Locomotion.Idle" is the state "Idle".
 using System.Collections.Generic;
 
@@ -17,6 +19,8 @@ namespace UnityEngine
 		public string defaultState = "Idle";
 		/// <summary>The length of every stand-in clip, in seconds.</summary>
 		public float clipLength = 1f;
+		/// <summary>How far a step carries the body: from seat to seat, or from the seat beside the aisle onto it.</summary>
+		const float stepWidth = 0.5f;
 
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -91,8 +95,11 @@ namespace UnityEngine
 		/// <summary>Run by the frame loop after the coroutines.</summary>
 		internal void Advance(float deltaTime)
 		{
+			float before = stateTime;
 			stateTime += deltaTime;
 			transitionLeft -= deltaTime;
+			if (state != null && (Current.StartsWith("SideStep") || Current.StartsWith("StepOn") && Current.Contains("Aisle")))
+				transform.position += transform.right * (Current.Contains("Left") ? -stepWidth : stepWidth) * (Mathf.Min(stateTime, clipLength) - before) / clipLength;
 			if (state != null && stateTime >= clipLength)
 				Enter(Resting(), 0f);
 			if (state == null && floats.TryGetValue("Speed", out float speed))

@@ -20,7 +20,7 @@ namespace EvacGame.Tests
 			Until(20.5);
 			Run(Belt, "wait 2", Brace, "wait 2");
 			Until(104);
-			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
+			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0", "wait 2.4");
 			Run("axis Vertical 1", "wait 2", "axis Vertical 0");
 			Assert.Contains(User.currentAisles, a => a.aisleName == Aisle.AisleName.Doors3);
 		}

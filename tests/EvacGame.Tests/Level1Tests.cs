@@ -67,7 +67,7 @@ namespace EvacGame.Tests
 			Assert.Contains(Buttons + "2/Text: STAND", Screen);
 			Run(Brace, "wait 2");
 
-			Run(Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
+			Run(Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0", "wait 2.4");
 			UserPassenger user = User;
 			Assert.False(user.isSeated);
 			Assert.Null(user.currentSeat);

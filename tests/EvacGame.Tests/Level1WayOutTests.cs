@@ -23,7 +23,7 @@ namespace EvacGame.Tests
 			Until(20.5);
 			Run(Belt, "wait 2", Brace, "wait 2");
 			Until(104);
-			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
+			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0", "wait 2.4");
 		}
 
 		/// <summary>Bent down up the aisle to door 3, a right turn to face 3R, and the stick out onto the wing.</summary>

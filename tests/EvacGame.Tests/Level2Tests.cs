@@ -31,7 +31,7 @@ namespace EvacGame.Tests
 		}
 
 		/// <summary>From 22F along the row to the aisle, facing the front.</summary>
-		void ToTheAisle() { Run("axis Horizontal -1", "wait 4.7", "axis Horizontal 0"); }
+		void ToTheAisle() { Run("axis Horizontal -1", "wait 2.8", "axis Horizontal 0", "wait 1.9"); }
 
 		[Fact]
 		public void TheVestTheCrewDoor1LAndItsRaftLeadToTheDebriefingTheRatingAndLevel3()

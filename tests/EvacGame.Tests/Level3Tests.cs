@@ -20,7 +20,7 @@ namespace EvacGame.Tests
 		{
 			StartLevel(3);
 			Assert.Contains("load scene: EG03_AFatalEncounter", output);
-			Run("wait 3", StandUp, "wait 2", "axis Horizontal 1", "wait 1.5", "axis Horizontal 0", "wait 1");
+			Run("wait 3", StandUp, "wait 2", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0", "wait 2.4");
 		}
 
 		/// <summary>Up the left aisle to door 3 and a turn to face door 3R (way 1) or 3L (way -1).</summary>
@@ -43,7 +43,7 @@ namespace EvacGame.Tests
 			Walk(1);
 			Run(Jump, "wait 3");
 			Assert.Equal(Place("3R/Slide/SlideEnd"), User.transform.position);
-			Walk(6);
+			Walk(4);
 			Assert.True(User.scenarioCompleted);
 			EvacGameLogger logger = EvacGameLogger.loggerInstance;
 			Assert.Equal(0, logger.fatalErrors.Sum());

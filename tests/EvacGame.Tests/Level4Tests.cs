@@ -22,7 +22,7 @@ namespace EvacGame.Tests
 			Until(23.6);
 			Run(Mask, "wait 2", Belt, "wait 2", Brace, "wait 2");
 			Until(61);
-			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal -1", "wait 1.5", "axis Horizontal 0", "wait 1");
+			Run(Brace, "wait 2", Belt, "wait 2", StandUp, "wait 2", "axis Horizontal -1", "wait 0.1", "axis Horizontal 0", "wait 2.4");
 		}
 
 		[Fact]

@@ -30,7 +30,7 @@ namespace EvacGame.Tests
 			Run(Belt, "wait 2");
 			Until(65.5);
 			Run(Belt, "wait 2", StandUp, "wait 4", "axis Horizontal -1", "wait 0.5", "axis Horizontal 0", "wait 2");
-			Run("axis Horizontal -1", "wait 0.1", "axis Horizontal 0", "wait 2", "axis Horizontal -1", "wait 1", "axis Horizontal 0");
+			Run("axis Horizontal -1", "wait 0.1", "axis Horizontal 0", "wait 3");
 			WalkTo(-2.2f);
 		}
 

@@ -38,12 +38,14 @@ namespace EvacGame.Tests
 			Until(76);
 			Assert.True(Find("ERJ145_Lights/FloorPathLights").activeSelf);
 			Run(Belt, "wait 2", StandUp, "wait 4", "axis Horizontal -1", "wait 0.5", "axis Horizontal 0", "wait 2");
-			Run("axis Horizontal -1", "wait 0.1", "axis Horizontal 0", "wait 2", "axis Horizontal -1", "wait 1", "axis Horizontal 0");
+			Run("axis Horizontal -1", "wait 0.1", "axis Horizontal 0", "wait 3");
+			Assert.Equal(-0.25f, User.transform.position.x, 3);
 			Assert.Null(User.oxygenMask);
 			Run(Bend, "wait 1.5", "axis HorizontalR 1", "wait 2", "axis HorizontalR 0", "axis Vertical 1");
 			for (int i = 0; i < 100 && User.transform.position.z > 2.1f; i++)
 				Run("wait 0.1");
-			Assert.True(Find("PassengerActivation2Collider").GetComponent<CallToHeadCollider>().wasTriggeredByUser);
+			Assert.True(Find("PassengerActivation1Collider").GetComponent<CallToHeadCollider>().wasTriggeredByUser && Find("PassengerActivation2Collider").GetComponent<CallToHeadCollider>().wasTriggeredByUser);
+			Assert.True(Find("PreWingDoorCollider").activeSelf);
 			Run("axis Vertical 0", "wait 0.2", ExitLeft, "wait 5");
 			Assert.Equal("LeftOverwing1", User.chosenExit);
 			Assert.Equal(OutsideLeftExit, User.transform.position);
