@@ -57,6 +57,16 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
     private bool luggageAdviceTriggered;
 
 	/// <summary>
+	/// True once the user has jumped or slid down from the wing.
+	/// </summary>
+	private bool jumpedFromSlide;
+
+	/// <summary>
+	/// Seconds the user has been idle outside the aircraft, in all.
+	/// </summary>
+	private float unsafeAreaTime;
+
+	/// <summary>
 	/// Timer used to check collisions in a time span and to reset them.
 	/// </summary>
 	protected float fireAndSmokeCheckTimer;
@@ -1179,6 +1189,28 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 			if (PlaneAnimator.instance.scrapR != null)
 			{
 				Destroy(PlaneAnimator.instance.scrapR.gameObject);
+			}
+		}
+
+		// Outside, as in the levels: the wing colliders before the jump are a fall, and an unsafe
+		// area after it, or 40 s idle outside in all, hurts.
+		if (simulationClockSpeed > 0 && userPassenger.chosenExit != string.Empty)
+		{
+			if (userPassenger.currentLeafBehavior.Name.Contains("Jump"))
+			{
+				jumpedFromSlide = true;
+			}
+			if (userPassenger.currentLeafBehavior.Name.Contains("Idle"))
+			{
+				unsafeAreaTime += Time.deltaTime;
+			}
+			if (!jumpedFromSlide && Array.Exists(wingColliders, c => c.userIsIn))
+			{
+				GameOverManager.gameOverManagerInstance.GameOver(GameOverManager.FatalErrorCause.FallFromWings);
+			}
+			else if (jumpedFromSlide && Array.Exists(unsafeAreaColliders, c => c.userIsIn) || unsafeAreaTime > 40)
+			{
+				GameOverManager.gameOverManagerInstance.GameOver(GameOverManager.FatalErrorCause.HurtInUnsafeArea);
 			}
 		}
         

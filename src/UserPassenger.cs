@@ -28,11 +28,13 @@ public class UserPassenger : Passenger {
 	Transform luggageOnShelf;
 	Door[] doors;
 	Passenger[] passengers;
+	WaterActivator water;
 
 	void Start () {
 		luggageOnShelf = GameObject.Find ("LuggageOnShelf").transform;
 		doors = FindObjectsOfType<Door> ();
 		passengers = FindObjectsOfType<Passenger> ();
+		water = FindObjectOfType<WaterActivator> ();
 	}
 
 	protected override void Update () {
@@ -158,19 +160,26 @@ public class UserPassenger : Passenger {
 	const float maxUprightInSmoke = 8f;
 
 	/// <summary>
-	/// In a generated mission the simulation tells who is in its fire and smoke. Inside the
-	/// aircraft the fire kills the user at once, and the smoke after some seconds upright in it;
-	/// the game over stops the clock, so it comes once.
+	/// In a generated mission the simulation tells who is in its fire and smoke, and which doors
+	/// lie by fire or debris. Inside the aircraft the fire kills the user at once, and the smoke
+	/// after some seconds upright in it; so does forcing open an exit by fire or debris, and the
+	/// water once it has risen to its top. The game over stops the clock, so it comes once.
 	/// </summary>
 	void TakeMissionHazards () {
 		if (!GameOverManager.gameOverManagerInstance || SimulationManager.simulationManagerInstance.simulationClockSpeed <= 0f || chosenExit != string.Empty) {
 			return;
 		}
 		uprightInSmoke = insideSmoke && !isBentDown ? uprightInSmoke + Time.deltaTime : 0f;
+		Door forced = mainBehavior is ReachAndForceOpenDoorOnWingsBehavior ? GameObject.Find (mainBehavior.target).GetComponent<Door> () : null;
 		if (insideFlames) {
 			GameOverManager.gameOverManagerInstance.GameOver (isSeated ? GameOverManager.FatalErrorCause.BurstOnSeats : GameOverManager.FatalErrorCause.BurstOnAisle);
 		} else if (uprightInSmoke > maxUprightInSmoke) {
 			GameOverManager.gameOverManagerInstance.GameOver (GameOverManager.FatalErrorCause.InsideSmoke);
+		} else if (forced && forced.opening && (forced.isNearFire || forced.isNearDebris)) {
+			GameOverManager.gameOverManagerInstance.openedDoor = forced;
+			GameOverManager.gameOverManagerInstance.GameOver (forced.isNearFire ? GameOverManager.FatalErrorCause.FireDoor : GameOverManager.FatalErrorCause.DebrisDoor);
+		} else if (water && water.transform.position.y >= water.maxLevel) {
+			GameOverManager.gameOverManagerInstance.GameOver (isSeated ? GameOverManager.FatalErrorCause.DrownOnSeats : GameOverManager.FatalErrorCause.DrownOnAisle);
 		}
 	}
 }

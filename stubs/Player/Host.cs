@@ -26,6 +26,7 @@ namespace Player
 			EngineHost.SceneSetup = Scenes.SetUp;
 			Resources.prefabs["Prefabs/GameOverFire"] = new[] { typeof(Fire) };
 			Resources.prefabs["Prefabs/ElevgenRandom"] = new[] { typeof(ElevgenRandom) };
+			Resources.prefabs["Prefabs/Debris"] = new[] { typeof(Animator) };
 			EngineHost.LoadNow(scene);
 			EngineHost.RunFrame(FrameStep);
 		}

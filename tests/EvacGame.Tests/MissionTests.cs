@@ -16,8 +16,9 @@ namespace EvacGame.Tests
 		static ElevgenScenarioType Random { get { return Object.FindObjectOfType<ElevgenRandom>().currentElevgenScenario; } }
 
 		/// <summary>The random mission's card, then its scenario made known and played again: at the
-		/// airport, the user in 10A by the left overwing exit 1, only the parts given broken or burning.</summary>
-		ElevgenScenarioType Mission(ElevgenAircraftComponentType? broken, ElevgenAircraftComponentType? burning)
+		/// airport (on the river if the water rises in waterTime s), the user in 10A by the left
+		/// overwing exit 1, only the parts given broken or burning.</summary>
+		ElevgenScenarioType Mission(ElevgenAircraftComponentType? broken, ElevgenAircraftComponentType? burning, double waterTime = 0)
 		{
 			StartLevel(7);
 			ElevgenScenarioType scenario = Random;
@@ -25,11 +26,21 @@ namespace EvacGame.Tests
 				damage.ElevgenIsBroken = damage.ElevgenAircraftComponent == broken;
 				damage.ElevgenIsOnFire = damage.ElevgenAircraftComponent == burning;
 			}
-			scenario.ElevgenInitialData.ElevgenPlace = PlaceType.Airport;
+			scenario.ElevgenInitialData.ElevgenPlace = waterTime > 0 ? PlaceType.River : PlaceType.Airport;
+			scenario.ElevgenDanger = new ElevgenDangerType { ElevgenWaterTimeToReachMaxLevel = waterTime, ElevgenWaterTimeToReachMaxLevelSpecified = true };
 			scenario.ElevgenInitialData.ElevgenUserSeat = new SeatType { Row = 10, Column = SeatColumnType.A };
 			GameOverManager.gameOverManagerInstance.Retry();
 			Run("wait 1.5");
 			return scenario;
+		}
+
+		/// <summary>After the impact, up from the seat and EXIT LEFT by the overwing exit 1.</summary>
+		void ExitLeft()
+		{
+			Until(5.5);
+			Run(Belt, "wait 2", StandUp, "wait 2");
+			Assert.Contains(Buttons + "1/Text: EXIT LEFT", Screen);
+			Run("click " + Buttons + "1 BehaviorButtonClicked 0", "wait 5");
 		}
 
 		[Fact]
@@ -55,10 +66,7 @@ namespace EvacGame.Tests
 		public void OutByTheWingToASafeAreaWinsAndUnlocksTheEditor()
 		{
 			Mission(ElevgenAircraftComponentType.Tail, null);
-			Until(5.5);
-			Run(Belt, "wait 2", StandUp, "wait 2");
-			Assert.Contains(Buttons + "1/Text: EXIT LEFT", Screen);
-			Run("click " + Buttons + "1 BehaviorButtonClicked 0", "wait 5");
+			ExitLeft();
 			Assert.Equal("LeftOverwing1", User.chosenExit);
 			Run("click " + Buttons + "7 BehaviorButtonClicked 6", "wait 3", "axis Vertical 1", "wait 3", "axis Vertical 0", "wait 3");
 			Assert.Contains("GameOverText: Evacuation successfully completed", Screen);
@@ -72,6 +80,60 @@ namespace EvacGame.Tests
 			Run("click " + Over + "ExitToMenu ExitToMenu", "wait 2");
 			Assert.Contains("load scene: EG_Menu_Mobile", output.Last());
 			Assert.Contains("Level_08/Base/Unlocked/Label_Description1: LEVEL 8", Screen);
+		}
+
+		[Fact]
+		public void ForcingOpenTheExitByTheBurningEngineOrTheBrokenWingKillsTheUser()
+		{
+			Mission(null, ElevgenAircraftComponentType.LeftEngine);
+			ExitLeft();
+			Run("wait 5");
+			Assert.Contains("GameOverText: When there is fire behind a door,\ndo not open it", Screen);
+			Assert.Contains("MessageTextPanel/Image: NoExit", Screen);
+			Assert.Contains(Over + "Retry/Text: RETRY", Screen);
+			Assert.Contains(Over + "NewEdit/Text: NEW", Screen);
+			Assert.Contains(Over + "ExitToMenu/Text: MENU", Screen);
+
+			Mission(ElevgenAircraftComponentType.LeftWing, null);
+			ExitLeft();
+			Run("wait 2");
+			Assert.Contains("GameOverText: When there is debris behind a door,\ndo not open it", Screen);
+		}
+
+		[Fact]
+		public void OffTheWingTheUserFallsAndAfterTheSlideAnUnsafeAreaHurtsHim()
+		{
+			Mission(null, null);
+			ExitLeft();
+			Walk(3);
+			Run("wait 4");
+			Assert.Contains("GameOverText: Leave the wings\nusing the wing slides", Screen);
+
+			Mission(null, null);
+			ExitLeft();
+			Run("click " + Buttons + "7 BehaviorButtonClicked 6", "wait 3");
+			Turn(1);
+			Walk(3);
+			Run("wait 4");
+			Assert.Contains("GameOverText: Quickly reach a safe place\nfar from the aircraft", Screen);
+		}
+
+		[Fact]
+		public void OnTheRiverPastTheWaterTimeTheUserDrownsSeatedOrOnTheAisle()
+		{
+			Mission(null, null, 20);
+			Until(25);
+			Run("wait 8");
+			Assert.Contains("GameOverText: Do not waste time on seat\nQuickly reach the closest usable exit", Screen);
+			Assert.NotNull(GameObject.Find("UserCamera").GetComponent<UnderWater>());
+
+			Mission(null, null, 20);
+			Until(5.5);
+			Run(Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 3.5", "axis Horizontal 0");
+			Assert.Null(User.currentSeat);
+			Until(25);
+			Run("wait 8");
+			Assert.Contains("GameOverText: Quickly reach the closest usable exit\nFollow floor lights", Screen);
 		}
 
 		[Fact]

@@ -68,7 +68,7 @@ namespace Player
 				Voice(Place(Plane + "CrewSeat1" + side, x * 1.2f, 11.1f, 2.6f, 180f), "AttachToHead");
 				Voice(Place(Plane + "CrewSeat2" + side, x * 1.2f, -11.1f, 2.6f), "AttachToTail");
 				Zone("SafeAreas/" + wing, x * 15f, 0f, 10f, 34f, -1f).AddComponent<RedirectCollider>();
-				Zone("UnsafeAreas/UA" + wing + "Wing", x * 8f, 3f, 8f, 5f, -1f).AddComponent<RedirectCollider>();
+				Zone("UnsafeAreas/UA" + wing + "Wing", x * 8f, 4f, 8f, 5f, -1f).AddComponent<RedirectCollider>();
 				Zone("WingColliders/Wing" + side, x * 10f, 2.5f, 6f, 4f, 2.3f).AddComponent<RedirectCollider>();
 			}
 			foreach (string end in new[] { "Head", "Tail" }) {
@@ -117,6 +117,8 @@ namespace Player
 			user.GetComponent<Animator>().SetBool("Seated", true);
 			user.GetComponent<Animator>().SetBool("OnSeatBlock", true);
 			Rig("MaleUser");
+			Make("MaleUser/CameraParent/UserCamera");
+			Add<DrownEffect>("MaleUser/CameraParent/DrownWater");
 			Hidden("Canvas/MessageTextPanel/TouchToContinue");
 			foreach (string button in new[] { "Retry", "NewEdit", "ExitToMenu" })
 				Label("Canvas/MessageTextPanel/RetryOrExitButtons/" + button + "/Text", button == "Retry" ? "RETRY" : button == "NewEdit" ? "NEW" : "MENU");
