@@ -16,9 +16,9 @@ namespace EvacGame.Tests
 		static ElevgenScenarioType Random { get { return Object.FindObjectOfType<ElevgenRandom>().currentElevgenScenario; } }
 
 		/// <summary>The random mission's card, then its scenario made known and played again: at the
-		/// airport (on the river if the water rises in waterTime s), the user in 10A by the left
-		/// overwing exit 1, only the parts given broken or burning.</summary>
-		ElevgenScenarioType Mission(ElevgenAircraftComponentType? broken, ElevgenAircraftComponentType? burning, double waterTime = 0)
+		/// airport (on the river if the water rises in waterTime s), the user in 10A (or another seat
+		/// of row 10) by the left overwing exit 1, only the parts given broken or burning.</summary>
+		ElevgenScenarioType Mission(ElevgenAircraftComponentType? broken, ElevgenAircraftComponentType? burning, double waterTime = 0, SeatColumnType seat = SeatColumnType.A)
 		{
 			StartLevel(7);
 			ElevgenScenarioType scenario = Random;
@@ -28,7 +28,7 @@ namespace EvacGame.Tests
 			}
 			scenario.ElevgenInitialData.ElevgenPlace = waterTime > 0 ? PlaceType.River : PlaceType.Airport;
 			scenario.ElevgenDanger = new ElevgenDangerType { ElevgenWaterTimeToReachMaxLevel = waterTime, ElevgenWaterTimeToReachMaxLevelSpecified = true };
-			scenario.ElevgenInitialData.ElevgenUserSeat = new SeatType { Row = 10, Column = SeatColumnType.A };
+			scenario.ElevgenInitialData.ElevgenUserSeat = new SeatType { Row = 10, Column = seat };
 			GameOverManager.gameOverManagerInstance.Retry();
 			Run("wait 1.5");
 			return scenario;
@@ -127,9 +127,9 @@ namespace EvacGame.Tests
 			Assert.Contains("GameOverText: Do not waste time on seat\nQuickly reach the closest usable exit", Screen);
 			Assert.NotNull(GameObject.Find("UserCamera").GetComponent<UnderWater>());
 
-			Mission(null, null, 20);
+			Mission(null, null, 20, SeatColumnType.C);
 			Until(5.5);
-			Run(Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 3.5", "axis Horizontal 0");
+			Run(Belt, "wait 2", StandUp, "wait 2", "axis Horizontal 1", "wait 0.1", "axis Horizontal 0", "wait 2");
 			Assert.Null(User.currentSeat);
 			Until(25);
 			Run("wait 8");
