@@ -18,6 +18,7 @@ public class SimulationManagerForEvacGame : SimulationManager {
 	protected Passenger[] passengers;
 	protected CrewMember[] crew;
 	protected UserPassenger userPassenger;
+	protected DateTime impactTime;
 	protected EvacGameUserControlsNew evacGameUserControls;
 	protected EvacGameErrorManager gameOverManager;
 	/// <summary>

@@ -199,6 +199,9 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 		simulationClockSpeed = 0.0f;
 		initialTime = emergencyScenario.DynamicData.SettingTracks.FlightPhaseTrack.FlightPhaseEvent[0].TimeStamp;
 		currentTime = initialTime;
+		// Impact is taken as the time of the last flight phase event, so the track must hold at
+		// least one event, in time order.
+		impactTime = emergencyScenario.DynamicData.SettingTracks.FlightPhaseTrack.FlightPhaseEvent[emergencyScenario.DynamicData.SettingTracks.FlightPhaseTrack.FlightPhaseEvent.Length - 1].TimeStamp; // impactTime is the time of the last FlightPhaseEvent
 
 		// Indexes for event manger
 		currentFlightPhaseEvent = -1;
