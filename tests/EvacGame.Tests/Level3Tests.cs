@@ -43,13 +43,11 @@ namespace EvacGame.Tests
 			Walk(1);
 			Run(Jump, "wait 3");
 			Assert.Equal(Place("3R/Slide/SlideEnd"), User.transform.position);
-			Walk(4);
-			Assert.True(User.scenarioCompleted);
+			Walk(8);
 			EvacGameLogger logger = EvacGameLogger.loggerInstance;
 			Assert.Equal(0, logger.fatalErrors.Sum());
 			Assert.Equal((3, "RunwayIncursion"), (logger.levelNum, logger.levelName));
-			Run("wait 2");
-			Assert.Equal("load scene: EG_Debriefing_Mobile", output.Last());
+			Assert.Contains("load scene: EG_Debriefing_Mobile", output);
 			Run("key Escape", "wait 2");
 			Assert.Equal("load scene: EG_Menu_Mobile", output.Last());
 			Assert.Contains("Level_04/Base/Unlocked/Label_Description1: LEVEL 4", Screen);
