@@ -227,9 +227,12 @@ public class PlaneAnimator : MonoBehaviour
 			if (!SimulationManager.simulationManagerInstance.evacuationIsOnWater)
 			{
 				// 0 while the ground is at the engines' start height, 1 once it reaches the
-				// fuselage bottom.
-				float alpha = Mathf.InverseLerp(leftEngineStartPos.y, fuselageBottomLevel.position.y, groundPlane.position.y);
-				DeformEngine(alpha);
+				// fuselage bottom. Without a ground plane the engines keep their start pose.
+				if (groundPlane)
+				{
+					float alpha = Mathf.InverseLerp(leftEngineStartPos.y, fuselageBottomLevel.position.y, groundPlane.position.y);
+					DeformEngine(alpha);
+				}
 				DeformGears(Mathf.SmoothStep(0f, 1f, yOffset));
 			}
 			else
@@ -470,10 +473,14 @@ public class PlaneAnimator : MonoBehaviour
 		while (alpha < 1f)
 		{
 			// The end heights follow the ground each frame, since the ground may still be moving.
-			endHeadPosition.y = groundPlane.position.y;
-			endTailPosition.y = groundPlane.position.y;
-			endLeftWingPosition.y = groundPlane.position.y;
-			endRightWingPosition.y = groundPlane.position.y;
+			// Without a ground plane they stay at the start heights.
+			if (groundPlane)
+			{
+				endHeadPosition.y = groundPlane.position.y;
+				endTailPosition.y = groundPlane.position.y;
+				endLeftWingPosition.y = groundPlane.position.y;
+				endRightWingPosition.y = groundPlane.position.y;
+			}
 
 
 			if (DamageManager.instance.head)
