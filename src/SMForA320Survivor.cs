@@ -328,7 +328,7 @@ public class SMForA320Survivor : SimulationManagerForEvacGame {
                             openedWrongExitTriggered = true;
                             gameOverManager.openedDoor = rightOverwingDoorTwo;
                             gameOverManager.GameOver(EvacGameErrorManager.FatalErrorCause.FireDoor);
-                        } else {
+                        } else if (!rightOverwingDoorTwo.opening) {
                             openedWrongExitTriggered = false;
                         }
 
