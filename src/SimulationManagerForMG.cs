@@ -1181,6 +1181,12 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 				SimulationManager.simulationManagerInstance.noAnimDistance = 10f;
 			}
 		}
+
+		// A scenario with no user passenger has none of the user's checks below.
+		if (!userPassenger)
+		{
+			return;
+		}
 		
 		// Delete scrap objects when user has chosen an exit
 		if (userPassenger.chosenExit != string.Empty)
