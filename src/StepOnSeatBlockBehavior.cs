@@ -89,7 +89,7 @@ public class StepOnSeatBlockBehavior : MelmevelBehavior {
 					if (passenger is UserPassenger && myUserControls.enabled)
 					{
 						myTransform.position = destinationSeat.gameObject.transform.position;
-						myTransform.rotation = new Quaternion(0, 0, 0, 0);
+						myTransform.rotation = Quaternion.identity;
 						myUserControls.EnableInteraction();
 					}
 					completed = true;
@@ -126,6 +126,9 @@ public class StepOnSeatBlockBehavior : MelmevelBehavior {
                 time += Time.deltaTime;
                 yield return null;
             }
+            // The clip blends from the aligned start point, not from where the user stood before.
+            startPos = transform.localPosition;
+            startRot = transform.localRotation;
 		}
 		// Idle is polled every half second, so the step may start up to 0.5 s late.
 		while (!myAnimator.GetCurrentAnimatorStateInfo(0).IsName("Locomotion.Idle")) {
