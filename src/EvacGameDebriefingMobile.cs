@@ -127,6 +127,10 @@ public class EvacGameDebriefingMobile : MonoBehaviour {
 			PlayerPrefs.SetInt("RatingShown", 1);
 			PlayerPrefs.Save();
 
+			if (!achievementUnlocked) {
+				EvacGameLogger.loggerInstance.UnlockAchievementAndSendTimeScore ();
+				achievementUnlocked = true;
+			}
 			StartCoroutine(FadeOutAndLoadMenu());
 		} else if (scoreDebriefing.activeSelf) {
 			if (EvacGameLogger.loggerInstance.levelNum == 2 && PlayerPrefs.GetInt("RatingShown", 0) == 0) {

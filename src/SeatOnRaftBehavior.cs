@@ -62,7 +62,7 @@ public class SeatOnRaftBehavior : MelmevelBehavior {
                 {
                     myUserControls.EnableInteraction();
                 }
-                else
+                else if (!(myPerson is UserPassenger))
                 {
                     // The user keeps a collider for interaction; simulated passengers drop theirs
                     // so they do not block others on the raft.

@@ -197,7 +197,8 @@ public class SelfAdsManager : MonoBehaviour
 		}
 		else
 		{
-			Sprite tempSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero);
+			Texture2D texture = www.texture;
+			Sprite tempSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 
 			imagePlane.sprite = tempSprite;
 

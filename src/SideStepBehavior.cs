@@ -100,8 +100,8 @@ public class SideStepBehavior : MelmevelBehavior {
 			}
 			if (nextSeat.free)
 			{
-				// timeSinceFree only grows while the seat stays free, and only in this branch, so
-				// the wait restarts on a new run.
+				// timeSinceFree only grows while the seat stays free, and restarts once it is taken
+				// again.
 				timeSinceFree += Time.deltaTime;
 				if (timeSinceFree >= movementDelay){
 					if (useAnimation) {
@@ -110,6 +110,7 @@ public class SideStepBehavior : MelmevelBehavior {
 						StartCoroutine (StartAnimation (nextSeat));
 					} else {
 						startPosition = this.transform.position;
+						startRotation = this.transform.rotation;
 						movementTime = sideStepDuration;
 						completeAfterMoving = true;
 						person.AssignSeat(nextSeat);
@@ -121,6 +122,7 @@ public class SideStepBehavior : MelmevelBehavior {
 			}
 			else
 			{
+				timeSinceFree = 0;
 				if (useAnimation) {
 					SetIdleVariant();
 				}
