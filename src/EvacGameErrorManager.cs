@@ -199,29 +199,29 @@ public class EvacGameErrorManager : MonoBehaviour
         }
 
         //Fatal sprites
-        fatalSprites[(int)FatalErrorCause.NoSeatBelt] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBeltFasten");
-        fatalSprites[(int)FatalErrorCause.NoBrace] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBrace");
-        fatalSprites[(int)FatalErrorCause.EarlyInflateLiveVest] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/NoLifeVest");
-        fatalSprites[(int)FatalErrorCause.WaterDoor] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/NoExit");
-        fatalSprites[(int)FatalErrorCause.NoLifeVest] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/LifeVest");
-        fatalSprites[(int)FatalErrorCause.NoTakeLifeVest] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/LifeVest");
-        fatalSprites[(int)FatalErrorCause.KeepLuggage] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/NoLuggage");
-        fatalSprites[(int)FatalErrorCause.DrownOnAisle] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
-        fatalSprites[(int)FatalErrorCause.DrownOnSeats] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
-        fatalSprites[(int)FatalErrorCause.InsideSmoke] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/BendDown");
-        fatalSprites[(int)FatalErrorCause.LongInsideSmoke] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
-        fatalSprites[(int)FatalErrorCause.BurstOnAisle] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
-        fatalSprites[(int)FatalErrorCause.FallFromWings] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/Slide");
-        fatalSprites[(int)FatalErrorCause.BurstOnSeats] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
-        fatalSprites[(int)FatalErrorCause.HurtInUnsafeArea] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/Warning");
-        fatalSprites[(int)FatalErrorCause.BurstBecauseOfLuggager] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/NoLuggage");
-        fatalSprites[(int)FatalErrorCause.NoSeatBeltTaxi] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBeltFasten");
-        fatalSprites[(int)FatalErrorCause.NoOxygenMask] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/OxygenMask");
-        fatalSprites[(int)FatalErrorCause.FireDoor] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/NoExit");
-        fatalSprites[(int)FatalErrorCause.DebrisDoor] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/NoExit");
-        fatalSprites[(int)FatalErrorCause.NoSeatBeltTakeOff] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBeltFasten");
-        fatalSprites[(int)FatalErrorCause.NoSeatBeltLanding] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBeltFasten");
-        fatalSprites[(int)FatalErrorCause.FallFromWingsWrongPlace] = (Sprite)Resources.Load<Sprite>("GUI/BehaviorSprites/Warning");
+        fatalSprites[(int)FatalErrorCause.NoSeatBelt] = Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBeltFasten");
+        fatalSprites[(int)FatalErrorCause.NoBrace] = Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBrace");
+        fatalSprites[(int)FatalErrorCause.EarlyInflateLiveVest] = Resources.Load<Sprite>("GUI/BehaviorSprites/NoLifeVest");
+        fatalSprites[(int)FatalErrorCause.WaterDoor] = Resources.Load<Sprite>("GUI/BehaviorSprites/NoExit");
+        fatalSprites[(int)FatalErrorCause.NoLifeVest] = Resources.Load<Sprite>("GUI/BehaviorSprites/LifeVest");
+        fatalSprites[(int)FatalErrorCause.NoTakeLifeVest] = Resources.Load<Sprite>("GUI/BehaviorSprites/LifeVest");
+        fatalSprites[(int)FatalErrorCause.KeepLuggage] = Resources.Load<Sprite>("GUI/BehaviorSprites/NoLuggage");
+        fatalSprites[(int)FatalErrorCause.DrownOnAisle] = Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
+        fatalSprites[(int)FatalErrorCause.DrownOnSeats] = Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
+        fatalSprites[(int)FatalErrorCause.InsideSmoke] = Resources.Load<Sprite>("GUI/BehaviorSprites/BendDown");
+        fatalSprites[(int)FatalErrorCause.LongInsideSmoke] = Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
+        fatalSprites[(int)FatalErrorCause.BurstOnAisle] = Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
+        fatalSprites[(int)FatalErrorCause.FallFromWings] = Resources.Load<Sprite>("GUI/BehaviorSprites/Slide");
+        fatalSprites[(int)FatalErrorCause.BurstOnSeats] = Resources.Load<Sprite>("GUI/BehaviorSprites/GoExit");
+        fatalSprites[(int)FatalErrorCause.HurtInUnsafeArea] = Resources.Load<Sprite>("GUI/BehaviorSprites/Warning");
+        fatalSprites[(int)FatalErrorCause.BurstBecauseOfLuggager] = Resources.Load<Sprite>("GUI/BehaviorSprites/NoLuggage");
+        fatalSprites[(int)FatalErrorCause.NoSeatBeltTaxi] = Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBeltFasten");
+        fatalSprites[(int)FatalErrorCause.NoOxygenMask] = Resources.Load<Sprite>("GUI/BehaviorSprites/OxygenMask");
+        fatalSprites[(int)FatalErrorCause.FireDoor] = Resources.Load<Sprite>("GUI/BehaviorSprites/NoExit");
+        fatalSprites[(int)FatalErrorCause.DebrisDoor] = Resources.Load<Sprite>("GUI/BehaviorSprites/NoExit");
+        fatalSprites[(int)FatalErrorCause.NoSeatBeltTakeOff] = Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBeltFasten");
+        fatalSprites[(int)FatalErrorCause.NoSeatBeltLanding] = Resources.Load<Sprite>("GUI/BehaviorSprites/SeatBeltFasten");
+        fatalSprites[(int)FatalErrorCause.FallFromWingsWrongPlace] = Resources.Load<Sprite>("GUI/BehaviorSprites/Warning");
 
         fearful = !((SimulationManagerForEvacGame)SimulationManager.simulationManagerInstance).isNonFearful;
 
@@ -1742,7 +1742,7 @@ public class EvacGameErrorManager : MonoBehaviour
 
 
 
-        if ((float)goreFader.GetValue() > 0f)
+        if (goreFader.GetValue() > 0f)
         {
             float extraAlpha = Mathf.Lerp(0f, 0.4f, (Mathf.Sin(Time.time * 5f) + 1f) * 0.5f);
 
