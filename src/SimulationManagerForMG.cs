@@ -979,15 +979,15 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 						// Linear interpolate position
 						// Retrieve position in float values by parsing PositionType field
 						Vector3 prevEventPos = new Vector3();
-						CoordinatePositionType myStructType = prevEvent.Position as CoordinatePositionType;
-						PlaceholderPositionType myClassType = prevEvent.Position as PlaceholderPositionType;
-						if (myStructType != null)
+						CoordinatePositionType coordinatePosition = prevEvent.Position as CoordinatePositionType;
+						PlaceholderPositionType placeholderPosition = prevEvent.Position as PlaceholderPositionType;
+						if (coordinatePosition != null)
 						{
-							prevEventPos = new Vector3((float) myStructType.X, (float) myStructType.Y, (float) myStructType.Z);
+							prevEventPos = new Vector3((float) coordinatePosition.X, (float) coordinatePosition.Y, (float) coordinatePosition.Z);
 						}
-						else if (myClassType != null)
+						else if (placeholderPosition != null)
 						{
-							GameObject placeholderGO = GameObject.Find(myClassType.PlaceholderName);
+							GameObject placeholderGO = GameObject.Find(placeholderPosition.PlaceholderName);
 							if (placeholderGO)
 							{
 								prevEventPos = placeholderGO.transform.position;
@@ -995,15 +995,15 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 						}
 						
 						Vector3 nextEventPos = new Vector3();
-						myStructType = nextEvent.Position as CoordinatePositionType;
-						myClassType = nextEvent.Position as PlaceholderPositionType;
-						if (myStructType != null)
+						coordinatePosition = nextEvent.Position as CoordinatePositionType;
+						placeholderPosition = nextEvent.Position as PlaceholderPositionType;
+						if (coordinatePosition != null)
 						{
-							nextEventPos = new Vector3((float) myStructType.X, (float) myStructType.Y, (float) myStructType.Z);
+							nextEventPos = new Vector3((float) coordinatePosition.X, (float) coordinatePosition.Y, (float) coordinatePosition.Z);
 						}
-						else if (myClassType != null)
+						else if (placeholderPosition != null)
 						{
-							GameObject placeholderGO = GameObject.Find(myClassType.PlaceholderName);
+							GameObject placeholderGO = GameObject.Find(placeholderPosition.PlaceholderName);
 							if (placeholderGO)
 							{
 								nextEventPos = placeholderGO.transform.position;
@@ -1020,15 +1020,15 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 					{
 						smokeSources[i].density = (float) smokeSources[i].currentSmokeEvent.Density;
 						smokeSources[i].size = new Vector3((float) smokeSources[i].currentSmokeEvent.Size.X, (float) smokeSources[i].currentSmokeEvent.Size.Y, (float) smokeSources[i].currentSmokeEvent.Size.Z);
-						CoordinatePositionType myStructType = smokeSources[i].currentSmokeEvent.Position as CoordinatePositionType;
-						PlaceholderPositionType myClassType = smokeSources[i].currentSmokeEvent.Position as PlaceholderPositionType;
-						if (myStructType != null)
+						CoordinatePositionType coordinatePosition = smokeSources[i].currentSmokeEvent.Position as CoordinatePositionType;
+						PlaceholderPositionType placeholderPosition = smokeSources[i].currentSmokeEvent.Position as PlaceholderPositionType;
+						if (coordinatePosition != null)
 						{
-							smokeSources[i].transform.localPosition = new Vector3((float) myStructType.X, (float) myStructType.Y, (float) myStructType.Z);
+							smokeSources[i].transform.localPosition = new Vector3((float) coordinatePosition.X, (float) coordinatePosition.Y, (float) coordinatePosition.Z);
 						}
-						else if (myClassType != null)
+						else if (placeholderPosition != null)
 						{
-							GameObject placeholderGO = GameObject.Find(myClassType.PlaceholderName);
+							GameObject placeholderGO = GameObject.Find(placeholderPosition.PlaceholderName);
 							if (placeholderGO)
 							{
 								// With no next event, a placeholder position is applied in world
@@ -1071,15 +1071,15 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 						// Linear interpolate position
 						// Retrieve position in float values by parsing PositionType field
 						Vector3 prevEventPos = new Vector3();
-						CoordinatePositionType myStructType = prevEvent.Position as CoordinatePositionType;
-						PlaceholderPositionType myClassType = prevEvent.Position as PlaceholderPositionType;
-						if (myStructType != null)
+						CoordinatePositionType coordinatePosition = prevEvent.Position as CoordinatePositionType;
+						PlaceholderPositionType placeholderPosition = prevEvent.Position as PlaceholderPositionType;
+						if (coordinatePosition != null)
 						{
-							prevEventPos = new Vector3((float) myStructType.X, (float) myStructType.Y, (float) myStructType.Z);
+							prevEventPos = new Vector3((float) coordinatePosition.X, (float) coordinatePosition.Y, (float) coordinatePosition.Z);
 						}
-						else if (myClassType != null)
+						else if (placeholderPosition != null)
 						{
-							GameObject placeholderGO = GameObject.Find(myClassType.PlaceholderName);
+							GameObject placeholderGO = GameObject.Find(placeholderPosition.PlaceholderName);
 							if (placeholderGO)
 							{
 								prevEventPos = placeholderGO.transform.position;
@@ -1087,15 +1087,15 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 						}
 						
 						Vector3 nextEventPos = new Vector3();
-						myStructType = nextEvent.Position as CoordinatePositionType;
-						myClassType = nextEvent.Position as PlaceholderPositionType;
-						if (myStructType != null)
+						coordinatePosition = nextEvent.Position as CoordinatePositionType;
+						placeholderPosition = nextEvent.Position as PlaceholderPositionType;
+						if (coordinatePosition != null)
 						{
-							nextEventPos = new Vector3((float) myStructType.X, (float) myStructType.Y, (float) myStructType.Z);
+							nextEventPos = new Vector3((float) coordinatePosition.X, (float) coordinatePosition.Y, (float) coordinatePosition.Z);
 						}
-						else if (myClassType != null)
+						else if (placeholderPosition != null)
 						{
-							GameObject placeholderGO = GameObject.Find(myClassType.PlaceholderName);
+							GameObject placeholderGO = GameObject.Find(placeholderPosition.PlaceholderName);
 							if (placeholderGO)
 							{
 								nextEventPos = placeholderGO.transform.position;
@@ -1108,15 +1108,15 @@ public class SimulationManagerForMG : SimulationManagerForEvacGame
 					else
 					{
 						fireSources[i].size = new Vector3((float) fireSources[i].currentFireEvent.Size.X, (float) fireSources[i].currentFireEvent.Size.Y, (float) fireSources[i].currentFireEvent.Size.Z);
-						CoordinatePositionType myStructType = fireSources[i].currentFireEvent.Position as CoordinatePositionType;
-						PlaceholderPositionType myClassType = fireSources[i].currentFireEvent.Position as PlaceholderPositionType;
-						if (myStructType != null)
+						CoordinatePositionType coordinatePosition = fireSources[i].currentFireEvent.Position as CoordinatePositionType;
+						PlaceholderPositionType placeholderPosition = fireSources[i].currentFireEvent.Position as PlaceholderPositionType;
+						if (coordinatePosition != null)
 						{
-							fireSources[i].transform.localPosition = new Vector3((float) myStructType.X, (float) myStructType.Y, (float) myStructType.Z);
+							fireSources[i].transform.localPosition = new Vector3((float) coordinatePosition.X, (float) coordinatePosition.Y, (float) coordinatePosition.Z);
 						}
-						else if (myClassType != null)
+						else if (placeholderPosition != null)
 						{
-							GameObject placeholderGO = GameObject.Find(myClassType.PlaceholderName);
+							GameObject placeholderGO = GameObject.Find(placeholderPosition.PlaceholderName);
 							if (placeholderGO)
 							{
 								fireSources[i].transform.position = placeholderGO.transform.position;
