@@ -246,8 +246,7 @@ public class SMForERJ145AbortedTakeOff: SimulationManagerForEvacGame {
 				TimeSpan interval = currentTime.Subtract(initialTime);
 				//If more than X seconds have passed
 				if(interval.TotalSeconds > 1){
-					TimeSpan interval2 = currentTime.Subtract(initialTime);
-					if(interval2.TotalSeconds < 35){
+					if(interval.TotalSeconds < 35){
 						// Speed grows by 3 units per second of frame time. At about 23 s after
 						// this block starts, speed reaches 70, and from then on the plane also
 						// climbs 3.5 units per second.
@@ -286,14 +285,13 @@ public class SMForERJ145AbortedTakeOff: SimulationManagerForEvacGame {
 			}
 
 			//After 58 seconds
-			TimeSpan interval58 = currentTime.Subtract(initialTime);
+			TimeSpan elapsed = currentTime.Subtract(initialTime);
 			// From 58 to 65 s the aborted takeoff plays: the camera shakes, and an open belt ends
 			// the run. At exactly 65 s neither branch below acts, and the after-impact logic
 			// starts only once 65 s has passed.
-			if(interval58.TotalSeconds > 58){
-				TimeSpan intervalt = currentTime.Subtract(initialTime);
+			if(elapsed.TotalSeconds > 58){
 				//Only in these 7 seconds
-				if(intervalt.TotalSeconds < 65){
+				if(elapsed.TotalSeconds < 65){
 
 					// The shake is stronger unless the non-fearful mode is set.
 					ShakeCamera.instance.Intensity = (!isNonFearful? 0.8f:0.2f);
@@ -306,8 +304,7 @@ public class SMForERJ145AbortedTakeOff: SimulationManagerForEvacGame {
 
 				}else{
 
-					TimeSpan interval3 = currentTime.Subtract(initialTime);
-					if(interval3.TotalSeconds > 65){
+					if(elapsed.TotalSeconds > 65){
 						// This runs once per run because of the flag. It restores the detail that
 						// FadeIn lowered, and a "Low" MobileQuality preference caps the LOD bias
 						// at 1.
