@@ -1073,7 +1073,6 @@ public class SMForERJ145AbortedTakeOff: SimulationManagerForEvacGame {
 	private IEnumerator RestartLuggager(Passenger luggager){
 		yield return new WaitForSeconds(5f);
 		PersonBehaviorType newBehavior = new PersonBehaviorType();
-		newBehavior = new PersonBehaviorType();
 		newBehavior.Name = "ExitPlane_WithLuggage";
         newBehavior.HealthCondition = HealthConditionType.Healthy;
         newBehavior.Target = "1R";
