@@ -274,16 +274,16 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 			{
 				luggageAdviceTriggered = true;
 
-				AudioSource nearbyPassengerSource = GameObject.Find("2DSoundEvent").GetComponent<AudioSource>();
-                nearbyPassengerSource.loop = false;
+				AudioSource audioSource = GameObject.Find("2DSoundEvent").GetComponent<AudioSource>();
+                audioSource.loop = false;
 
                 /* Null if fearful */
 				if (!SimulationManager.simulationManagerInstance.isNonFearful)
 				{
-					nearbyPassengerSource.clip = Resources.Load<AudioClip>("Sounds/EvacGameSounds/LV6/" + currentLanguage + "/GP10");
+					audioSource.clip = Resources.Load<AudioClip>("Sounds/EvacGameSounds/LV6/" + currentLanguage + "/GP10");
 				}
-				nearbyPassengerSource.volume = 1;
-                nearbyPassengerSource.Play();
+				audioSource.volume = 1;
+                audioSource.Play();
 
                 if (useSubtitles && SubtitleManager.subtitleManagerInstance != null)
                 {
@@ -304,8 +304,8 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 
 			if (luggageAdviceTriggered && !userPassenger.hasLuggage)
 			{
-				AudioSource nearbyPassengerSource = GameObject.Find("2DSoundEvent").GetComponent<AudioSource>();
-				nearbyPassengerSource.loop = false;
+				AudioSource audioSource = GameObject.Find("2DSoundEvent").GetComponent<AudioSource>();
+				audioSource.loop = false;
 
 				luggageTimer = 0.0f;
 			}
@@ -318,8 +318,8 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 
 				if (luggageTimer > 7.0f)
 				{
-					AudioSource nearbyPassengerSource = GameObject.Find("2DSoundEvent").GetComponent<AudioSource>();
-					nearbyPassengerSource.loop = false;
+					AudioSource audioSource = GameObject.Find("2DSoundEvent").GetComponent<AudioSource>();
+					audioSource.loop = false;
 
 					luggageAdviceTriggered = false;
 					luggageTimer = 0.0f;
@@ -779,7 +779,7 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 					Transform seats = GameObject.Find(userPassenger.currentLeafBehavior.Target).transform.Find("A320_SlideRaft").Find("Seats");
 
 					Transform currentSeat;
-					Person highQualityFemale = null;
+					Person highQualityMale = null;
 					float dist = float.MaxValue;
 
 					for (int i = 0; i < seats.childCount; i++)
@@ -795,26 +795,26 @@ public class SMForA320UnplannedDitchingEG6bis : SimulationManagerForEvacGame {
 							if (currentPassenger.GetComponent<PassengerPersonalizationManager>().highQuality && !currentPassenger.GetComponent<PassengerPersonalizationManager>().female
 								&& Utils.FloorDistance(currentSeat.position, userPassenger.transform.position) < dist)
 							{
-								highQualityFemale = currentPassenger;
+								highQualityMale = currentPassenger;
 								dist = Utils.FloorDistance(currentSeat.position, userPassenger.transform.position);
 							}
 						}
 					}
 
-					if (highQualityFemale != null)
+					if (highQualityMale != null)
 					{
 						// A speaking component and audio source are added only once, so a later
 						// raft visit reuses them.
-						if (highQualityFemale.GetComponent<TalkingHumanPassenger>() == null)
+						if (highQualityMale.GetComponent<TalkingHumanPassenger>() == null)
 						{
 							/* Add audio source for single use */
-							var passengerPrincipalAudioSource = highQualityFemale.gameObject.AddComponent<AudioSource>();
+							var passengerPrincipalAudioSource = highQualityMale.gameObject.AddComponent<AudioSource>();
 							passengerPrincipalAudioSource.spatialBlend = 1;
 							passengerPrincipalAudioSource.maxDistance = 15;
-							highQualityFemale.gameObject.AddComponent<TalkingHumanPassenger>();
+							highQualityMale.gameObject.AddComponent<TalkingHumanPassenger>();
 						}
 
-						AudioSource audioSource = highQualityFemale.GetComponent<AudioSource>();
+						AudioSource audioSource = highQualityMale.GetComponent<AudioSource>();
 
 						/* Null if fearful */
                         if (!SimulationManager.simulationManagerInstance.isNonFearful)
