@@ -154,9 +154,7 @@ public class SMForERJ145CabinSmoke : SimulationManagerForEvacGame {
 		// Common to every (almost)
 		
 		// TimeChecks
-		Quaternion rotation = this.userPassenger.myTransform.rotation;
-		Vector3 degRotation = rotation.eulerAngles;
-		float userYRotation = degRotation.y;
+		float userYRotation = this.userPassenger.myTransform.rotation.eulerAngles.y;
 		
 		// eulerAngles.y is normally already in 0..360; this wrap keeps the 140..220 "facing
 		// backwards" window valid if a negative angle ever arrives.
@@ -507,9 +505,7 @@ public class SMForERJ145CabinSmoke : SimulationManagerForEvacGame {
 						} else if(headTriggered) {
 							headTriggered = false;
 						
-							string subtitle = string.Empty;
-							
-							flightAssistant.GetComponent<BlockExitBehavior>().PlayClip(string.Empty, false, subtitle);
+							flightAssistant.GetComponent<BlockExitBehavior>().PlayClip(string.Empty, false, string.Empty);
 							
 							flightAssistant.lookAtUser = false;
 						}
