@@ -444,12 +444,12 @@ public class SMForERJ145CabinSmoke : SimulationManagerForEvacGame {
 								// is switched to bent-down exiting toward its current main target.
 								if(smoke1Bounds.Contains(new Vector3(pV.x, pV.y + 2, pV.z))
 									||  smoke2Bounds.Contains(new Vector3(pV.x, pV.y + 2, pV.z))) {
-									Schemas.PersonBehaviorType b2 = new Schemas.PersonBehaviorType ();
+									Schemas.PersonBehaviorType bentDownBehavior = new Schemas.PersonBehaviorType ();
 									
-									b2.Name = "ExitPlane_BentDown";
-									b2.Target = p.mainBehavior.target;
+									bentDownBehavior.Name = "ExitPlane_BentDown";
+									bentDownBehavior.Target = p.mainBehavior.target;
 									
-									p.SetTrackBehavior(b2);
+									p.SetTrackBehavior(bentDownBehavior);
 								}
 							}
 						}
@@ -521,39 +521,39 @@ public class SMForERJ145CabinSmoke : SimulationManagerForEvacGame {
 							// toward 90 offers only the right. Each branch adds entries again
 							// every frame while the player is in the band.
 							if(y > 330 || y < 30 || (y > 150 && y < 210)) {
-								Schemas.PersonBehaviorType wingsExited2;
+								Schemas.PersonBehaviorType wingExitBehavior;
 								
-								wingsExited2 = new Schemas.PersonBehaviorType ();
-								wingsExited2.Name = "ReachAndExitDoorOnWings";
-								wingsExited2.Target = "LeftOverwing1";
+								wingExitBehavior = new Schemas.PersonBehaviorType ();
+								wingExitBehavior.Name = "ReachAndExitDoorOnWings";
+								wingExitBehavior.Target = "LeftOverwing1";
 								
-								userPassenger.behaviorsToAdd.Add(wingsExited2);
+								userPassenger.behaviorsToAdd.Add(wingExitBehavior);
 								
-								wingsExited2 = new Schemas.PersonBehaviorType ();
-								wingsExited2.Name = "ReachAndExitDoorOnWings";
-								wingsExited2.Target = "RightOverwing1";
+								wingExitBehavior = new Schemas.PersonBehaviorType ();
+								wingExitBehavior.Name = "ReachAndExitDoorOnWings";
+								wingExitBehavior.Target = "RightOverwing1";
 								
-								userPassenger.behaviorsToAdd.Add(wingsExited2);
+								userPassenger.behaviorsToAdd.Add(wingExitBehavior);
 							}
 							
 							if(y >= 210 && y <= 330) {
-								Schemas.PersonBehaviorType wingsExited2;
+								Schemas.PersonBehaviorType wingExitBehavior;
 								
-								wingsExited2 = new Schemas.PersonBehaviorType ();
-								wingsExited2.Name = "ReachAndExitDoorOnWings";
-								wingsExited2.Target = "LeftOverwing1";
+								wingExitBehavior = new Schemas.PersonBehaviorType ();
+								wingExitBehavior.Name = "ReachAndExitDoorOnWings";
+								wingExitBehavior.Target = "LeftOverwing1";
 								
-								userPassenger.behaviorsToAdd.Add(wingsExited2);
+								userPassenger.behaviorsToAdd.Add(wingExitBehavior);
 							}
 							
 							if(y >= 30 && y <= 150) {
-								Schemas.PersonBehaviorType wingsExited2;
+								Schemas.PersonBehaviorType wingExitBehavior;
 								
-								wingsExited2 = new Schemas.PersonBehaviorType ();
-								wingsExited2.Name = "ReachAndExitDoorOnWings";
-								wingsExited2.Target = "RightOverwing1";
+								wingExitBehavior = new Schemas.PersonBehaviorType ();
+								wingExitBehavior.Name = "ReachAndExitDoorOnWings";
+								wingExitBehavior.Target = "RightOverwing1";
 								
-								userPassenger.behaviorsToAdd.Add(wingsExited2);
+								userPassenger.behaviorsToAdd.Add(wingExitBehavior);
 							}
 						} else {
 							userPassenger.behaviorsToAdd.Clear();
