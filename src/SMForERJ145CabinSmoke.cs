@@ -122,7 +122,7 @@ public class SMForERJ145CabinSmoke : SimulationManagerForEvacGame {
 		// null.
 		cabinSmoke = new Smoke[12];
 		
-		for(int i = 1; i <= 12; i++) {
+		for(int i = 1; i <= cabinSmoke.Length; i++) {
 			if(GameObject.Find("CabinSmoke"+i)) {
 				cabinSmoke[i-1] = GameObject.Find("CabinSmoke"+i).GetComponent<Smoke>();
 			}
