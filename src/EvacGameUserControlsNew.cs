@@ -280,11 +280,11 @@ public class EvacGameUserControlsNew : UserControls
 						}
 						break;
 				}
-				Quaternion currentPosition = Quaternion.Euler (new Vector3 (-rotationY, rotationX, 0));
+				Quaternion currentRotation = Quaternion.Euler (new Vector3 (-rotationY, rotationX, 0));
 				// The look blends from the rotation captured in EnableInteraction. On Sony and
 				// mobile, enabledTime grows per second, so the blend completes after 1 s.
 				// Elsewhere it is pinned at 1, so the change is immediate. Slerp clamps t to 1.
-				cameraParentTransform.localRotation = Quaternion.Slerp (lastDisabledCameraRotation, currentPosition, enabledTime);
+				cameraParentTransform.localRotation = Quaternion.Slerp (lastDisabledCameraRotation, currentRotation, enabledTime);
 
 			} else {
 				// Back in the aisle, normal physics is restored once, only if the body was still
@@ -305,7 +305,7 @@ public class EvacGameUserControlsNew : UserControls
 					moveStickEnabler.forceDisable = false;
 					moveStickAreaEnabler.forceDisable = false;
 				}
-				Quaternion currentPosition = Quaternion.identity;
+				Quaternion currentRotation = Quaternion.identity;
 				switch (myOutputDevice) {
 					case MelmevelEnums.OutputDevice.SonyHMD:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0) {
@@ -313,13 +313,13 @@ public class EvacGameUserControlsNew : UserControls
 							// keep camera pitch from rotationY.
 							myTransform.Rotate (0, Input.GetAxis ("HorizontalR") * rXSensitivity * Time.deltaTime, 0);
 						}
-						currentPosition = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
+						currentRotation = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
 						break;
 					case MelmevelEnums.OutputDevice.OculusRift:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0) {
 							myTransform.Rotate (0, Input.GetAxis ("HorizontalR") * rXSensitivity * Time.deltaTime, 0);
 						}
-						currentPosition = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
+						currentRotation = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
 						break;
 					case MelmevelEnums.OutputDevice.DesktopMonitor:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0 || CrossPlatformInputManager.GetAxis ("VerticalR") != 0) {
@@ -327,7 +327,7 @@ public class EvacGameUserControlsNew : UserControls
 							rotationY += CrossPlatformInputManager.GetAxis ("VerticalR") * rYSensitivity * Time.deltaTime;
 							rotationY = Mathf.Clamp (rotationY, minimumYAisle, maximumY);
 						}
-						currentPosition = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
+						currentRotation = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
 						break;
 					case MelmevelEnums.OutputDevice.MobileDisplay:
 						if (CrossPlatformInputManager.GetAxis ("HorizontalR") != 0 || CrossPlatformInputManager.GetAxis ("VerticalR") != 0) {
@@ -335,11 +335,11 @@ public class EvacGameUserControlsNew : UserControls
 							rotationY += CrossPlatformInputManager.GetAxis ("VerticalR") * rYSensitivity * Time.deltaTime;
 							rotationY = Mathf.Clamp (rotationY, minimumYAisle, maximumY);
 						}
-						currentPosition = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
+						currentRotation = Quaternion.Euler (new Vector3 (-rotationY, 0, 0));
 						break;
 				}
 				// Dividing by 0.8 makes the aisle blend complete after 0.8 s instead of 1 s.
-				cameraParentTransform.localRotation = Quaternion.Slerp (lastDisabledCameraRotation, currentPosition, enabledTime / 0.8f);
+				cameraParentTransform.localRotation = Quaternion.Slerp (lastDisabledCameraRotation, currentRotation, enabledTime / 0.8f);
 				RaycastHit hit;
 				if (CrossPlatformInputManager.GetAxis ("Vertical") > 0) {
 					float raycastDistance = 0.25f;
@@ -699,27 +699,27 @@ public class EvacGameUserControlsNew : UserControls
 				// both are 2 away, so 6 wins. A missing side gets the sentinel 1000 or -1000 so
 				// its distance always loses. If all nine slots are empty, the selection stays put.
 				if (myAvailableBehaviors [currentSelection] == null) {
-					int x = currentSelection;
-					int y = currentSelection;
-					// The scan stops at MaxBehaviors - 1 so x stays a valid index even when
+					int right = currentSelection;
+					int left = currentSelection;
+					// The scan stops at MaxBehaviors - 1 so right stays a valid index even when
 					// nothing to the right is filled.
-					while (myAvailableBehaviors [x] == null && x < MaxBehaviors - 1) {
-						x++;
+					while (myAvailableBehaviors [right] == null && right < MaxBehaviors - 1) {
+						right++;
 					}
-					if (myAvailableBehaviors [x] == null) {
-						x = 1000;
+					if (myAvailableBehaviors [right] == null) {
+						right = 1000;
 					}
-					while (myAvailableBehaviors [y] == null && y > 0) {
-						y--;
+					while (myAvailableBehaviors [left] == null && left > 0) {
+						left--;
 					}
-					if (myAvailableBehaviors [y] == null) {
-						y = -1000;
+					if (myAvailableBehaviors [left] == null) {
+						left = -1000;
 					}
-					if (y != -1000 || x != 1000) {
-						if ((x - currentSelection) <= (currentSelection - y)) {
-							currentSelection = x;
+					if (left != -1000 || right != 1000) {
+						if ((right - currentSelection) <= (currentSelection - left)) {
+							currentSelection = right;
 						} else {
-							currentSelection = y;
+							currentSelection = left;
 						}
 					}
 				}
