@@ -80,12 +80,12 @@ public class SMForA320Survivor : SimulationManagerForEvacGame {
 
         cabinFire = new Fire[16];
         cabinSmoke = new Smoke[12];
-        for (int i = 1; i <= 16; i++) {
+        for (int i = 1; i <= cabinFire.Length; i++) {
             if (GameObject.Find("CabinFire" + i)) {
                 cabinFire[i - 1] = GameObject.Find("CabinFire" + i).GetComponent<Fire>();
             }
         }
-        for (int i = 1; i <= 12; i++) {
+        for (int i = 1; i <= cabinSmoke.Length; i++) {
             if (GameObject.Find("CabinSmoke" + i)) {
                 cabinSmoke[i-1] = GameObject.Find("CabinSmoke" + i).GetComponent<Smoke>();
             }
