@@ -411,15 +411,12 @@ public class SMForA320Survivor : SimulationManagerForEvacGame {
                         // This box is the stretch of aisle beside the wing exits. Outside it, any
                         // offered exit behaviors are cleared so they never go stale.
                         if (userPosition.z > 2 && userPosition.z < 3.3 && userPosition.x > -1) {
-                            float goingRightOverwing;
-                            Quaternion userRotation = userPassenger.myTransform.rotation;
-                            Vector3 euler = userRotation.eulerAngles;
-                            goingRightOverwing = euler.y;
+                            float userYaw = userPassenger.myTransform.rotation.eulerAngles.y;
                             // Yaw within 30 degrees of 0 or 180 means the user faces along the
                             // aisle, so both wing doors are offered. Yaw from 210 to 330 offers
                             // only the left door, and 30 to 150 only the right one.
-                            if (goingRightOverwing > 330 || goingRightOverwing < 30
-                                || (goingRightOverwing > 150 && goingRightOverwing < 210)) {
+                            if (userYaw > 330 || userYaw < 30
+                                || (userYaw > 150 && userYaw < 210)) {
                                 PersonBehaviorType exitBehavior = new PersonBehaviorType();
                                 exitBehavior.Name = "ReachAndExitDoorOnWings";
                                 exitBehavior.Target = "LeftOverwing2";
@@ -429,13 +426,13 @@ public class SMForA320Survivor : SimulationManagerForEvacGame {
                                 exitBehavior.Target = "RightOverwing2";
                                 userPassenger.behaviorsToAdd.Add(exitBehavior);
                             }
-                            if (goingRightOverwing >= 210 && goingRightOverwing <= 330) {
+                            if (userYaw >= 210 && userYaw <= 330) {
                                 PersonBehaviorType exitBehavior = new PersonBehaviorType();
                                 exitBehavior.Name = "ReachAndExitDoorOnWings";
                                 exitBehavior.Target = "LeftOverwing2";
                                 userPassenger.behaviorsToAdd.Add(exitBehavior);
                             }
-                            if (goingRightOverwing >= 30 && goingRightOverwing <= 150) {
+                            if (userYaw >= 30 && userYaw <= 150) {
                                 PersonBehaviorType exitBehavior = new PersonBehaviorType();
                                 exitBehavior.Name = "ReachAndForceOpenDoorOnWings";
                                 exitBehavior.Target = "RightOverwing2";
