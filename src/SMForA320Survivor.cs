@@ -250,22 +250,22 @@ public class SMForA320Survivor : SimulationManagerForEvacGame {
                 Bounds boundsToUse = smokeCollider.bounds;
 
                 // set all passengers to bent down if they walk into the smoke, but alive!
-                PersonBehaviorType bendBehaviorDown;
+                PersonBehaviorType newBehavior;
                 for (int i = 0; i < passengers.Length; i++) {
                     if (passengers[i].currentLeafBehavior.HealthCondition != HealthConditionType.Dead) {
                         Vector3 passengerPos = passengers[i].transform.position;
                         // The test point is 2 units above the passenger's origin, roughly head
                         // height. So only smoke at head level makes a passenger bend down.
                         if (passengers[i].currentLeafBehavior.Name == "MoveOnAisle" && boundsToUse.Contains(new Vector3(passengerPos.x, passengerPos.y + 2, passengerPos.z))) {
-                            bendBehaviorDown = new PersonBehaviorType();
-                            bendBehaviorDown.Name = "ExitPlane_BentDown";
-                            bendBehaviorDown.Target = passengers[i].mainBehavior.target;
-                            passengers[i].SetTrackBehavior(bendBehaviorDown);
+                            newBehavior = new PersonBehaviorType();
+                            newBehavior.Name = "ExitPlane_BentDown";
+                            newBehavior.Target = passengers[i].mainBehavior.target;
+                            passengers[i].SetTrackBehavior(newBehavior);
                         } else if (passengers[i].currentLeafBehavior.Name == "MoveOnAisleBentDown" && !boundsToUse.Contains(new Vector3(passengerPos.x, passengerPos.y + 2, passengerPos.z))) {
-                            bendBehaviorDown = new PersonBehaviorType();
-                            bendBehaviorDown.Name = "ExitPlane";
-                            bendBehaviorDown.Target = passengers[i].mainBehavior.target;
-                            passengers[i].SetTrackBehavior(bendBehaviorDown);
+                            newBehavior = new PersonBehaviorType();
+                            newBehavior.Name = "ExitPlane";
+                            newBehavior.Target = passengers[i].mainBehavior.target;
+                            passengers[i].SetTrackBehavior(newBehavior);
                         }
                     }
                 }
@@ -554,18 +554,18 @@ public class SMForA320Survivor : SimulationManagerForEvacGame {
                             // animation and LOD switching off, so they stay fixed for the rest of
                             // the scene.
                             if (passengers[i].currentLeafBehavior.HealthCondition == HealthConditionType.Dead) {
-                                bendBehaviorDown = new PersonBehaviorType();
-                                bendBehaviorDown.Name = "Idle";
-                                bendBehaviorDown.HealthCondition = HealthConditionType.Dead;
-                                passengers[i].SetTrackBehavior(bendBehaviorDown);
+                                newBehavior = new PersonBehaviorType();
+                                newBehavior.Name = "Idle";
+                                newBehavior.HealthCondition = HealthConditionType.Dead;
+                                passengers[i].SetTrackBehavior(newBehavior);
                                 Utils.DisableLODGroup(passengers[i].GetComponent<LODGroup>());
                                 passengers[i].GetComponent<LODGroup>().enabled = false;
                                 passengers[i].GetComponent<Animator>().enabled = false;
                             } else if (passengers[i].currentLeafBehavior.Name.Contains("IdleKO")) {
-                                bendBehaviorDown = new PersonBehaviorType();
-                                bendBehaviorDown.Name = "Idle";
-                                bendBehaviorDown.HealthCondition = HealthConditionType.Dead;
-                                passengers[i].SetTrackBehavior(bendBehaviorDown);
+                                newBehavior = new PersonBehaviorType();
+                                newBehavior.Name = "Idle";
+                                newBehavior.HealthCondition = HealthConditionType.Dead;
+                                passengers[i].SetTrackBehavior(newBehavior);
                                 Utils.DisableLODGroup(passengers[i].GetComponent<LODGroup>());
                                 passengers[i].GetComponent<LODGroup>().enabled = false;
                                 passengers[i].GetComponent<Animator>().enabled = false;
