@@ -456,11 +456,11 @@ public class BoardingTutorialUserControlsA320 : UserControls {
 				break;
 
 			case BoardingTutorialPhase.End:
-				var yRot2 = cameraParentTransform.rotation.eulerAngles.y;
+				var cameraYRot = cameraParentTransform.rotation.eulerAngles.y;
 				// The tutorial completes when the camera yaw is strictly between 75 and 105
 				// degrees. Setting completed stops the phase switch, so the fade coroutine starts
 				// only once.
-				if (yRot2 > 75f && yRot2 < 105) {
+				if (cameraYRot > 75f && cameraYRot < 105) {
 					completed = true;
 					StartCoroutine (FadeOutAndLoadMenu (true));
 				}
@@ -704,17 +704,17 @@ public class BoardingTutorialUserControlsA320 : UserControls {
 						i = 2;
 						break;
 					case "SideStep":
-						var cameraRotY2 = cameraTransform.rotation.eulerAngles.y;
+						var cameraYRot = cameraTransform.rotation.eulerAngles.y;
 							if (behavior.Target.Contains ("Right")) {
 								// A right step fires on a sideways push past 0.4. It also fires on
 								// a forward push past 0.6 while the camera yaw is between 45 and
 								// 170 degrees, so pushing "forward" while looking toward the seats
 								// steps along the row.
-								if (CrossPlatformInputManager.GetAxis ("Horizontal") > 0.4f || (cameraRotY2 >= 45 && cameraRotY2 <= 170 && CrossPlatformInputManager.GetAxis ("Vertical") > 0.6f)) {
+								if (CrossPlatformInputManager.GetAxis ("Horizontal") > 0.4f || (cameraYRot >= 45 && cameraYRot <= 170 && CrossPlatformInputManager.GetAxis ("Vertical") > 0.6f)) {
 									ExecuteBehavior (behavior);
 								}
 							} else {
-								if (CrossPlatformInputManager.GetAxis ("Horizontal") < -0.4f || (cameraRotY2 >= 190 && cameraRotY2 <= 315 && CrossPlatformInputManager.GetAxis ("Vertical") > 0.6f)) {
+								if (CrossPlatformInputManager.GetAxis ("Horizontal") < -0.4f || (cameraYRot >= 190 && cameraYRot <= 315 && CrossPlatformInputManager.GetAxis ("Vertical") > 0.6f)) {
 									ExecuteBehavior (behavior);
 								}
 							}
