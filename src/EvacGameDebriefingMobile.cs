@@ -25,17 +25,17 @@ public class EvacGameDebriefingMobile : MonoBehaviour {
 		ratingPanel = GameObject.Find ("Rating");
 		ratingPanel.SetActive (false);
 
-		// Time left when the rating time is subtracted from play time, e.g. timeScore 200 and
+		// Penalty time: play time subtracted from the rating time, e.g. timeScore 200 and
 		// 140.7 s played gives 60, shown as "1m 00s"; a negative result gives negative minutes and
 		// seconds.
-		int evacuationApproxTimeRemaining = EvacGameLogger.loggerInstance.timeScore - (int)EvacGameLogger.loggerInstance.playSeconds;
-		int evacMin = evacuationApproxTimeRemaining / 60;
-		int evacSec = evacuationApproxTimeRemaining % 60;
+		int penaltySeconds = EvacGameLogger.loggerInstance.timeScore - (int)EvacGameLogger.loggerInstance.playSeconds;
+		int penaltyMin = penaltySeconds / 60;
+		int penaltySec = penaltySeconds % 60;
 		
-		transform.Find("ErrorDebriefing/Base/PenaltyTime").GetComponent<Text>().text = evacMin + "m " + (evacSec).ToString("00") + "s";
+		transform.Find("ErrorDebriefing/Base/PenaltyTime").GetComponent<Text>().text = penaltyMin + "m " + (penaltySec).ToString("00") + "s";
 		transform.Find("ErrorDebriefing/Base/EvacuationTime").GetComponent<Text>().text = (int)EvacGameLogger.loggerInstance.playSeconds/60 + "m " + ((int)EvacGameLogger.loggerInstance.playSeconds%60).ToString("00") + "s";
 
-		int errorCount = 0;
+		int fatalErrorCount = 0;
 		string errorText = string.Empty;
 		string errorMultText = string.Empty;
 		string errorPenaltyText = string.Empty;
@@ -49,7 +49,7 @@ public class EvacGameDebriefingMobile : MonoBehaviour {
 				// Each fatal error adds 15 and each non-fatal one 5 to the penalty column, e.g. x3
 				// fatal shows "+45".
 				errorPenaltyText += "+" + (EvacGameLogger.loggerInstance.fatalErrors[i]*15) + "\n";
-				errorCount++;
+				fatalErrorCount++;
 			}
 		}
 
@@ -64,7 +64,7 @@ public class EvacGameDebriefingMobile : MonoBehaviour {
 			}
 		}
 		// Content grows 40 units per listed error with a floor of 200, e.g. 7 errors give 280.
-		transform.Find ("ErrorDebriefing/Base/Scroll/Viewport/Content").GetComponent<RectTransform> ().sizeDelta = new Vector2 (0, Mathf.Max (200, 40 * (errorCount + nonFatalErrorCount)));
+		transform.Find ("ErrorDebriefing/Base/Scroll/Viewport/Content").GetComponent<RectTransform> ().sizeDelta = new Vector2 (0, Mathf.Max (200, 40 * (fatalErrorCount + nonFatalErrorCount)));
 		transform.Find ("ErrorDebriefing/Base/Scroll/Viewport/Content/ErrorDescriptionText").GetComponent<Text> ().text = errorText;
 		transform.Find ("ErrorDebriefing/Base/Scroll/Viewport/Content/ErrorMultiplierText").GetComponent<Text> ().text = errorMultText;
 		transform.Find ("ErrorDebriefing/Base/Scroll/Viewport/Content/ErrorPenaltyText").GetComponent<Text> ().text = errorPenaltyText;
@@ -85,7 +85,7 @@ public class EvacGameDebriefingMobile : MonoBehaviour {
 
 		// With errors, the error page is shown first and the score page, achievement and music
 		// wait for ForwardPressed; with none, the score page starts at once.
-		if (nonFatalErrorCount + errorCount > 0) {
+		if (nonFatalErrorCount + fatalErrorCount > 0) {
 			scoreDebriefing.SetActive (false);
 		} else {
 			errorDebriefing.SetActive (false);
