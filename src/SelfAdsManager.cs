@@ -198,9 +198,7 @@ public class SelfAdsManager : MonoBehaviour
 		else
 		{
 			Texture2D texture = www.texture;
-			Sprite tempSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
-
-			imagePlane.sprite = tempSprite;
+			imagePlane.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 
 
 			// Resetting the timer gives the first text a full 2 seconds.
