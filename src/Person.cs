@@ -74,10 +74,10 @@ public class Person : MonoBehaviour {
 	public MelmevelBehavior StartBehavior (PersonBehaviorType behavior) {
 		currentLeafBehavior = new PersonBehaviorType { Name = behavior.Name, Target = behavior.Target, HealthCondition = behavior.HealthCondition };
 		Type type = Type.GetType (behavior.Name + "Behavior");
-		MelmevelBehavior component = (MelmevelBehavior)gameObject.AddComponent (type != null && type.IsSubclassOf (typeof (MelmevelBehavior)) ? type : typeof (MelmevelBehavior));
-		component.behaviorName = behavior.Name;
-		component.target = behavior.Target;
-		return component;
+		MelmevelBehavior started = (MelmevelBehavior)gameObject.AddComponent (type != null && type.IsSubclassOf (typeof (MelmevelBehavior)) ? type : typeof (MelmevelBehavior));
+		started.behaviorName = behavior.Name;
+		started.target = behavior.Target;
+		return started;
 	}
 
 	/// <summary>
