@@ -201,7 +201,7 @@ public class StepOnAisleBehavior : MelmevelBehavior {
 		GameObject cube = GameObject.Find ("StepCube");
 		// The marker sits half a metre toward the aisle and 1 m up; it is destroyed on completion
 		// or cancel.
-		myCube = (GameObject)Instantiate(cube, transform.position + new Vector3(directionMultiplier * .5f, 1, 0), Quaternion.identity);
+		myCube = Instantiate(cube, transform.position + new Vector3(directionMultiplier * .5f, 1, 0), Quaternion.identity);
 		myCube.transform.parent = cube.transform.parent;
 		// The obstacle keeps aisle walkers from routing through the space being stepped into.
 		navMeshObstacle.enabled = true;
