@@ -310,7 +310,7 @@ public class PlaneAnimator : MonoBehaviour
 					noseGear
 				};
 
-				Quaternion[] startRotations = new Quaternion[5];
+				Quaternion[] startRotations = new Quaternion[gearsPieces.Length];
 
 				Vector3[] directions = 
 				{
