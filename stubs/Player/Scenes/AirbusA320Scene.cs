@@ -100,7 +100,7 @@ namespace Player
 
 			// The models the passengers (quality, gender, age) and the crew are made from.
 			GameObject[] models = new GameObject[8];
-			for (int i = 0; i < 8; i++) {
+			for (int i = 0; i < models.Length; i++) {
 				models[i] = Model("Scenario/PassengerTemplates/Passenger" + i);
 				PassengerPersonalizationManager looks = models[i].AddComponent<PassengerPersonalizationManager>();
 				looks.highQuality = (i & 1) != 0;

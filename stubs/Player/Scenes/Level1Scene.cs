@@ -38,7 +38,7 @@ namespace Player
 
 			// The cabin: seat blocks, aisle zones and the volumes the level script watches.
 			for (int row = 17; row <= 21; row++)
-				for (int column = 0; column < 10; column++) {
+				for (int column = 0; column < columnX.Length; column++) {
 					string block = column < 3 ? "Left" : column < 7 ? "Centre" : "Right";
 					Seat seat = Add<Seat>("Seats/" + block + "/" + row + (SeatColumnType)column);
 					seat.row = row;
